@@ -1,0 +1,101 @@
+using System;
+
+namespace RenvaTix
+{
+	/// <summary>
+	/// Verifies a program file one element per Action call, raising DONE once no element is left.
+	/// </summary>
+	public class CVerify : COperation
+	{
+		private CProgramFile m_obProgramFile;
+		private uint m_uiAddressOffset;
+
+		public CVerify (CBootLoader obBootLoader): base(obBootLoader)
+		{
+			m_EmType = (Type.VERIFY);
+			m_strName = (CInfoStringName.GetInfoString("Info_Operation_Verify"));
+		}
+
+		public void SetVerifyFile(CProgramFile obVerifyFile)
+		{
+			m_obProgramFile = (obVerifyFile);
+		}
+
+		public void SetAddressOffset(uint uiAddressOffset)
+		{
+			m_uiAddressOffset = (uiAddressOffset);
+		}
+
+		protected override int InitAction ()
+		{
+			string tmpStr = m_obProgramFile.m_StrPath;
+			// Takes the text after the last backslash; a path with no backslash makes Substring
+			// throw, and this runs before the null check below.
+			string tmpFileName = tmpStr.Substring(tmpStr.LastIndexOf("\\")).Substring(1);
+			m_strName = (CInfoStringName.GetInfoString("Info_Operation_Verify") + "------(" + tmpFileName + ")");
+
+			base.InitAction();
+
+			int iRet = 0;
+
+			if (m_obProgramFile == null)
+			{
+				return 0x0F000000;
+			}
+
+			// Rewinds the element cursor so each verify run starts from the first element.
+			m_obProgramFile.ResetElement();
+
+			m_InitInfo.m_strFilePath = (m_obProgramFile.m_StrPath);
+			m_InitInfo.m_uiFileSize = (m_obProgramFile.m_UiFileSize);
+
+			return iRet;
+		}
+
+		protected override int Action ()
+		{
+			if (m_obProgramFile == null)
+			{
+				return 0x0F000000;
+			}
+
+			int iRet = 0;
+
+			m_obProgramFile.GetElementCount();
+			CFiles.CImageElement tmpimage = m_obProgramFile.GetElement();
+			if (tmpimage != null)
+			{
+
+				// The set offset is added to every element address, so files can be checked at a
+				// shifted location.
+				iRet = ATBLLIB.ATBL_VERIFY(m_obBootLoader.m_hHandle, (tmpimage.scElement.dwAddress + m_uiAddressOffset), tmpimage.scElement.Data, tmpimage.scElement.dwDataLength, m_obProgramFile.m_bOptimize?1:0);
+				if(iRet != 0)
+				{
+					if (iRet == 19)
+					{
+						iRet = 0x0F004004;
+					}
+                    return CResult.Convert(iRet);
+				}
+
+				CalculatePercent();
+			}
+			else
+			{
+				CallCommand(Command.DONE);
+			}
+			return iRet;
+		}
+
+		public override void SetParameters (object obj) { }
+
+
+		protected override void CalculatePercent()
+		{
+			m_ActionInfo.m_uiFileStatus = (m_obProgramFile.m_uiFileStatus);
+
+			m_ActionInfo.m_iPercent = ((int)(100.0 * m_obProgramFile.m_uiFileStatus / m_obProgramFile.m_UiFileSize));
+		}
+
+	}//end of class CVerify :
+}// end of namespace RenvaTix
