@@ -780,6 +780,21 @@ namespace ElroNex
 
         private void ShowInfo(string strName, bool bCrossThread)
         {
+            if (bCrossThread)
+            {
+                Action<string> ShowInfoAction = delegate(string strInfo)
+                {
+                    ShowInfo(strInfo);
+                };
+
+                while (!(this.IsHandleCreated)) ;
+
+                this.BeginInvoke(ShowInfoAction, strName);
+            }
+            else
+            {
+                ShowInfo(strName);
+            }
         }
 
         private void buttonNext_Click(object sender, EventArgs e)

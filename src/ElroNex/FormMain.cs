@@ -280,7 +280,7 @@ namespace ElroNex
                             // sendCommandIndex must point into commandList. The flag is only
                             // raised by ReadDeviceInfo, SetDFUmode, RestoreFactory and
                             // DataReceive, which set the index to 0 or advance it within bounds.
-                            bool flag = kbProtocol.AssembleSendCommandFrame(commandList[sendCommandIndex], out sendHexStr, out displayStr);
+                            bool flag = kbProtocol.AssembleSendCommandFrame(commandList[sendCommandIndex], ref sendHexStr, ref displayStr);
                             if (!flag)
                             {
                                 UpdateOperateProgressDisplay(false);
@@ -622,14 +622,14 @@ namespace ElroNex
                 byte[] rxBuffer = new byte[e.reportBuff.Length];
                 Array.Copy(e.reportBuff, 0, rxBuffer, 0, e.reportBuff.Length);
                 // This is only an initial value. AnalyticalData assigns commandType through its
-                // out parameter.
+                // ref parameter.
                 CommandType commandType = CommandType.GetHardwareVersion;
                 string receiveStr = PublicCode.Bytes2HexStr(rxBuffer);
                 bool operateResult = false;
                 string errMsg = "";
                 int addr = 0;
                 string returnData = "";
-                bool flag = kbProtocol.AnalyticalData(receiveStr, out commandType, out operateResult, out addr, out returnData, out errMsg);
+                bool flag = kbProtocol.AnalyticalData(receiveStr, ref commandType, ref operateResult, ref addr, ref returnData, ref errMsg);
                 if (flag)
                 {
                     this.OperateResultDisplay(commandType, operateResult, addr, returnData, errMsg);
@@ -818,8 +818,23 @@ namespace ElroNex
             this.sendCommandFlag = true;
         }
 
+        /// <summary>
+        /// Reply timeout of the command just sent: after 3 ticks without DataReceive the command
+        /// ends and the status bar says so.
+        /// </summary>
         private void timer1_Tick(object sender, EventArgs e)
         {
+            count++;
+            if (count < 3)
+                return;
+
+            timer1.Enabled = false;
+            SysPara.commFlag = false;
+            UpdateOperateProgressDisplay(false);
+            if (this.language == "zh-CN")
+                UpdateStatusDisplay("命令响应超时!", Color.Red, true);
+            else
+                UpdateStatusDisplay("Command response timeout!", Color.Red, true);
         }
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using RenvaTix;
-using RenvaTix.Files;
+using static RenvaTix.Files;
 
 namespace ElroNex
 {
