@@ -808,6 +808,12 @@ namespace ElroNex
                 {
                     EnableNextButton(true, false);
                 }
+                // m_obBootLoader is set only by a connect that read the protection status; the
+                // wizard then goes on to the flash status page.
+                else if (m_obBootLoader != null)
+                {
+                    SwitchForm(FormMain.ChildFormType.FLASHSTATUS, false);
+                }
             }
         }
 

@@ -158,6 +158,9 @@ namespace ElroNex
                 return;
             }
 
+            // Pages read this to keep within the panel that hosts them.
+            this.PannelHeight = this.panel1.Height;
+
             //设置Form显示参数
             switch (type)
             {

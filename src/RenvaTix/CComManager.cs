@@ -9,6 +9,15 @@ namespace RenvaTix
     public static class CComManager
     {
         /// <summary>
+        /// Interface types passed to SetInterfaceType: COM port, or USB DFU device by index.
+        /// </summary>
+        public enum Interface_Type
+        {
+            COM = 0,
+            AT = 2,
+        }
+
+        /// <summary>
         /// 默认显示的最大端口号
         /// </summary>
         public static int m_nDefPortNums { get; private set; } // 默认数目为255

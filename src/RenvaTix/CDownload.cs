@@ -139,9 +139,9 @@ namespace RenvaTix
         protected override int InitAction()
         {
             // Only the first path names the operation at start-up. Later files rename it in
-            // Action. Substring(1) drops the backslash; a path without one would throw.
+            // Action. Substring(1) drops the directory separator; a path without one would throw.
             String tempStr = m_Parameters.m_strDownPathFile[0];
-            string strFileName = tempStr.Substring(tempStr.LastIndexOf("\\")).Substring(1);
+            string strFileName = tempStr.Substring(tempStr.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
             m_strName = CInfoStringName.GetInfoString("Info_Operation_Download") + "------(" + strFileName + ")";
 
             base.InitAction();
@@ -273,7 +273,7 @@ namespace RenvaTix
                     m_InitInfo.m_uiFileSize = tmpProgramFile.m_UiFileSize;
 
                     string tempStr = m_Parameters.m_strDownPathFile[i];
-                    string strFileName = tempStr.Substring(tempStr.LastIndexOf("\\")).Substring(1);
+                    string strFileName = tempStr.Substring(tempStr.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
 
                     m_InitInfo.m_strName = CInfoStringName.GetInfoString("Info_Operation_Download") + "------(" + strFileName + ")";
                     Callback(InfoType.INIT);

@@ -60,7 +60,7 @@ namespace RenvaTix
                 {
                     //AT32F403AVGT7、AT32F415T7U7，FlashSize等于0x400，bank1就512k，bank2就512k
                     int bank2 = 65533;
-                    iRes = ATBLLIB.ATBL_ERASE(this.m_obBootLoader.m_hHandle, bank2, null, 0);
+                    iRes = ATBLLIB.ATBL_ERASE(this.m_obBootLoader.m_hHandle, (ushort)bank2, null, 0);
                     if (iRes != CResult.RES_OK)
                     {
                         ATBLLIB.SetTimeOut(this.m_obBootLoader.m_hHandle, (uint)(1000 * iTime));//还原超时时间
@@ -117,7 +117,7 @@ namespace RenvaTix
                         else
                         {
                             int bank4 = 65532;
-                            iRes = ATBLLIB.ATBL_ERASE(this.m_obBootLoader.m_hHandle, bank4, null, 0);
+                            iRes = ATBLLIB.ATBL_ERASE(this.m_obBootLoader.m_hHandle, (ushort)bank4, null, 0);
                             if (iRes != CResult.RES_OK)
                             {
                                 ATBLLIB.SetTimeOut(this.m_obBootLoader.m_hHandle, (uint)(1000 * iTime));//还原超时时间
@@ -129,7 +129,7 @@ namespace RenvaTix
                     {
                         //AT32F403BVFT7、AT32F415T7U7，FlashSize等于0x800，bank1就512k，bank2的前一半256k在访问边界的
                         int bank4 = 65532;
-                        iRes = ATBLLIB.ATBL_ERASE(this.m_obBootLoader.m_hHandle, bank4, null, 0);
+                        iRes = ATBLLIB.ATBL_ERASE(this.m_obBootLoader.m_hHandle, (ushort)bank4, null, 0);
                         if (iRes != CResult.RES_OK)
                         {
                             ATBLLIB.SetTimeOut(this.m_obBootLoader.m_hHandle, (uint)(1000 * iTime));//还原超时时间

@@ -50,6 +50,26 @@ namespace RenvaTix
         //偏移地址值
         private List<uint> m_uiAddressOffset = new List<uint>();
 
+        /// <summary>
+        /// MSB-first CRC-32 table for the polynomial 0x04C11DB7.
+        /// </summary>
+        private static readonly uint[] crc32table = MakeCrc32Table();
+
+        private static uint[] MakeCrc32Table()
+        {
+            uint[] table = new uint[256];
+            for (uint i = 0; i < 256; i++)
+            {
+                uint c = i << 24;
+                for (int k = 0; k < 8; k++)
+                {
+                    c = ((c & 0x80000000) != 0) ? ((c << 1) ^ 0x04C11DB7) : (c << 1);
+                }
+                table[i] = c;
+            }
+            return table;
+        }
+
         public CFWCRC(CBootLoader obBootLoader)
             : base(obBootLoader)
         {
@@ -59,9 +79,8 @@ namespace RenvaTix
 
         protected override int InitAction()
         {
-            // Takes the text after the last backslash as the display name; a path without a
-            // backslash gives LastIndexOf -1 and the whole path, minus its first character.
-            string fileName = m_Parameters.m_strDownPathFile[0].Substring(m_Parameters.m_strDownPathFile[0].LastIndexOf("\\")).Substring(1);
+            // Takes the text after the last directory separator as the display name.
+            string fileName = m_Parameters.m_strDownPathFile[0].Substring(m_Parameters.m_strDownPathFile[0].LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
             m_strName = CInfoStringName.GetInfoString("Info_Operation_FWCRC") + "------" + "(" + fileName + ")";
             base.InitAction();
             int result = CResult.SUCCESS;
@@ -93,7 +112,7 @@ namespace RenvaTix
                 {
                     m_InitInfo.m_strFilePath = obProgramFile.m_StrPath;
                     m_InitInfo.m_uiFileSize = obProgramFile.m_UiFileSize;
-                    string fileName = m_Parameters.m_strDownPathFile[i].Substring(m_Parameters.m_strDownPathFile[i].LastIndexOf("\\")).Substring(1);
+                    string fileName = m_Parameters.m_strDownPathFile[i].Substring(m_Parameters.m_strDownPathFile[i].LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
                     m_InitInfo.m_strName = CInfoStringName.GetInfoString("Info_Operation_FWCRC") + "------" + "(" + fileName + ")";
                     Callback(InfoType.INIT);
                 }

@@ -15,6 +15,21 @@ namespace RenvaTix
         /// Zero is the only success value. Every error sits at ERROR_OFFSET or above.
         /// </summary>
         public const int SUCCESS = 0x00000000;
+        public const int R_OK = SUCCESS;
+        public const int RES_OK = SUCCESS;
+        /// <summary>
+        /// Named results for the callers that cast them to int or uint; the error names alias
+        /// the codes below.
+        /// </summary>
+        public enum Result
+        {
+            RESULT_OK = SUCCESS,
+            RESULT_SUCCESS = SUCCESS,
+            R_OK = SUCCESS,
+            R_UNKNOW = UNKNOWN_ERROR,
+            R_BL_WRITE_PROTECT = SYS_WRITE_PROTECTION,
+            R_NO_LOADER = FILES_EMPTY,
+        }
         /// <summary>
         /// Refers to ERROR_OFFSET before its declaration. This is legal because C# constants are
         /// resolved at compile time. The value is 0xF000000, the bottom of the error range, and it

@@ -29,9 +29,9 @@ namespace RenvaTix
 		protected override int InitAction ()
 		{
 			string tmpStr = m_obProgramFile.m_StrPath;
-			// Takes the text after the last backslash; a path with no backslash makes Substring
+			// Takes the text after the last directory separator; a path with none makes Substring
 			// throw, and this runs before the null check below.
-			string tmpFileName = tmpStr.Substring(tmpStr.LastIndexOf("\\")).Substring(1);
+			string tmpFileName = tmpStr.Substring(tmpStr.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
 			m_strName = (CInfoStringName.GetInfoString("Info_Operation_Verify") + "------(" + tmpFileName + ")");
 
 			base.InitAction();

@@ -1,0 +1,250 @@
+using System;
+using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using ElroNex;
+using RenvaTix;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The wizard pages FormFlashStatus, FormProgress and FormFlashMapping, created for real under
+    /// Xvfb against the board on its COM port, with their own button handlers raised.
+    /// </summary>
+    public class PagesTests
+    {
+        private const int BOARD_COM = 3;
+        private const uint FLASH = 0x08000000;
+        private const uint SECTOR = 2048;
+
+        [DllImport("ATBLLIB.dll")]
+        private static extern void STUB_Reset();
+
+        /// <summary>
+        /// Connects to a board in its start state as FormConnection does (open, handshake,
+        /// protection status, device). FormConnection closes every open COM port when it lists
+        /// them, so a FormMain is made before this.
+        /// </summary>
+        private static CCom OpenBoard()
+        {
+            STUB_Reset();
+            CComManager.SetInterfaceType((byte)CComManager.Interface_Type.COM);
+            CCom obCCom = new CCom(BOARD_COM, 0);
+            Assert.Equal(0, obCCom.Open());
+            Assert.Equal(0, obCCom.SetTimeOut(5000));
+            CBootLoader obBootLoader = obCCom.m_ObBootLoader;
+            Assert.Equal(0, obBootLoader.Connect());
+            bool bProtected;
+            Assert.Equal(0, obBootLoader.GetReadOutProtectiosStatus(out bProtected));
+            Assert.Equal(0, obBootLoader.InitDevice());
+            return obCCom;
+        }
+
+        /// <summary>
+        /// Runs the bootloader's current operation on this thread.
+        /// </summary>
+        private static void RunOperation(CBootLoader obBootLoader)
+        {
+            obBootLoader.m_ObOperation.SetSubOperation(true);
+            Assert.Equal(0, obBootLoader.m_ObOperation.Start());
+        }
+
+        private static void Fill(CBootLoader obBootLoader, int iSector, byte value)
+        {
+            byte[] data = new byte[SECTOR];
+            for (int i = 0; i < data.Length; i++)
+            {
+                data[i] = value;
+            }
+            Assert.Equal(0, ATBLLIB.ATBL_DNLOAD(obBootLoader.m_hHandle, FLASH + (uint)iSector * SECTOR, data, SECTOR, 0));
+        }
+
+        private static byte FirstByte(CBootLoader obBootLoader, int iSector)
+        {
+            IntPtr p = Marshal.AllocHGlobal(1);
+            Assert.Equal(0, ATBLLIB.ATBL_UPLOAD(obBootLoader.m_hHandle, FLASH + (uint)iSector * SECTOR, p, 1));
+            byte b = Marshal.ReadByte(p);
+            Marshal.FreeHGlobal(p);
+            return b;
+        }
+
+        private static T Get<T>(object ob, string strName)
+        {
+            return (T)ob.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ob);
+        }
+
+        private static void Raise(object ob, string strHandler)
+        {
+            ob.GetType().GetMethod(strHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ob, new object[] { ob, EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Pumps the UI thread until the condition holds or ten seconds pass.
+        /// </summary>
+        private static void PumpUntil(Func<bool> condition)
+        {
+            Stopwatch stw = Stopwatch.StartNew();
+            while (!condition() && stw.ElapsedMilliseconds < 10000)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.True(condition());
+        }
+
+        /// <summary>
+        /// Answers the next message box the page shows with the given button.
+        /// </summary>
+        private static Timer AnswerMessageBox(DialogResult result)
+        {
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        timer.Stop();
+                        f.DialogResult = result;
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static string Info(string strName)
+        {
+            return CInfoStringName.GetInfoString(strName);
+        }
+
+        [Fact]
+        public void FlashStatus_ReadableFlash_NextOpensDeviceInfo()
+        {
+            FormMain obMainForm = new FormMain();
+            CCom obCCom = OpenBoard();
+            obMainForm.SetSelectedCom(obCCom);
+
+            obMainForm.SetChildForm(FormMain.ChildFormType.FLASHSTATUS);
+            FormFlashStatus obPage = Get<Form>(obMainForm, "m_obChildForm") as FormFlashStatus;
+
+            Assert.Equal(Info(CInfoStringName.Info_FlashStatus_RDP_Readable), Get<Label>(obPage, "labelStatus").Text);
+            Assert.False(Get<Button>(obPage, "buttonUnProtect").Enabled);
+            Raise(obPage, "buttonNext_Click");
+            Assert.IsType<FormDeviceInfo>(Get<Form>(obMainForm, "m_obChildForm"));
+            Assert.Equal("0242", obCCom.m_ObBootLoader.m_ObDevice.m_StrPID);
+            obMainForm.SetChildForm(FormMain.ChildFormType.NONE);
+        }
+
+        [Fact]
+        public void FlashStatus_ReadProtectedBoard_ProtectionRemovedOnRequest()
+        {
+            CCom obCCom = OpenBoard();
+            CBootLoader obBootLoader = obCCom.m_ObBootLoader;
+            Fill(obBootLoader, 0, 0x5A);
+            obBootLoader.ReadoutProtect(1);
+            RunOperation(obBootLoader);
+
+            FormFlashStatus obPage = new FormFlashStatus(null, obCCom);
+            Assert.Equal(Info(CInfoStringName.Info_FlashStatus_RDP_Warning), Get<Label>(obPage, "labelStatus").Text);
+            Assert.True(Get<Button>(obPage, "buttonUnProtect").Enabled);
+
+            AnswerMessageBox(DialogResult.Yes);
+            Raise(obPage, "buttonUnProtect_Click");
+
+            Assert.Equal(Info(CInfoStringName.Info_FlashStatus_RDP_Readable) + "\r\n" + Info(CInfoStringName.Info_FlashStatus_RDUP_Success), Get<Label>(obPage, "labelStatus").Text);
+            Assert.False(Get<Button>(obPage, "buttonUnProtect").Enabled);
+            // Removing the protection erased the flash.
+            Assert.Equal(0xFF, FirstByte(obBootLoader, 0));
+            obPage.Dispose();
+        }
+
+        [Fact]
+        public void Progress_RunsEraseToDone()
+        {
+            CCom obCCom = OpenBoard();
+            CBootLoader obBootLoader = obCCom.m_ObBootLoader;
+            Fill(obBootLoader, 3, 0x11);
+            Fill(obBootLoader, 4, 0x22);
+            obBootLoader.EraseFlash(new int[] { 3 });
+
+            FormProgress obPage = new FormProgress(null, obCCom);
+            obPage.Show();
+            PumpUntil(() => Get<Button>(obPage, "buttonBack").Enabled);
+
+            Assert.EndsWith(Info(CInfoStringName.Info_Erase_Operation_Success), Get<TextBox>(obPage, "textBoxInfo").Text);
+            Assert.Equal(Info(CInfoStringName.Info_Operation_Erase), Get<Label>(obPage, "labelOperation").Text);
+            Assert.Equal(100, Get<ProgressBar>(obPage, "progressBarOperation").Value);
+            Assert.False(Get<Button>(obPage, "buttonCancel").Enabled);
+            Assert.Equal(0xFF, FirstByte(obBootLoader, 3));
+            Assert.Equal(0x22, FirstByte(obBootLoader, 4));
+            obPage.Dispose();
+        }
+
+        [Fact]
+        public void Progress_CancelStopsRunningOperation()
+        {
+            CCom obCCom = OpenBoard();
+            CBootLoader obBootLoader = obCCom.m_ObBootLoader;
+            Fill(obBootLoader, 7, 0x33);
+            obBootLoader.EraseFlash(new int[] { 5, 6, 7 });
+
+            // Without a window handle the operation's first report waits, so Cancel comes while it
+            // runs.
+            FormProgress obPage = new FormProgress(null, obCCom);
+            Assert.True(Get<Button>(obPage, "buttonCancel").Enabled);
+            Raise(obPage, "buttonCancel_Click");
+            obPage.Show();
+            PumpUntil(() => Get<Button>(obPage, "buttonBack").Enabled);
+
+            Assert.EndsWith(Info(CInfoStringName.Info_Progress_Operation_Cancel), Get<TextBox>(obPage, "textBoxInfo").Text);
+            Assert.Equal(0x33, FirstByte(obBootLoader, 7));
+            obPage.Dispose();
+        }
+
+        [Fact]
+        public void FlashMapping_OkSetsOwnersSectors()
+        {
+            FormMain obMainForm = new FormMain();
+            obMainForm.SetChildForm(FormMain.ChildFormType.NONE);
+            CCom obCCom = OpenBoard();
+            obMainForm.SetSelectedCom(obCCom);
+            FormOperation obOwner = new FormOperation(obMainForm, obCCom);
+
+            FormFlashMapping obDialog = new FormFlashMapping(obCCom.m_ObBootLoader, FormFlashMapping.FormType.UPLOAD, 0, 0, 0, 0);
+            obDialog.Owner = obOwner;
+            MapingList obList = Get<MapingList>(obDialog, "mapingListFlash");
+            Assert.Equal(128, obList.GetItemsNum());
+            obList.Check(new int[] { 2, 9 }, true);
+            Raise(obDialog, "buttonOK_Click");
+
+            Assert.Equal(new int[] { 2, 9 }, obOwner.m_AUploadSectorIndexs);
+            Assert.Equal(DialogResult.OK, obDialog.DialogResult);
+        }
+
+        [Fact]
+        public void FlashMapping_EraseRefusesSectorsOfEnabledSlib()
+        {
+            FormMain obMainForm = new FormMain();
+            obMainForm.SetChildForm(FormMain.ChildFormType.NONE);
+            CCom obCCom = OpenBoard();
+            obMainForm.SetSelectedCom(obCCom);
+            FormOperation obOwner = new FormOperation(obMainForm, obCCom);
+
+            // SLIB on over pages 4 to 6.
+            FormFlashMapping obDialog = new FormFlashMapping(obCCom.m_ObBootLoader, FormFlashMapping.FormType.ERASE, 4, 6, 6, 1);
+            obDialog.Owner = obOwner;
+            MapingList obList = Get<MapingList>(obDialog, "mapingListFlash");
+            obList.Check(new int[] { 3, 6 }, true);
+            AnswerMessageBox(DialogResult.OK);
+            Raise(obDialog, "buttonOK_Click");
+
+            Assert.Null(obOwner.m_AEraseSectorIndexs);
+            Assert.NotEqual(DialogResult.OK, obDialog.DialogResult);
+        }
+    }
+}
