@@ -4,7 +4,8 @@
    COptionByte's order (read raw at 0x1FFFF800 as value/complement pairs), read-out protection
    (RDP byte 0xA5 off, 0xCC level 2, anything else level 1), write protection (WRP0-3, one bit per
    4 sectors, a cleared bit protects), a security library (SLIB, enforced from the next reset) and
-   bank 3 (external SPI flash at 0x08400000 in 4 KB pages, indices from 0x8000).
+   bank 3 (external SPI flash at 0x08400000 in 4 KB pages, indices from 0x8000). The flash is also
+   readable from address 0 (boot alias).
    Its bootloader answers on one COM port (env STUB_BOARD_COM, default 3; interface type 0) and,
    while in DFU mode (env STUB_BOARD_DFU=1 starts it so, default 0), as USB DFU device 0 (interface
    type 2). Only the entry points the program calls, with ATBLLIB.cs's parameter layouts and codes.
@@ -166,9 +167,11 @@ bool write_protected(const Board &b, int sector)
     return b.slib_locked && sector >= b.slib_start && sector <= b.slib_end;
 }
 
-// One byte as a read command sees it, -1 where nothing answers (or SLIB code pages).
+// One byte as a read command sees it, -1 where nothing answers (or SLIB code pages). From 0 the
+// flash is aliased: the board boots from flash, and its firmware enters the bootloader itself.
 int read_byte(Board &b, uint32_t a)
 {
+    if (a < FLASH_SIZE) a += FLASH_BASE;
     if (uint8_t *c = cell(b, a)) {
         int s = sector_of(b, a);
         if (b.slib_locked && s >= b.slib_start && s < b.slib_data) return -1;

@@ -271,7 +271,7 @@ int32_t WriteFile(void *hFile, const uint8_t *buffer, uint32_t toWrite, uint32_t
     std::lock_guard<std::mutex> lock(mtx);
     *written = 0;
     Handle *h = get_handle(hFile);
-    if (!h || !h->attached || toWrite != REPORT_LEN || buffer[0] != 0)
+    if (!h || !h->attached || stub_board_in_dfu() || toWrite != REPORT_LEN || buffer[0] != 0)
         return 0;
     kb_frame(buffer + 1);
     *written = toWrite;

@@ -24,10 +24,12 @@ namespace Tests
 
         /// <summary>
         /// The board back at its start state, in DFU mode or not (the STUB_BOARD_DFU setting),
-        /// and the library on COM ports.
+        /// and the library on COM ports. The operations take their names from the program's
+        /// strings, which FormConnection sets up.
         /// </summary>
         public static void Reset(bool bDfu = false)
         {
+            CInfoStringName.SetResource("ElroNex.MainResource", typeof(ElroNex.MainResource));
             string strOld = Environment.GetEnvironmentVariable("STUB_BOARD_DFU");
             Environment.SetEnvironmentVariable("STUB_BOARD_DFU", bDfu ? "1" : "0");
             STUB_Reset();

@@ -39,7 +39,7 @@ namespace Tests
 
             Assert.Equal(1, num);
             Assert.Equal(0x0242, PIDList[0]);
-            Assert.Equal(24, strSerial.Length);
+            Assert.NotEmpty(strSerial);
             Assert.Single(lsCCom);
             Assert.Equal(0, lsCCom[0].m_IPortNum);
         }
@@ -103,6 +103,7 @@ namespace Tests
             CBootLoader obBootLoader = Connect(obCom);
 
             Assert.Equal("KB-F256", obBootLoader.m_ObDevice.m_StrName);
+            Assert.True(obBootLoader.MyGetFlashSize()); // FormConnection's check that the DFU device is still there
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ElroNex;
 using RenvaTix;
@@ -15,59 +14,30 @@ namespace Tests
     /// </summary>
     public class PagesTests
     {
-        private const int BOARD_COM = 3;
-        private const uint FLASH = 0x08000000;
-        private const uint SECTOR = 2048;
-
-        [DllImport("ATBLLIB.dll")]
-        private static extern void STUB_Reset();
-
         /// <summary>
-        /// Connects to a board in its start state as FormConnection does (open, handshake,
-        /// protection status, device). FormConnection closes every open COM port when it lists
-        /// them, so a FormMain is made before this.
+        /// The board at its start, connected as FormConnection does. FormConnection closes every
+        /// open COM port when it lists them, so a FormMain is made before this.
         /// </summary>
         private static CCom OpenBoard()
         {
-            STUB_Reset();
-            CComManager.SetInterfaceType((byte)CComManager.Interface_Type.COM);
-            CCom obCCom = new CCom(BOARD_COM, 0);
-            Assert.Equal(0, obCCom.Open());
-            Assert.Equal(0, obCCom.SetTimeOut(5000));
-            CBootLoader obBootLoader = obCCom.m_ObBootLoader;
-            Assert.Equal(0, obBootLoader.Connect());
-            bool bProtected;
-            Assert.Equal(0, obBootLoader.GetReadOutProtectiosStatus(out bProtected));
-            Assert.Equal(0, obBootLoader.InitDevice());
+            CCom obCCom = BoardTestHelper.OpenCom();
+            BoardTestHelper.Connect(obCCom);
             return obCCom;
-        }
-
-        /// <summary>
-        /// Runs the bootloader's current operation on this thread.
-        /// </summary>
-        private static void RunOperation(CBootLoader obBootLoader)
-        {
-            obBootLoader.m_ObOperation.SetSubOperation(true);
-            Assert.Equal(0, obBootLoader.m_ObOperation.Start());
         }
 
         private static void Fill(CBootLoader obBootLoader, int iSector, byte value)
         {
-            byte[] data = new byte[SECTOR];
+            byte[] data = new byte[BoardTestHelper.SECTOR];
             for (int i = 0; i < data.Length; i++)
             {
                 data[i] = value;
             }
-            Assert.Equal(0, ATBLLIB.ATBL_DNLOAD(obBootLoader.m_hHandle, FLASH + (uint)iSector * SECTOR, data, SECTOR, 0));
+            BoardTestHelper.Write(obBootLoader, BoardTestHelper.FLASH + (uint)(iSector * BoardTestHelper.SECTOR), data);
         }
 
         private static byte FirstByte(CBootLoader obBootLoader, int iSector)
         {
-            IntPtr p = Marshal.AllocHGlobal(1);
-            Assert.Equal(0, ATBLLIB.ATBL_UPLOAD(obBootLoader.m_hHandle, FLASH + (uint)iSector * SECTOR, p, 1));
-            byte b = Marshal.ReadByte(p);
-            Marshal.FreeHGlobal(p);
-            return b;
+            return BoardTestHelper.Read(obBootLoader, BoardTestHelper.FLASH + (uint)(iSector * BoardTestHelper.SECTOR), 1)[0];
         }
 
         private static T Get<T>(object ob, string strName)
@@ -147,7 +117,7 @@ namespace Tests
             CBootLoader obBootLoader = obCCom.m_ObBootLoader;
             Fill(obBootLoader, 0, 0x5A);
             obBootLoader.ReadoutProtect(1);
-            RunOperation(obBootLoader);
+            BoardTestHelper.AssertDone(obBootLoader);
 
             FormFlashStatus obPage = new FormFlashStatus(null, obCCom);
             Assert.Equal(Info(CInfoStringName.Info_FlashStatus_RDP_Warning), Get<Label>(obPage, "labelStatus").Text);
