@@ -62,8 +62,6 @@ struct Board {
     int board_com;
     Port com[256];
     bool dfu_open;
-    uint32_t timeout;
-    uint8_t packet_size, dtr, rts;
 };
 
 std::atomic<int> g_in_dfu(0);
@@ -97,9 +95,6 @@ void reset_board(Board &b)
     b.board_com = env_int("STUB_BOARD_COM", 3);
     memset(b.com, 0, sizeof b.com);
     b.dfu_open = false;
-    b.timeout = 0;
-    b.packet_size = 0;
-    b.dtr = b.rts = 0;
     g_in_dfu = env_int("STUB_BOARD_DFU", 0) ? 1 : 0;
 }
 
@@ -329,36 +324,34 @@ int32_t Interface_is_Open(void *hCOM)
     return check_link(hCOM, false) == SUCCESS ? 1 : 0;
 }
 
+// Settings of the link itself (time-out, packet size, modem lines): the board only needs the
+// link to be open; its memory answers at once and in any packet size.
 uint8_t SetTimeOut(void *hCOM, uint32_t vms)
 {
     std::lock_guard<std::recursive_mutex> guard(lock());
-    uint8_t r = check_link(hCOM, false);
-    if (r == SUCCESS) B().timeout = vms;
-    return r;
+    (void)vms;
+    return check_link(hCOM, false);
 }
 
 uint8_t SetPaketSize(void *hCOM, uint8_t WORD)
 {
     std::lock_guard<std::recursive_mutex> guard(lock());
-    uint8_t r = check_link(hCOM, false);
-    if (r == SUCCESS) B().packet_size = WORD;
-    return r;
+    (void)WORD;
+    return check_link(hCOM, false);
 }
 
 uint8_t ATBL_SetRts(void *hCOM, uint8_t Val)
 {
     std::lock_guard<std::recursive_mutex> guard(lock());
-    uint8_t r = check_link(hCOM, false);
-    if (r == SUCCESS) B().rts = Val;
-    return r;
+    (void)Val;
+    return check_link(hCOM, false);
 }
 
 uint8_t ATBL_SetDtr(void *hCOM, uint8_t Val)
 {
     std::lock_guard<std::recursive_mutex> guard(lock());
-    uint8_t r = check_link(hCOM, false);
-    if (r == SUCCESS) B().dtr = Val;
-    return r;
+    (void)Val;
+    return check_link(hCOM, false);
 }
 
 // The UART bootloader only synchronises on 8 data bits with even parity.

@@ -93,6 +93,18 @@ namespace Tests
         }
 
         [Fact]
+        public void Connection_NextConnectsAndOpensFlashStatus()
+        {
+            BoardTestHelper.Reset();
+            FormMain obMainForm = new FormMain();
+
+            Raise(Get<Form>(obMainForm, "m_obChildForm"), "buttonNext_Click");
+
+            Assert.IsType<FormFlashStatus>(Get<Form>(obMainForm, "m_obChildForm"));
+            obMainForm.SetChildForm(FormMain.ChildFormType.NONE);
+        }
+
+        [Fact]
         public void FlashStatus_ReadableFlash_NextOpensDeviceInfo()
         {
             FormMain obMainForm = new FormMain();

@@ -1133,7 +1133,7 @@ namespace ElroNex
             {
                 m_DownloadFilterIndex = openFileDialog.FilterIndex;
                 string FilePath = openFileDialog.FileName;
-                string strFileName = FilePath.Substring(FilePath.LastIndexOf("\\")).Substring(1);
+                string strFileName = FilePath.Substring(FilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
                 string TempLower = strFileName.ToUpper();
                 SFileInfo newFileInfo = new SFileInfo();
                 newFileInfo.FilePath = FilePath;
@@ -1292,7 +1292,7 @@ namespace ElroNex
                             {
                                 //获取文件名信息
                                 string filePath = listFileInfo[i].FilePath;
-                                string strName = filePath.Substring(filePath.LastIndexOf("\\"));
+                                string strName = filePath.Substring(filePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
                                 fileName = strName.Substring(1);
                                 return 0;
                             }
@@ -1841,7 +1841,7 @@ namespace ElroNex
                 for (int i = 0; i < tempFilePath.Count; i++)
                 {
                     string FilePath = tempFilePath[i];
-                    string strFileName = FilePath.Substring(FilePath.LastIndexOf("\\")).Substring(1);
+                    string strFileName = FilePath.Substring(FilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
                     string TempLower = strFileName.ToUpper();
 
                     SFileInfo newFileInfo = new SFileInfo();
@@ -2642,7 +2642,7 @@ namespace ElroNex
 
                 m_DownloadFilterIndex = openFileDialog.FilterIndex;
                 string FilePath = openFileDialog.FileName;
-                string strFileName = FilePath.Substring(FilePath.LastIndexOf("\\")).Substring(1);
+                string strFileName = FilePath.Substring(FilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
                 string TempLower = strFileName.ToUpper();
                 SFileInfo newFileInfo = new SFileInfo();
                 newFileInfo.FilePath = FilePath;

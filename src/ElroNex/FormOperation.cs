@@ -3047,7 +3047,7 @@ namespace ElroNex
                 string filePath = ofd.FileName;
                 // The text after the last backslash is the file name. It is stored as
                 // LoadFileType, and its type is judged by its last 3 or 4 characters.
-                string fileType = filePath.Substring(filePath.LastIndexOf("\\")).Substring(1);
+                string fileType = filePath.Substring(filePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
 
 
                 string fileTypeToUpper = fileType.ToUpper();
@@ -3399,7 +3399,7 @@ namespace ElroNex
                             if (OldFileIndexs[m] == NewFileIndexs[n])
                             {
                                 string tempFilePath = listFileInfo[i].FilePath;
-                                string tempFileType = tempFilePath.Substring(tempFilePath.LastIndexOf("\\"));
+                                string tempFileType = tempFilePath.Substring(tempFilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
                                 fileName = tempFileType.Substring(1);
                                 return 0;
                             }
@@ -3437,7 +3437,7 @@ namespace ElroNex
             {
                 string filePath = listFilePath[i];
 
-                string fileType = filePath.Substring(filePath.LastIndexOf("\\")).Substring(1);
+                string fileType = filePath.Substring(filePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
                 string fileTypeToUppper = fileType.ToUpper();
                 SFileInfo tempFileInfo;
                 tempFileInfo = default(SFileInfo);

@@ -402,7 +402,7 @@ namespace ElroNex
             addr[0] = 0;
             addr[1] = 0x80;
 
-            if (ATBLLIB.ATBL_ERASE(m_obBootLoader.m_hHandle, 2, addr, 0) != 0)
+            if (ATBLLIB.ATBL_ERASE(m_obBootLoader.m_hHandle, 1, addr, 0) != 0)
             {
                 return false;
             }
