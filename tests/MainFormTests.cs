@@ -5,6 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using ElroNex;
 using Xunit;
+using static Tests.UiTestHelper;
 
 namespace Tests
 {
@@ -42,33 +43,6 @@ namespace Tests
                 Stop(form);
                 SysPara.AutoDFUModeSwitch = true;
             }
-        }
-
-        private static void Pump(System.Func<bool> done, int iTimeout)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!done() && sw.ElapsedMilliseconds < iTimeout)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-        }
-
-        /// <summary>
-        /// FormMain's two loops run until the process ends, and closing the form ends the process:
-        /// stop the loops and the keyboard link instead.
-        /// </summary>
-        private static void Stop(FormMain form)
-        {
-            foreach (string strName in new[] { "heartbeatThread", "sendCommandThread" })
-            {
-                ((Thread)typeof(FormMain).GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form))?.Abort();
-            }
-            // Lets a reply still on its way reach the window before the link closes.
-            Pump(() => false, 200);
-            ((HidDevice.Hid)typeof(FormMain).GetField("keyBoard", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).CloseDevice();
-            form.Dispose();
-            SysPara.connectFlag = false;
         }
     }
 }

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ElroNex;
 using RenvaTix;
 using Xunit;
+using static Tests.UiTestHelper;
 
 namespace Tests
 {
@@ -38,58 +39,6 @@ namespace Tests
         private static byte FirstByte(CBootLoader obBootLoader, int iSector)
         {
             return BoardTestHelper.Read(obBootLoader, BoardTestHelper.FLASH + (uint)(iSector * BoardTestHelper.SECTOR), 1)[0];
-        }
-
-        private static T Get<T>(object ob, string strName)
-        {
-            return (T)ob.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ob);
-        }
-
-        private static void Raise(object ob, string strHandler)
-        {
-            ob.GetType().GetMethod(strHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ob, new object[] { ob, EventArgs.Empty });
-        }
-
-        /// <summary>
-        /// Pumps the UI thread until the condition holds or ten seconds pass.
-        /// </summary>
-        private static void PumpUntil(Func<bool> condition)
-        {
-            Stopwatch stw = Stopwatch.StartNew();
-            while (!condition() && stw.ElapsedMilliseconds < 10000)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-            }
-            Assert.True(condition());
-        }
-
-        /// <summary>
-        /// Answers the next message box the page shows with the given button.
-        /// </summary>
-        private static Timer AnswerMessageBox(DialogResult result)
-        {
-            Timer timer = new Timer();
-            timer.Interval = 100;
-            timer.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms)
-                {
-                    if (f.GetType().Name == "MessageBoxForm")
-                    {
-                        timer.Stop();
-                        f.DialogResult = result;
-                        return;
-                    }
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
-        private static string Info(string strName)
-        {
-            return CInfoStringName.GetInfoString(strName);
         }
 
         [Fact]
