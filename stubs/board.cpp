@@ -4,8 +4,10 @@
    COptionByte's order (read raw at 0x1FFFF800 as value/complement pairs), read-out protection
    (RDP byte 0xA5 off, 0xCC level 2, anything else level 1), write protection (WRP0-3, one bit per
    4 sectors, a cleared bit protects), a security library (SLIB, enforced from the next reset) and
-   bank 3 (external SPI flash at 0x08400000 in 4 KB pages, indices from 0x8000). The flash is also
-   readable from address 0 (boot alias).
+   bank 3 (external SPI flash at 0x08400000 in 4 KB pages, indices from 0x8000; the flash chip on
+   the SPIM answers only when bank 3 is enabled with its type, env STUB_BOARD_SPIM_TYPE, default
+   0x91 (quad SPI; 0x90 plain SPI, 0 none fitted): otherwise writes are lost and it reads as 0xFF).
+   The flash is also readable from address 0 (boot alias).
    Its bootloader answers on one COM port (env STUB_BOARD_COM, default 3; interface type 0) and,
    while in DFU mode (env STUB_BOARD_DFU=1 starts it so, default 0), as USB DFU device 0 (interface
    type 2). Only the entry points the program calls, with ATBLLIB.cs's parameter layouts and codes.
@@ -51,7 +53,7 @@ struct Board {
     uint8_t flash[FLASH_SIZE];
     uint8_t ob[OB_COUNT];
     std::vector<uint8_t> bank3; // empty until bank 3 is enabled
-    uint8_t bank3_type, spim_remap;
+    uint8_t bank3_type, spim_remap, spim_chip;
     uint32_t bank3_da;
     bool slib_on, slib_locked; // locked: enforced, from the first reset after enabling
     uint32_t slib_password;
@@ -75,7 +77,7 @@ std::recursive_mutex &lock()
 int env_int(const char *name, int def)
 {
     const char *v = getenv(name);
-    return (v && *v) ? atoi(v) : def;
+    return (v && *v) ? (int)strtol(v, nullptr, 0) : def;
 }
 
 void reset_board(Board &b)
@@ -85,6 +87,7 @@ void reset_board(Board &b)
     b.ob[0] = RDP_OFF;
     b.bank3.clear();
     b.bank3_type = b.spim_remap = 0;
+    b.spim_chip = (uint8_t)env_int("STUB_BOARD_SPIM_TYPE", 0x91);
     b.bank3_da = 0;
     b.slib_on = b.slib_locked = false;
     b.slib_password = 0;
@@ -169,6 +172,7 @@ int read_byte(Board &b, uint32_t a)
     if (a < FLASH_SIZE) a += FLASH_BASE;
     if (uint8_t *c = cell(b, a)) {
         int s = sector_of(b, a);
+        if (s >= (int)BANK3_INDEX && b.bank3_type != b.spim_chip) return 0xFF;
         if (b.slib_locked && s >= b.slib_start && s < b.slib_data) return -1;
         return *c;
     }
@@ -440,6 +444,7 @@ uint8_t ATBL_DNLOAD(void *hCOM, uint32_t Address, const uint8_t *pData, uint32_t
     for (uint32_t i = 0; i < Length; i++) {
         if (write_protected(b, sector_of(b, Address + i))) return CMD_NOT_ALLOWED;
     }
+    if (sector_of(b, Address) >= (int)BANK3_INDEX && b.bank3_type != b.spim_chip) return SUCCESS;
     for (uint32_t i = 0; i < Length; i++) *cell(b, Address + i) &= pData[i];
     return SUCCESS;
 }

@@ -193,7 +193,7 @@ namespace Tests
             CEnBank3.CParameters obParameters = new CEnBank3.CParameters();
             obParameters.m_bNeedRemap = true;
             obParameters.m_bRemapFlag = true;
-            obParameters.m_bFlashType = 0x90;
+            obParameters.m_bFlashType = 0x91;
             obParameters.m_uiFlashSize = 1024;
 
             obBootLoader.EnableBank3Func(obParameters);

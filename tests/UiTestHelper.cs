@@ -62,6 +62,104 @@ namespace Tests
             return timer;
         }
 
+        /// <summary>
+        /// Answers every message box shown until the timer is stopped with the given button, and
+        /// adds each box's text to texts.
+        /// </summary>
+        public static System.Windows.Forms.Timer AnswerMessageBoxes(DialogResult result, System.Collections.Generic.List<string> texts)
+        {
+            System.Collections.Generic.HashSet<Form> answered = new System.Collections.Generic.HashSet<Form>();
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f.GetType().Name == "MessageBoxForm" && answered.Add(f))
+                    {
+                        texts.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                        f.DialogResult = result;
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>
+        /// Runs act on the next dialog of type T once it is shown (ShowDialog blocks the caller).
+        /// </summary>
+        public static System.Windows.Forms.Timer WhenShown<T>(Action<T> act) where T : Form
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f is T && f.Visible)
+                    {
+                        timer.Stop();
+                        act((T)f);
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>
+        /// Answers the next open or save file dialog with strPath, as typed into its file name box.
+        /// </summary>
+        public static System.Windows.Forms.Timer AnswerFileDialog(string strPath)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f.Visible && f.AcceptButton is Button)
+                    {
+                        foreach (Control c in Controls(f))
+                        {
+                            if (c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
+                            {
+                                timer.Stop();
+                                c.Text = strPath;
+                                ((Button)f.AcceptButton).PerformClick();
+                                return;
+                            }
+                        }
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control child in Controls(c))
+                {
+                    yield return child;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Raises a private mouse handler (MouseClick, MouseDown) as a left click does.
+        /// </summary>
+        public static void RaiseMouse(object ob, string strHandler)
+        {
+            ob.GetType().GetMethod(strHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ob, new object[] { ob, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+        }
+
         public static string Info(string strName)
         {
             return CInfoStringName.GetInfoString(strName);

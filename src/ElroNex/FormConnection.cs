@@ -2180,7 +2180,8 @@ namespace ElroNex
 
                 m_obOperation.Start();
 
-                stw.Start();
+                // The page stays for the next upgrade, so each one times itself from zero.
+                stw.Restart();
                 this.timerOperation.Start();
 
                 updateFlag = true;

@@ -304,7 +304,9 @@ namespace ElroNex
                                 if (keyBoard.SendBytes(buf) == 0)
                                 {
                                     count = 0;
-                                    timer1.Enabled = true;
+                                    // A Forms timer ticks only on the UI thread. A reply that came
+                                    // first has already cleared commFlag, so the timer stays off.
+                                    this.Invoke(new Action(() => timer1.Enabled = SysPara.commFlag));
                                 }
                                 else
                                 {

@@ -423,7 +423,7 @@ namespace ElroNex
             }
 
             string tempFilePath = filePath;
-            string[] SubFilePath = tempFilePath.Split('\\');
+            string[] SubFilePath = tempFilePath.Split(System.IO.Path.DirectorySeparatorChar);
             // SubIndex 2 selects the segment just before the file name, and each pass moves one
             // segment further left. When it reaches the segment count, every directory after the
             // first has been replaced.
@@ -456,7 +456,7 @@ namespace ElroNex
                     }
                     else
                     {
-                        tempFilePath = tempFilePath + SubFilePath[i] + '\\';
+                        tempFilePath = tempFilePath + SubFilePath[i] + System.IO.Path.DirectorySeparatorChar;
                     }
                 }
 

@@ -118,7 +118,9 @@ namespace ElroNex
 
                 COperation.CInitInfo Info = ob as COperation.CInitInfo;
 
-                this.BeginInvoke(ReportInitInfoAction, Info);
+                // The operation reuses one CInitInfo for each file it moves on to, so the page
+                // shows it before the operation goes on.
+                this.Invoke(ReportInitInfoAction, Info);
             }
             else if (Type == COperation.InfoType.ACTION)
             {

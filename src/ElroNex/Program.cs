@@ -62,6 +62,13 @@ namespace ElroNex
             // Same-named processes started from a different executable path are not treated as
             // running instances.
             Process[] processes = Process.GetProcessesByName(current.ProcessName);
+            // Under Mono every copy runs as the runtime's process (its main module), and the
+            // program's own file is mapped into the copies that run it.
+            bool bMono = Type.GetType("Mono.Runtime") != null;
+            if (bMono)
+            {
+                processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(current.MainModule.FileName));
+            }
 
             //遍历与当前进程名称相同的进程列表 
             foreach (Process process in processes)
@@ -70,7 +77,8 @@ namespace ElroNex
                 if (process.Id != current.Id)
                 {
                     //保证要打开的进程同已经存在的进程来自同一文件路径
-                    if (process.MainModule.FileName == current.MainModule.FileName)
+                    if (process.MainModule.FileName == current.MainModule.FileName &&
+                        (!bMono || File.ReadAllText("/proc/" + process.Id + "/maps").Contains(Assembly.GetExecutingAssembly().Location)))
                     {
                         //返回已经存在的进程
                         return process;

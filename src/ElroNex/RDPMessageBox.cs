@@ -27,8 +27,7 @@ namespace ElroNex
         // Whether to show this prompt, not selected to display
         private void checkBox_showagain_CheckedChanged(object sender, EventArgs e)
         {
-            // Any change of the box clears the flag, and nothing here sets it back.
-            m_showAgainFlag = false;
+            m_showAgainFlag = !checkBox_showagain.Checked;
         }
     }
 }
