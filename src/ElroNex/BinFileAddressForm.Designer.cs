@@ -17,6 +17,7 @@ namespace ElroNex
 
         private void InitializeComponent()
         {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BinFileAddressForm));
             this.labelAddr = new System.Windows.Forms.Label();
             this.textBoxAddr = new System.Windows.Forms.TextBox();
             this.buttonOK = new System.Windows.Forms.Button();
@@ -30,7 +31,7 @@ namespace ElroNex
             this.labelAddr.Name = "labelAddr";
             this.labelAddr.Size = new System.Drawing.Size(125, 12);
             this.labelAddr.TabIndex = 0;
-            this.labelAddr.Text = "Start address (hex): 0x";
+            resources.ApplyResources(this.labelAddr, "labelAddr");
             // 
             // textBoxAddr
             // 
@@ -46,7 +47,7 @@ namespace ElroNex
             this.buttonOK.Name = "buttonOK";
             this.buttonOK.Size = new System.Drawing.Size(75, 23);
             this.buttonOK.TabIndex = 2;
-            this.buttonOK.Text = "OK";
+            resources.ApplyResources(this.buttonOK, "buttonOK");
             this.buttonOK.UseVisualStyleBackColor = true;
             this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
             // 
@@ -57,7 +58,7 @@ namespace ElroNex
             this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.Size = new System.Drawing.Size(75, 23);
             this.buttonCancel.TabIndex = 3;
-            this.buttonCancel.Text = "Cancel";
+            resources.ApplyResources(this.buttonCancel, "buttonCancel");
             this.buttonCancel.UseVisualStyleBackColor = true;
             // 
             // BinFileAddressForm
@@ -77,7 +78,7 @@ namespace ElroNex
             this.Name = "BinFileAddressForm";
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-            this.Text = "BIN File Start Address";
+            resources.ApplyResources(this, "$this");
             this.ResumeLayout(false);
             this.PerformLayout();
 

@@ -17,6 +17,7 @@ namespace ElroNex
 
         private void InitializeComponent()
         {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormAutoDetectName));
             this.labelName = new System.Windows.Forms.Label();
             this.textBoxName = new System.Windows.Forms.TextBox();
             this.buttonOK = new System.Windows.Forms.Button();
@@ -30,7 +31,7 @@ namespace ElroNex
             this.labelName.Name = "labelName";
             this.labelName.Size = new System.Drawing.Size(35, 12);
             this.labelName.TabIndex = 0;
-            this.labelName.Text = "Name:";
+            resources.ApplyResources(this.labelName, "labelName");
             // 
             // textBoxName
             // 
@@ -45,7 +46,7 @@ namespace ElroNex
             this.buttonOK.Name = "buttonOK";
             this.buttonOK.Size = new System.Drawing.Size(75, 23);
             this.buttonOK.TabIndex = 2;
-            this.buttonOK.Text = "OK";
+            resources.ApplyResources(this.buttonOK, "buttonOK");
             this.buttonOK.UseVisualStyleBackColor = true;
             this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
             // 
@@ -56,7 +57,7 @@ namespace ElroNex
             this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.Size = new System.Drawing.Size(75, 23);
             this.buttonCancel.TabIndex = 3;
-            this.buttonCancel.Text = "Cancel";
+            resources.ApplyResources(this.buttonCancel, "buttonCancel");
             this.buttonCancel.UseVisualStyleBackColor = true;
             // 
             // FormAutoDetectName
@@ -76,7 +77,7 @@ namespace ElroNex
             this.Name = "FormAutoDetectName";
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-            this.Text = "Flash Type Name";
+            resources.ApplyResources(this, "$this");
             this.ResumeLayout(false);
             this.PerformLayout();
 

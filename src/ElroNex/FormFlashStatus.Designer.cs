@@ -17,6 +17,7 @@ namespace ElroNex
 
         private void InitializeComponent()
         {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormFlashStatus));
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.labelStatus = new System.Windows.Forms.Label();
             this.buttonUnProtect = new System.Windows.Forms.Button();
@@ -35,7 +36,7 @@ namespace ElroNex
             this.groupBox1.Size = new System.Drawing.Size(600, 160);
             this.groupBox1.TabIndex = 0;
             this.groupBox1.TabStop = false;
-            this.groupBox1.Text = "Flash status";
+            resources.ApplyResources(this.groupBox1, "groupBox1");
             // 
             // labelStatus
             // 
@@ -59,7 +60,7 @@ namespace ElroNex
             this.buttonBack.Name = "buttonBack";
             this.buttonBack.Size = new System.Drawing.Size(100, 30);
             this.buttonBack.TabIndex = 1;
-            this.buttonBack.Text = "< Back";
+            resources.ApplyResources(this.buttonBack, "buttonBack");
             this.buttonBack.UseVisualStyleBackColor = true;
             this.buttonBack.Click += new System.EventHandler(this.buttonBack_Click);
             // 
@@ -69,7 +70,7 @@ namespace ElroNex
             this.buttonNext.Name = "buttonNext";
             this.buttonNext.Size = new System.Drawing.Size(100, 30);
             this.buttonNext.TabIndex = 2;
-            this.buttonNext.Text = "Next >";
+            resources.ApplyResources(this.buttonNext, "buttonNext");
             this.buttonNext.UseVisualStyleBackColor = true;
             this.buttonNext.Click += new System.EventHandler(this.buttonNext_Click);
             // 
@@ -79,7 +80,7 @@ namespace ElroNex
             this.buttonClose.Name = "buttonClose";
             this.buttonClose.Size = new System.Drawing.Size(100, 30);
             this.buttonClose.TabIndex = 3;
-            this.buttonClose.Text = "Close";
+            resources.ApplyResources(this.buttonClose, "buttonClose");
             this.buttonClose.UseVisualStyleBackColor = true;
             this.buttonClose.Click += new System.EventHandler(this.buttonClose_Click);
             // 

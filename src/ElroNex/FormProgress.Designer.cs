@@ -18,6 +18,7 @@ namespace ElroNex
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormProgress));
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.label1 = new System.Windows.Forms.Label();
@@ -60,7 +61,7 @@ namespace ElroNex
             this.groupBox1.Size = new System.Drawing.Size(600, 155);
             this.groupBox1.TabIndex = 0;
             this.groupBox1.TabStop = false;
-            this.groupBox1.Text = "Operation";
+            resources.ApplyResources(this.groupBox1, "groupBox1");
             // 
             // label1
             // 
@@ -68,7 +69,7 @@ namespace ElroNex
             this.label1.Location = new System.Drawing.Point(15, 25);
             this.label1.Name = "label1";
             this.label1.TabIndex = 0;
-            this.label1.Text = "Target:";
+            resources.ApplyResources(this.label1, "label1");
             // 
             // labelTarget
             // 
@@ -83,7 +84,7 @@ namespace ElroNex
             this.label2.Location = new System.Drawing.Point(15, 50);
             this.label2.Name = "label2";
             this.label2.TabIndex = 2;
-            this.label2.Text = "Operation:";
+            resources.ApplyResources(this.label2, "label2");
             // 
             // labelOperation
             // 
@@ -98,7 +99,7 @@ namespace ElroNex
             this.label3.Location = new System.Drawing.Point(15, 75);
             this.label3.Name = "label3";
             this.label3.TabIndex = 4;
-            this.label3.Text = "File:";
+            resources.ApplyResources(this.label3, "label3");
             // 
             // label4
             // 
@@ -106,7 +107,7 @@ namespace ElroNex
             this.label4.Location = new System.Drawing.Point(15, 100);
             this.label4.Name = "label4";
             this.label4.TabIndex = 5;
-            this.label4.Text = "Size:";
+            resources.ApplyResources(this.label4, "label4");
             // 
             // labelFileSize
             // 
@@ -121,7 +122,7 @@ namespace ElroNex
             this.label5.Location = new System.Drawing.Point(15, 125);
             this.label5.Name = "label5";
             this.label5.TabIndex = 7;
-            this.label5.Text = "Status:";
+            resources.ApplyResources(this.label5, "label5");
             // 
             // labelStatus
             // 
@@ -151,7 +152,7 @@ namespace ElroNex
             this.groupBox2.Size = new System.Drawing.Size(600, 200);
             this.groupBox2.TabIndex = 1;
             this.groupBox2.TabStop = false;
-            this.groupBox2.Text = "Progress";
+            resources.ApplyResources(this.groupBox2, "groupBox2");
             // 
             // progressBarOperation
             // 
@@ -174,7 +175,7 @@ namespace ElroNex
             this.label6.Location = new System.Drawing.Point(15, 58);
             this.label6.Name = "label6";
             this.label6.TabIndex = 2;
-            this.label6.Text = "Time:";
+            resources.ApplyResources(this.label6, "label6");
             // 
             // labelTime
             // 
@@ -200,7 +201,7 @@ namespace ElroNex
             this.buttonBack.Name = "buttonBack";
             this.buttonBack.Size = new System.Drawing.Size(100, 30);
             this.buttonBack.TabIndex = 2;
-            this.buttonBack.Text = "< Back";
+            resources.ApplyResources(this.buttonBack, "buttonBack");
             this.buttonBack.UseVisualStyleBackColor = true;
             this.buttonBack.Click += new System.EventHandler(this.buttonBack_Click);
             // 
@@ -210,7 +211,7 @@ namespace ElroNex
             this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.Size = new System.Drawing.Size(100, 30);
             this.buttonCancel.TabIndex = 3;
-            this.buttonCancel.Text = "Cancel";
+            resources.ApplyResources(this.buttonCancel, "buttonCancel");
             this.buttonCancel.Enabled = false;
             this.buttonCancel.UseVisualStyleBackColor = true;
             this.buttonCancel.Click += new System.EventHandler(this.buttonCancel_Click);
@@ -221,7 +222,7 @@ namespace ElroNex
             this.buttonClose.Name = "buttonClose";
             this.buttonClose.Size = new System.Drawing.Size(100, 30);
             this.buttonClose.TabIndex = 4;
-            this.buttonClose.Text = "Close";
+            resources.ApplyResources(this.buttonClose, "buttonClose");
             this.buttonClose.UseVisualStyleBackColor = true;
             this.buttonClose.Click += new System.EventHandler(this.buttonClose_Click);
             // 
