@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -46,11 +45,6 @@ namespace Tests
             SysPara.LoadSystemConfigFile(ref errMsg);
         }
 
-        private static Form Page(FormMain form)
-        {
-            return Get<Form>(form, "m_obChildForm");
-        }
-
         private static ToolStripItem Item(FormMain form, string strName)
         {
             return form.Controls.OfType<StatusStrip>().Single().Items[strName];
@@ -64,11 +58,6 @@ namespace Tests
             ComboBox box = Get<ComboBox>(page, strBox);
             box.SelectedIndex = iIndex;
             page.GetType().GetMethod(strHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { box, EventArgs.Empty });
-        }
-
-        private static string Saved(string strKey)
-        {
-            return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[strKey].Value;
         }
 
         [Fact]

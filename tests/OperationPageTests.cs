@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -177,21 +176,11 @@ namespace Tests
             return BoardTestHelper.WriteHex(strName, 0x1FFFF800, values.SelectMany(v => new[] { v, (byte)~v }).ToArray());
         }
 
-        private static byte[] Flash(CBootLoader obBootLoader, uint uiAddress, int iLength)
-        {
-            return BoardTestHelper.Read(obBootLoader, uiAddress, iLength);
-        }
-
         private static bool SlibOn(CBootLoader obBootLoader)
         {
             uint status, pages, count;
             Assert.Equal(0, ATBLLIB.ATBL_GetSlibStatus(obBootLoader.m_hHandle, out status, out pages, out count));
             return (status & 0x08) != 0;
-        }
-
-        private static string Saved(string strKey)
-        {
-            return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[strKey].Value;
         }
 
         // ---- Download ----
@@ -242,11 +231,11 @@ namespace Tests
                 Assert.EndsWith(Info("Info_Progress_Operation_Success"), strLog);
                 Assert.Contains(Info("Info_Operation_Download") + "------(app.hex)", strLog);
                 Assert.Contains(Info("Info_Operation_Download") + "------(data.s19)", strLog);
-                Assert.Equal(hex, Flash(obBootLoader, FLASH, hex.Length));
-                Assert.Equal(s19, Flash(obBootLoader, FLASH + 0x10000, s19.Length));
-                Assert.Equal(bin, Flash(obBootLoader, FLASH + 0x20000, bin.Length));
-                Assert.Equal(new byte[] { 5, 0, 0, 0 }, Flash(obBootLoader, 0x0803FFFC, 4));
-                Assert.Equal(0x12, Flash(obBootLoader, 0x1FFFF804, 1)[0]);
+                Assert.Equal(hex, BoardTestHelper.Read(obBootLoader, FLASH, hex.Length));
+                Assert.Equal(s19, BoardTestHelper.Read(obBootLoader, FLASH + 0x10000, s19.Length));
+                Assert.Equal(bin, BoardTestHelper.Read(obBootLoader, FLASH + 0x20000, bin.Length));
+                Assert.Equal(new byte[] { 5, 0, 0, 0 }, BoardTestHelper.Read(obBootLoader, 0x0803FFFC, 4));
+                Assert.Equal(0x12, BoardTestHelper.Read(obBootLoader, 0x1FFFF804, 1)[0]);
                 Assert.True(SlibOn(obBootLoader));
                 Assert.Equal("0", Saved("RDPMessageShow"));
                 Assert.Equal("00000007", Saved("DownloadSNLastNum"));
@@ -279,7 +268,7 @@ namespace Tests
                 Get<RadioButton>(obPage, "radioButtonGlobalErase").Checked = true;
                 FormProgress obProgress = Next(obMainForm);
                 Assert.EndsWith(Info("Info_Progress_Operation_Success"), Log(obProgress));
-                Assert.Equal(0xFF, Flash(obBootLoader, FLASH + 100 * SECTOR, 1)[0]);
+                Assert.Equal(0xFF, BoardTestHelper.Read(obBootLoader, FLASH + 100 * SECTOR, 1)[0]);
 
                 // Another image over the first without erasing: programming only clears bits, so
                 // the verify finds the difference.
@@ -290,7 +279,7 @@ namespace Tests
                 Get<RadioButton>(obPage, "radioButtonNoErase").Checked = true;
                 obProgress = Next(obMainForm);
                 Assert.DoesNotContain(Info("Info_Progress_Operation_Success"), Log(obProgress));
-                Assert.Equal(hex[0] & BoardTestHelper.Firmware(SECTOR, 9)[0], Flash(obBootLoader, FLASH, 1)[0]);
+                Assert.Equal(hex[0] & BoardTestHelper.Firmware(SECTOR, 9)[0], BoardTestHelper.Read(obBootLoader, FLASH, 1)[0]);
             }
             finally
             {
@@ -360,7 +349,7 @@ namespace Tests
                 Assert.Empty(Refused(obMainForm));
                 Assert.Equal("1", Saved("RDPMessageShow"));
 
-                Assert.Equal(BoardTestHelper.Erased(0x100), Flash(obBootLoader, FLASH, 0x100));
+                Assert.Equal(BoardTestHelper.Erased(0x100), BoardTestHelper.Read(obBootLoader, FLASH, 0x100));
             }
             finally
             {
@@ -466,14 +455,14 @@ namespace Tests
                 MapSectors(obPage, "buttonDlgErase_Click", new[] { 3 });
                 FormProgress obProgress = Next(obMainForm);
                 Assert.EndsWith(Info("Info_Erase_Operation_Success"), Log(obProgress));
-                Assert.Equal(new byte[] { 0xFF }, Flash(obBootLoader, FLASH + 3 * SECTOR, 1));
-                Assert.Equal(new byte[] { 0x44 }, Flash(obBootLoader, FLASH + 4 * SECTOR, 1));
+                Assert.Equal(new byte[] { 0xFF }, BoardTestHelper.Read(obBootLoader, FLASH + 3 * SECTOR, 1));
+                Assert.Equal(new byte[] { 0x44 }, BoardTestHelper.Read(obBootLoader, FLASH + 4 * SECTOR, 1));
 
                 obPage = Back(obMainForm, obProgress);
                 Assert.True(Get<RadioButton>(obPage, "radioButtonErase").Checked);
                 Get<RadioButton>(obPage, "radioButtonAll").Checked = true;
                 Next(obMainForm);
-                Assert.Equal(new byte[] { 0xFF }, Flash(obBootLoader, FLASH + 4 * SECTOR, 1));
+                Assert.Equal(new byte[] { 0xFF }, BoardTestHelper.Read(obBootLoader, FLASH + 4 * SECTOR, 1));
             }
             finally
             {
@@ -571,7 +560,7 @@ namespace Tests
                 Assert.EndsWith(Info("Info_DisableRP_Operation_Success"), Log(obProgress));
                 Assert.Equal(0, obBootLoader.GetReadOutProtectiosStatus(out bProtected));
                 Assert.False(bProtected);
-                Assert.Equal(new byte[] { 0xFF }, Flash(obBootLoader, FLASH, 1));
+                Assert.Equal(new byte[] { 0xFF }, BoardTestHelper.Read(obBootLoader, FLASH, 1));
             }
             finally
             {
@@ -597,7 +586,7 @@ namespace Tests
                 FormProgress obProgress = Next(obMainForm);
                 Assert.EndsWith(Info("Info_EnableWP_Operation_Success"), Log(obProgress));
                 // WRP0 bit 1 (sectors 4 to 7) cleared.
-                Assert.Equal(0xFD, Flash(obBootLoader, 0x1FFFF808, 1)[0]);
+                Assert.Equal(0xFD, BoardTestHelper.Read(obBootLoader, 0x1FFFF808, 1)[0]);
 
                 obPage = Back(obMainForm, obProgress);
                 Get<ComboBox>(obPage, "comboBoxProtectionED").SelectedIndex = 0;
@@ -607,7 +596,7 @@ namespace Tests
                 AnswerMessageBox(DialogResult.Yes);
                 obProgress = Next(obMainForm);
                 Assert.EndsWith(Info("Info_DisableWP_Operation_Success"), Log(obProgress));
-                Assert.Equal(0xFF, Flash(obBootLoader, 0x1FFFF808, 1)[0]);
+                Assert.Equal(0xFF, BoardTestHelper.Read(obBootLoader, 0x1FFFF808, 1)[0]);
             }
             finally
             {
@@ -741,7 +730,7 @@ namespace Tests
                 Get<ComboBox>(obPage, "comboBoxProtectionED").SelectedIndex = 1;
                 Get<ComboBox>(obPage, "comboBoxProtectionRW").SelectedIndex = 1;
                 Assert.Equal(new[] { Info("Info_Operation_WP_E_Message"), Info("Info_Operation_WRP_Page") }, Refused(obMainForm, DialogResult.Yes));
-                Assert.Equal(0xFF, Flash(obBootLoader, 0x1FFFF808, 1)[0]);
+                Assert.Equal(0xFF, BoardTestHelper.Read(obBootLoader, 0x1FFFF808, 1)[0]);
             }
             finally
             {
@@ -767,7 +756,7 @@ namespace Tests
                 Choose(obPage, "radioButtonErase");
                 Get<RadioButton>(obPage, "radioButtonAll").Checked = true;
                 Assert.Equal(new[] { Info("Info_Slib_No_Erase") }, Refused(obMainForm, DialogResult.No));
-                Assert.Equal(new byte[] { 0x11 }, Flash(obBootLoader, FLASH, 1));
+                Assert.Equal(new byte[] { 0x11 }, BoardTestHelper.Read(obBootLoader, FLASH, 1));
 
                 Choose(obPage, "radioButtonProtection");
                 Get<ComboBox>(obPage, "comboBoxProtectionED").SelectedIndex = 1;

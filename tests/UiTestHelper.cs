@@ -160,6 +160,22 @@ namespace Tests
             ob.GetType().GetMethod(strHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ob, new object[] { ob, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
         }
 
+        /// <summary>
+        /// The page FormMain shows now.
+        /// </summary>
+        public static Form Page(FormMain form)
+        {
+            return Get<Form>(form, "m_obChildForm");
+        }
+
+        /// <summary>
+        /// A setting as the configuration file holds it.
+        /// </summary>
+        public static string Saved(string strKey)
+        {
+            return System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None).AppSettings.Settings[strKey].Value;
+        }
+
         public static string Info(string strName)
         {
             return CInfoStringName.GetInfoString(strName);

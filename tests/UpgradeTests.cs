@@ -46,11 +46,6 @@ namespace Tests
             return BoardTestHelper.WriteHex(strName, BoardTestHelper.FLASH, data);
         }
 
-        private static Form Page(FormMain form)
-        {
-            return Get<Form>(form, "m_obChildForm");
-        }
-
         private static ListView Files(Form page)
         {
             return Get<ListView>(page, "listView_MultiFileList");

@@ -2348,7 +2348,7 @@ namespace ElroNex
             }
         }
 
-        private string GetOperatioStringName(COperation.Type type)
+        internal static string GetOperatioStringName(COperation.Type type)
         {
             string strOperation;
 

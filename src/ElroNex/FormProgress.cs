@@ -101,7 +101,7 @@ namespace ElroNex
             {
                 Action<COperation.CInitInfo> ReportInitInfoAction = delegate(COperation.CInitInfo ObInfo)
                 {
-                    this.labelOperation.Text = CInfoStringName.GetInfoString(this.GetOperatioStringName(ObInfo.m_emType));
+                    this.labelOperation.Text = CInfoStringName.GetInfoString(FormConnection.GetOperatioStringName(ObInfo.m_emType));
 
                     this.textBoxFileName.Text = ObInfo.m_strFilePath;
 
@@ -213,62 +213,6 @@ namespace ElroNex
 
                 this.BeginInvoke(ReportOperationDoneAction, new object[] { "" });
             }
-        }
-
-        private string GetOperatioStringName(COperation.Type type)
-        {
-            string strOperation;
-
-            switch (type)
-            {
-                case COperation.Type.ERASE:
-                    strOperation = @"Info_Operation_Erase";
-                    break;
-                case COperation.Type.DOWNLOAD:
-                    strOperation = @"Info_Operation_Download";
-                    break;
-                case COperation.Type.VERIFY:
-                    strOperation = @"Info_Operation_Verify";
-                    break;
-                case COperation.Type.UPLOAD:
-                    strOperation = @"Info_Operation_Upload";
-                    break;
-                case COperation.Type.READOUT_PROTECT:
-                    strOperation = @"Info_Operation_RDP_E";
-                    break;
-                case COperation.Type.READOUT_UNPROTECT:
-                    strOperation = @"Info_Operation_RDP_D";
-                    break;
-                case COperation.Type.WRITE_PROTECT:
-                    strOperation = @"Info_Operation_WRP_E";
-                    break;
-                case COperation.Type.WRITE_UNPROTECT:
-                    strOperation = @"Info_Operation_WRP_D";
-                    break;
-                case COperation.Type.FWCRC:
-                    strOperation = @"Info_Operation_FWCRC";
-                    break;
-                case COperation.Type.ENBANK3:
-                    strOperation = @"Info_Operation_ENBANK3";
-                    break;
-                case COperation.Type.WRITESN:
-                    strOperation = @"Info_Operation_WRITESN";
-                    break;
-                case COperation.Type.WRITEOPTIONBYTES:
-                    strOperation = @"Info_Operation_WRITEOPTIONBYTES";
-                    break;
-                case COperation.Type.ENSLIB:
-                    strOperation = @"Info_Operation_EnableSlib";
-                    break;
-                case COperation.Type.DISSLIB:
-                    strOperation = @"Info_Operation_DisableSlib";
-                    break;
-                default:
-                    strOperation = @"Info_UnknownError";
-                    break;
-            }
-
-            return strOperation;
         }
 
         private void ShowInfo(string strName)

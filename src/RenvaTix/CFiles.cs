@@ -70,9 +70,14 @@ namespace RenvaTix
             return ReadElements();
         }
 
+        /// <summary>
+        /// Starts an empty image that belongs to no file yet.
+        /// </summary>
         protected int CreateImage()
         {
             DestroyImage();
+            m_StrPath = "";
+            m_Type = Type.NONE;
             uint uiRet = Files.FILES_CreateImage(out m_hImage, 0);
             if (uiRet != Files.FILES_NOERROR)
             {

@@ -32,8 +32,6 @@ namespace RenvaTix
             {
                 return iRet;
             }
-            m_StrPath = "";
-            m_Type = Type.NONE;
             return ReadElements();
         }
     }

@@ -107,8 +107,6 @@ namespace RenvaTix
                     return iRet;
                 }
             }
-            m_StrPath = "";
-            m_Type = Type.NONE;
             iRet = ReadElements();
             SumFileSize();
             return iRet;
