@@ -24,8 +24,9 @@ namespace Tests
 
         /// <summary>
         /// The board back at its start state, in DFU mode or not (the STUB_BOARD_DFU setting),
-        /// and the library on COM ports. The operations take their names from the program's
-        /// strings, which FormConnection sets up.
+        /// and the library and the connection page on COM ports (the shipped configuration
+        /// starts on USB DFU). The operations take their names from the program's strings, which
+        /// FormConnection sets up.
         /// </summary>
         public static void Reset(bool bDfu = false)
         {
@@ -35,6 +36,7 @@ namespace Tests
             STUB_Reset();
             Environment.SetEnvironmentVariable("STUB_BOARD_DFU", strOld);
             CComManager.SetInterfaceType((byte)CComManager.Interface_Type.COM);
+            CConfig.SetPortType("UART", true);
         }
 
         /// <summary>
