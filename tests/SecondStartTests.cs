@@ -1,13 +1,16 @@
+using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Xunit;
 
 namespace Tests
 {
     /// <summary>
-    /// Program.Main's single copy: a second start of the same executable hands over to the first
-    /// and exits.
+    /// The built program run as a process of its own: Program.Main's single copy (a second start
+    /// of the same executable hands over to the first and exits), and closing its main window.
     /// </summary>
     public class SecondStartTests
     {
@@ -19,18 +22,86 @@ namespace Tests
             return Process.Start(info);
         }
 
+        #region X11, for closing the program's window as a window manager does
+        [DllImport("libX11.so.6")]
+        private static extern IntPtr XOpenDisplay(string strName);
+
+        [DllImport("libX11.so.6")]
+        private static extern IntPtr XDefaultRootWindow(IntPtr display);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XQueryTree(IntPtr display, IntPtr window, out IntPtr root, out IntPtr parent, out IntPtr children, out uint count);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XFetchName(IntPtr display, IntPtr window, out IntPtr name);
+
+        [DllImport("libX11.so.6")]
+        private static extern IntPtr XInternAtom(IntPtr display, string strName, bool onlyIfExists);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, IntPtr[] xEvent);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XFlush(IntPtr display);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XFree(IntPtr data);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XCloseDisplay(IntPtr display);
+        #endregion
+
+        /// <summary>
+        /// The top-level windows on the display whose title names the program.
+        /// </summary>
+        private static List<IntPtr> MainWindows(IntPtr display)
+        {
+            List<IntPtr> lsWindows = new List<IntPtr>();
+            IntPtr root, parent, children;
+            uint count;
+            XQueryTree(display, XDefaultRootWindow(display), out root, out parent, out children, out count);
+            for (int i = 0; i < count; i++)
+            {
+                IntPtr window = Marshal.ReadIntPtr(children, i * IntPtr.Size);
+                IntPtr name;
+                if (XFetchName(display, window, out name) != 0 && name != IntPtr.Zero)
+                {
+                    if (Marshal.PtrToStringAnsi(name).Contains("Wellerel DFU Upgrade Programmer"))
+                    {
+                        lsWindows.Add(window);
+                    }
+                    XFree(name);
+                }
+            }
+            if (children != IntPtr.Zero)
+            {
+                XFree(children);
+            }
+            return lsWindows;
+        }
+
+        /// <summary>
+        /// A copy of the program of its own in a folder named strName: this test process has
+        /// loaded the one beside it.
+        /// </summary>
+        private static string CopyProgram(string strName)
+        {
+            string strTests = Path.GetDirectoryName(typeof(SecondStartTests).Assembly.Location);
+            string strDir = Path.Combine(Path.GetTempPath(), strName);
+            Directory.CreateDirectory(strDir);
+            // cp -a keeps libsetupapi/libhid/libkernel32 links to libATBLLIB.so: one library, one
+            // keyboard and board, as beside the tests.
+            ProcessStartInfo info = new ProcessStartInfo("cp", "-a --remove-destination \"" + strTests + "/.\" \"" + strDir + "\"");
+            info.UseShellExecute = false;
+            Process.Start(info).WaitForExit();
+            File.Copy(Path.Combine(strTests, "Tests.dll.config"), Path.Combine(strDir, "DFUupgradeProgrammer.exe.config"), true);
+            return strDir;
+        }
+
         [Fact]
         public void SecondStart_ExitsAndLeavesTheFirstRunning()
         {
-            // A copy of the program of its own: this test process has loaded the one beside it.
-            string strTests = Path.GetDirectoryName(typeof(SecondStartTests).Assembly.Location);
-            string strDir = Path.Combine(Path.GetTempPath(), "DFUupgradeProgrammer-second-start");
-            Directory.CreateDirectory(strDir);
-            foreach (string strFile in Directory.GetFiles(strTests))
-            {
-                File.Copy(strFile, Path.Combine(strDir, Path.GetFileName(strFile)), true);
-            }
-            File.Copy(Path.Combine(strTests, "Tests.dll.config"), Path.Combine(strDir, "DFUupgradeProgrammer.exe.config"), true);
+            string strDir = CopyProgram("DFUupgradeProgrammer-second-start");
 
             Process first = StartProgram(strDir);
             Process second = null;
@@ -56,6 +127,51 @@ namespace Tests
                         p.Kill();
                     }
                 }
+            }
+        }
+
+        [Fact]
+        public void CloseWhileTheKeyboardIsConnected_EndsTheProgram()
+        {
+            string strDir = CopyProgram("DFUupgradeProgrammer-close");
+            IntPtr display = XOpenDisplay(null);
+            List<IntPtr> lsBefore = MainWindows(display);
+            Process program = StartProgram(strDir);
+            try
+            {
+                // The program's window is the one that was not there before. Once shown, the
+                // heartbeat loads the device library and opens the keyboard link, seconds before
+                // the switch to DFU mode.
+                IntPtr window = IntPtr.Zero;
+                Stopwatch sw = Stopwatch.StartNew();
+                while ((window == IntPtr.Zero || !File.ReadAllText("/proc/" + program.Id + "/maps").Contains("libATBLLIB.so")) && sw.ElapsedMilliseconds < 20000)
+                {
+                    Thread.Sleep(50);
+                    window = MainWindows(display).Find(w => !lsBefore.Contains(w));
+                }
+                Thread.Sleep(500);
+
+                // What a window manager sends when the window's close button is pressed: a
+                // ClientMessage (33) of WM_PROTOCOLS, format 32, asking for WM_DELETE_WINDOW.
+                IntPtr[] xEvent = new IntPtr[24];
+                xEvent[0] = (IntPtr)33;
+                xEvent[3] = display;
+                xEvent[4] = window;
+                xEvent[5] = XInternAtom(display, "WM_PROTOCOLS", false);
+                xEvent[6] = (IntPtr)32;
+                xEvent[7] = XInternAtom(display, "WM_DELETE_WINDOW", false);
+                XSendEvent(display, window, false, IntPtr.Zero, xEvent);
+                XFlush(display);
+
+                Assert.True(program.WaitForExit(10000));
+            }
+            finally
+            {
+                if (!program.HasExited)
+                {
+                    program.Kill();
+                }
+                XCloseDisplay(display);
             }
         }
     }

@@ -226,6 +226,9 @@ namespace ElroNex
         private void FormMain_FormClosing(object sender, FormClosingEventArgs e)
         {
             CConfig.SetRDPMessageShow(true, true);
+            // Closing the keyboard link makes the HID reader's pending read fail and its thread end;
+            // a thread still inside a native read would keep Environment.Exit waiting for good.
+            keyBoard.CloseDevice();
             // Environment.Exit ends the whole process, including the two background threads, right
             // after the setting is saved.
             System.Environment.Exit(0);
