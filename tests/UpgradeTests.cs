@@ -426,6 +426,35 @@ namespace Tests
         }
 
         [Fact]
+        public void Upgrade_AfterAddAndDelete_WritesTheListedFilesOnly()
+        {
+            FormMain form = Start();
+            Form page = Page(form);
+            byte[] added = BoardTestHelper.Firmware(0x100, 2);
+            try
+            {
+                Assert.Empty(Select(page, Hex("upgrade.hex", Image(SW, HW))));
+                Assert.Empty(Add(page, BoardTestHelper.WriteBin("added.bin", added), "08010000"));
+                Assert.Empty(Add(page, BoardTestHelper.WriteBin("deleted.bin", BoardTestHelper.Firmware(0x100, 3)), "08020000"));
+                Files(page).Items[2].Selected = true;
+                Raise(page, "button_DeleteFile_Click");
+
+                Raise(page, "btnUpdate_Click");
+                PumpUntil(() => Succeeded(page));
+
+                Assert.Equal(new[] { "upgrade.hex", "added.bin" }, Files(page).Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+            }
+            finally
+            {
+                End(form);
+            }
+            byte[] flash = Flash(0x20100);
+            Assert.Equal(Image(SW, HW), flash.Take(0x5000));
+            Assert.Equal(added, flash.Skip(0x10000).Take(0x100));
+            Assert.Equal(BoardTestHelper.Erased(0x100), flash.Skip(0x20000));
+        }
+
+        [Fact]
         public void Upgrade_WithoutDeviceOrFileOrPastTheFlashEnd_SaysSo()
         {
             FormMain form = BoardInDfu();

@@ -1105,7 +1105,7 @@ namespace ElroNex
         /// <summary>
         /// Reconnects before every add, then allows at most 10 files. A BIN name asks for a hex
         /// start address. The file is opened before the overlap checks, which need its parts and
-        /// size. This path does not save the list to the configuration.
+        /// size. The list is saved, so Init_Operation reloads it for the upgrade.
         /// </summary>
         private void button_AddFile_Click(object sender, EventArgs e)
         {
@@ -1169,6 +1169,7 @@ namespace ElroNex
                         AddFileInfoToUIList(listFileInfo);
                         m_listStartAddress.Add(StartAddress);
                         m_listFilePath.Add(FilePath);
+                        SaveConfigs_Operation();
                     }
                 }
             }
@@ -1832,8 +1833,7 @@ namespace ElroNex
                 {
                     return;
                 }
-                // From here the in-memory lists are replaced by the saved ones. Files added
-                // through button_AddFile, which does not save, do not survive this.
+                // From here the in-memory lists are replaced by the saved ones.
                 listFileInfo.Clear();
                 m_listFilePath.Clear();
                 m_listStartAddress.Clear();
@@ -2529,6 +2529,7 @@ namespace ElroNex
         /// <summary>
         /// Removes only the first selected row. Row order equals list order because
         /// AddFileInfoToUIList rebuilds the rows from listFileInfo, so i indexes all three lists.
+        /// The list is saved, so Init_Operation reloads it for the upgrade.
         /// </summary>
         private void button_DeleteFile_Click(object sender, EventArgs e)
         {
@@ -2540,6 +2541,7 @@ namespace ElroNex
                     m_listStartAddress.RemoveAt(i);
                     m_listFilePath.RemoveAt(i);
                     AddFileInfoToUIList(listFileInfo);
+                    SaveConfigs_Operation();
                     break;
                 }
             }
