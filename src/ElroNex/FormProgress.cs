@@ -56,7 +56,9 @@ namespace ElroNex
 
         /// <summary>
         /// The info delegate is attached before Start so no early report is missed. The reports
-        /// come from the operation's thread and wait for this page's window handle.
+        /// come from the operation's thread and wait until this page's window belongs to the UI
+        /// thread: under Mono the handle counts as created while the window is still being made,
+        /// and Invoke would then run a report on the operation's thread before the controls exist.
         /// </summary>
         private void Start(CBootLoader obBootLoader)
         {
@@ -114,7 +116,7 @@ namespace ElroNex
                     this.ShowInfo(@"Info_Progress_Running");
                 };
 
-                while (!(this.IsHandleCreated)) ;
+                while (!(this.IsHandleCreated && this.InvokeRequired)) ;
 
                 COperation.CInitInfo Info = ob as COperation.CInitInfo;
 
@@ -132,7 +134,7 @@ namespace ElroNex
                     this.labelProgress.Text = ObInfo.m_iPercent.ToString() + @"%";
                 };
 
-                while (!(this.IsHandleCreated)) ;
+                while (!(this.IsHandleCreated && this.InvokeRequired)) ;
 
                 COperation.CActionInfo Info = ob as COperation.CActionInfo;
 
@@ -146,7 +148,7 @@ namespace ElroNex
                     this.Stop();
                 };
 
-                while (!(this.IsHandleCreated)) ;
+                while (!(this.IsHandleCreated && this.InvokeRequired)) ;
 
                 COperation.CAbendInfo Info = ob as COperation.CAbendInfo;
 
@@ -160,7 +162,7 @@ namespace ElroNex
                     this.Stop();
                 };
 
-                while (!(this.IsHandleCreated)) ;
+                while (!(this.IsHandleCreated && this.InvokeRequired)) ;
 
                 this.BeginInvoke(ReportOperationCancelAction, new object[] { "" });
             }
@@ -209,7 +211,7 @@ namespace ElroNex
                     this.Stop();
                 };
 
-                while (!(this.IsHandleCreated)) ;
+                while (!(this.IsHandleCreated && this.InvokeRequired)) ;
 
                 this.BeginInvoke(ReportOperationDoneAction, new object[] { "" });
             }
