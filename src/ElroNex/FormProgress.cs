@@ -95,10 +95,13 @@ namespace ElroNex
         }
 
         /// <summary>
-        /// Receives the operation's reports and hands them to the UI thread.
+        /// Receives the operation's reports and hands them to the UI thread, once this page's
+        /// window belongs to that thread (see Start).
         /// </summary>
         public void GetOperationInfo(COperation.InfoType Type, Object ob)
         {
+            while (!(this.IsHandleCreated && this.InvokeRequired)) ;
+
             if (Type == COperation.InfoType.INIT)
             {
                 Action<COperation.CInitInfo> ReportInitInfoAction = delegate(COperation.CInitInfo ObInfo)
@@ -116,8 +119,6 @@ namespace ElroNex
                     this.ShowInfo(@"Info_Progress_Running");
                 };
 
-                while (!(this.IsHandleCreated && this.InvokeRequired)) ;
-
                 COperation.CInitInfo Info = ob as COperation.CInitInfo;
 
                 // The operation reuses one CInitInfo for each file it moves on to, so the page
@@ -134,8 +135,6 @@ namespace ElroNex
                     this.labelProgress.Text = ObInfo.m_iPercent.ToString() + @"%";
                 };
 
-                while (!(this.IsHandleCreated && this.InvokeRequired)) ;
-
                 COperation.CActionInfo Info = ob as COperation.CActionInfo;
 
                 this.BeginInvoke(ReportActionInfoAction, Info);
@@ -148,8 +147,6 @@ namespace ElroNex
                     this.Stop();
                 };
 
-                while (!(this.IsHandleCreated && this.InvokeRequired)) ;
-
                 COperation.CAbendInfo Info = ob as COperation.CAbendInfo;
 
                 this.BeginInvoke(ReportAbendInfoAction, Info);
@@ -161,8 +158,6 @@ namespace ElroNex
                     this.ShowInfo(@"Info_Progress_Operation_Cancel");
                     this.Stop();
                 };
-
-                while (!(this.IsHandleCreated && this.InvokeRequired)) ;
 
                 this.BeginInvoke(ReportOperationCancelAction, new object[] { "" });
             }
@@ -211,19 +206,13 @@ namespace ElroNex
                     this.Stop();
                 };
 
-                while (!(this.IsHandleCreated && this.InvokeRequired)) ;
-
                 this.BeginInvoke(ReportOperationDoneAction, new object[] { "" });
             }
         }
 
         private void ShowInfo(string strName)
         {
-            if (this.textBoxInfo.TextLength != 0)
-            {
-                this.textBoxInfo.AppendText("\r\n");
-            }
-            this.textBoxInfo.AppendText(CInfoStringName.GetInfoString(strName));
+            this.ShowInfoDirect(CInfoStringName.GetInfoString(strName));
         }
 
         private void ShowInfoDirect(string strName)
