@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Xunit;
@@ -15,15 +14,11 @@ namespace Tests
     /// </summary>
     public class SecondStartTests
     {
-        private static Process StartProgram(string strDir, string strDisplay = null)
+        private static Process StartProgram(string strDir)
         {
             ProcessStartInfo info = new ProcessStartInfo("mono", "DFUupgradeProgrammer.exe");
             info.WorkingDirectory = strDir;
             info.UseShellExecute = false;
-            if (strDisplay != null)
-            {
-                info.EnvironmentVariables["DISPLAY"] = strDisplay;
-            }
             return Process.Start(info);
         }
 
@@ -139,38 +134,20 @@ namespace Tests
         public void CloseWhileTheKeyboardIsConnected_EndsTheProgram()
         {
             string strDir = CopyProgram("DFUupgradeProgrammer-close");
-            // An X server of its own, with no window but the program's: in the full run, a program
-            // started later on the shared display sometimes vanished within a second of its start
-            // after this test had run there (cause not found).
-            int iDisplay = 90;
-            while (File.Exists("/tmp/.X" + iDisplay + "-lock") || File.Exists("/tmp/.X11-unix/X" + iDisplay))
-            {
-                iDisplay++;
-            }
-            string strDisplay = ":" + iDisplay;
-            ProcessStartInfo xvfbInfo = new ProcessStartInfo("Xvfb", strDisplay + " -screen 0 1280x1024x24");
-            xvfbInfo.UseShellExecute = false;
-            Process xvfb = Process.Start(xvfbInfo);
-            IntPtr display = IntPtr.Zero;
-            Process program = null;
+            IntPtr display = XOpenDisplay(null);
+            List<IntPtr> lsBefore = MainWindows(display);
+            Process program = StartProgram(strDir);
             try
             {
-                Stopwatch sw = Stopwatch.StartNew();
-                while ((display = XOpenDisplay(strDisplay)) == IntPtr.Zero && sw.ElapsedMilliseconds < 10000)
-                {
-                    Thread.Sleep(50);
-                }
-                Assert.NotEqual(IntPtr.Zero, display);
-                program = StartProgram(strDir, strDisplay);
-
-                // Once shown, the heartbeat loads the device library and opens the keyboard link,
-                // seconds before the switch to DFU mode.
+                // The program's window is the one that was not there before. Once shown, the
+                // heartbeat loads the device library and opens the keyboard link, seconds before
+                // the switch to DFU mode.
                 IntPtr window = IntPtr.Zero;
-                sw.Restart();
+                Stopwatch sw = Stopwatch.StartNew();
                 while ((window == IntPtr.Zero || !File.ReadAllText("/proc/" + program.Id + "/maps").Contains("libATBLLIB.so")) && sw.ElapsedMilliseconds < 20000)
                 {
                     Thread.Sleep(50);
-                    window = MainWindows(display).FirstOrDefault();
+                    window = MainWindows(display).Find(w => !lsBefore.Contains(w));
                 }
                 Thread.Sleep(500);
 
@@ -190,16 +167,11 @@ namespace Tests
             }
             finally
             {
-                if (program != null && !program.HasExited)
+                if (!program.HasExited)
                 {
                     program.Kill();
                 }
-                if (display != IntPtr.Zero)
-                {
-                    XCloseDisplay(display);
-                }
-                xvfb.Kill();
-                xvfb.WaitForExit();
+                XCloseDisplay(display);
             }
         }
     }
