@@ -107,9 +107,11 @@ namespace Tests
             Process second = null;
             try
             {
-                // The first copy is up once its window has loaded the device library.
+                // The first copy is up once its window has loaded the device library of its folder.
+                // Until the fork runs the program, the new process maps what this one maps, the
+                // device library beside the tests included.
                 Stopwatch sw = Stopwatch.StartNew();
-                while (!File.ReadAllText("/proc/" + first.Id + "/maps").Contains("libATBLLIB.so") && sw.ElapsedMilliseconds < 20000)
+                while (!File.ReadAllText("/proc/" + first.Id + "/maps").Contains(Path.Combine(strDir, "libATBLLIB.so")) && sw.ElapsedMilliseconds < 20000)
                 {
                     Thread.Sleep(50);
                 }
@@ -144,7 +146,7 @@ namespace Tests
                 // the switch to DFU mode.
                 IntPtr window = IntPtr.Zero;
                 Stopwatch sw = Stopwatch.StartNew();
-                while ((window == IntPtr.Zero || !File.ReadAllText("/proc/" + program.Id + "/maps").Contains("libATBLLIB.so")) && sw.ElapsedMilliseconds < 20000)
+                while ((window == IntPtr.Zero || !File.ReadAllText("/proc/" + program.Id + "/maps").Contains(Path.Combine(strDir, "libATBLLIB.so"))) && sw.ElapsedMilliseconds < 20000)
                 {
                     Thread.Sleep(50);
                     window = MainWindows(display).Find(w => !lsBefore.Contains(w));
