@@ -626,7 +626,9 @@ namespace ElroNex
                     return;
 
                 SysPara.commFlag = false;
-                timer1.Enabled = false;
+                // Replies come on the HID reader's thread; the timer is stopped on the UI thread,
+                // where it ticks and where it was started.
+                this.Invoke(new Action(() => timer1.Enabled = false));
                 byte[] rxBuffer = new byte[e.reportBuff.Length];
                 Array.Copy(e.reportBuff, 0, rxBuffer, 0, e.reportBuff.Length);
                 // This is only an initial value. AnalyticalData assigns commandType through its
