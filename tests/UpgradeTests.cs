@@ -568,9 +568,10 @@ namespace Tests
 
                 Raise(page, "btnUpdate_Click");
 
-                // Only the reply to ParaRestoreTheFactory says so.
+                // Only the reply to ParaRestoreTheFactory says so. Until the keyboard is back on
+                // HID, a heartbeat's try to open it may say that it failed.
                 PumpUntil(() => status.Contains("Download completes."));
-                Assert.Equal(new[] { "Restoring factory Settings...", "Download completes." }, status.Where(t => t != ""));
+                Assert.Equal(new[] { "Restoring factory Settings...", "Download completes." }, status.Where(t => t != "" && t != "Device connection failure!"));
                 Assert.Equal(SW, SysPara.SoftwareVer);
                 Assert.True(SysPara.connectFlag);
                 Assert.False(SysPara.RestoreFactoryFlag);
