@@ -98,6 +98,16 @@ namespace Tests
             return strDir;
         }
 
+        /// <summary>
+        /// Whether the copy in strDir has loaded the device library of its folder, which its window
+        /// does once shown. Until the fork runs the program, the new process maps what this one
+        /// maps, the device library beside the tests included.
+        /// </summary>
+        private static bool HasLoadedItsDeviceLibrary(Process program, string strDir)
+        {
+            return File.ReadAllText("/proc/" + program.Id + "/maps").Contains(Path.Combine(strDir, "libATBLLIB.so"));
+        }
+
         [Fact]
         public void SecondStart_ExitsAndLeavesTheFirstRunning()
         {
@@ -107,11 +117,9 @@ namespace Tests
             Process second = null;
             try
             {
-                // The first copy is up once its window has loaded the device library of its folder.
-                // Until the fork runs the program, the new process maps what this one maps, the
-                // device library beside the tests included.
+                // The first copy is up once its window has loaded the device library.
                 Stopwatch sw = Stopwatch.StartNew();
-                while (!File.ReadAllText("/proc/" + first.Id + "/maps").Contains(Path.Combine(strDir, "libATBLLIB.so")) && sw.ElapsedMilliseconds < 20000)
+                while (!HasLoadedItsDeviceLibrary(first, strDir) && sw.ElapsedMilliseconds < 20000)
                 {
                     Thread.Sleep(50);
                 }
@@ -146,7 +154,7 @@ namespace Tests
                 // the switch to DFU mode.
                 IntPtr window = IntPtr.Zero;
                 Stopwatch sw = Stopwatch.StartNew();
-                while ((window == IntPtr.Zero || !File.ReadAllText("/proc/" + program.Id + "/maps").Contains(Path.Combine(strDir, "libATBLLIB.so"))) && sw.ElapsedMilliseconds < 20000)
+                while ((window == IntPtr.Zero || !HasLoadedItsDeviceLibrary(program, strDir)) && sw.ElapsedMilliseconds < 20000)
                 {
                     Thread.Sleep(50);
                     window = MainWindows(display).Find(w => !lsBefore.Contains(w));
