@@ -443,6 +443,9 @@ namespace Tests
                 PumpUntil(() => Succeeded(page));
 
                 Assert.Equal(new[] { "upgrade.hex", "added.bin" }, Files(page).Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+                string download = Info("Info_Operation_Download") + "------(";
+                Assert.Equal(new[] { download + "upgrade.hex)", download + "added.bin)" },
+                    Get<TextBox>(page, "textBoxInfo").Lines.Where(l => l.StartsWith(download)));
             }
             finally
             {

@@ -121,8 +121,6 @@ namespace ElroNex
 
                 COperation.CInitInfo Info = ob as COperation.CInitInfo;
 
-                // The operation reuses one CInitInfo for each file it moves on to, so the page
-                // shows it before the operation goes on.
                 this.Invoke(ReportInitInfoAction, Info);
             }
             else if (Type == COperation.InfoType.ACTION)

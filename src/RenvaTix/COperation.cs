@@ -252,7 +252,8 @@ namespace RenvaTix
         {
             if (type == InfoType.INIT)
             {
-                Report(type, m_InitInfo);
+                // Each report gets the values of this moment: the page may show it after the operation has moved on.
+                Report(type, new CInitInfo { m_emType = m_InitInfo.m_emType, m_strFilePath = m_InitInfo.m_strFilePath, m_uiFileSize = m_InitInfo.m_uiFileSize, m_strName = m_InitInfo.m_strName });
             }
             else if (type == InfoType.ACTION)
             {
