@@ -62,6 +62,11 @@ namespace RenvaTix
             public string m_strFilePath = "";
             public uint m_uiFileSize;
             public string m_strName;
+
+            public CInitInfo Copy()
+            {
+                return (CInitInfo)MemberwiseClone();
+            }
         }
 
         public class CActionInfo : CBaseInfo
@@ -253,7 +258,7 @@ namespace RenvaTix
             if (type == InfoType.INIT)
             {
                 // Each report gets the values of this moment: the page may show it after the operation has moved on.
-                Report(type, new CInitInfo { m_emType = m_InitInfo.m_emType, m_strFilePath = m_InitInfo.m_strFilePath, m_uiFileSize = m_InitInfo.m_uiFileSize, m_strName = m_InitInfo.m_strName });
+                Report(type, m_InitInfo.Copy());
             }
             else if (type == InfoType.ACTION)
             {
