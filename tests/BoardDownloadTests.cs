@@ -185,6 +185,21 @@ namespace Tests
             Assert.Equal(data, Read(obBootLoader, FLASH + 0x400, data.Length));
             Assert.Equal(CResult.SUCCESS, obBootLoader.GetOptionByte());
             Assert.Equal(0x3C, obBootLoader.m_ObOptionByte.Data1);
+
+            // A BIN file opened as the connection page opens it is written and verified at its
+            // start address.
+            SFileInfo binInfo = new SFileInfo();
+            binInfo.FilePath = WriteBin("fw.bin", data);
+            binInfo.LoadFileType = "fw.bin";
+            binInfo.StartAddress = FLASH + 0x8000;
+            Assert.Equal(0, ElroNex.FileOperation.OpenFile(ref binInfo));
+            obParameters.m_DownFileInfo = new List<SFileInfo> { binInfo };
+            obParameters.m_OptionBytesArray = null;
+
+            obBootLoader.DownloadToDeviceProject(obParameters);
+            AssertDone(obBootLoader);
+
+            Assert.Equal(data, Read(obBootLoader, FLASH + 0x8000, data.Length));
         }
 
         [Fact]

@@ -123,6 +123,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ReadoutProtect_Level2OverLevel1_IsSent()
+        {
+            CBootLoader obBootLoader = Connect();
+            obBootLoader.ReadoutProtect(1);
+            AssertDone(obBootLoader);
+
+            obBootLoader.ReadoutProtect(2);
+            AssertDone(obBootLoader);
+
+            // Level 2 cannot be lifted.
+            Assert.Equal(CResult.SYS_CMD_NOT_ALLOWED, obBootLoader.ReadoutUnProtectNoThread());
+        }
+
+        [Fact]
         public void ReadoutUnProtectNoThread_LiftsLevel1ButNotLevel2()
         {
             CBootLoader obBootLoader = Connect();

@@ -117,6 +117,22 @@ namespace Tests
         }
 
         [Fact]
+        public void OptionByteJobs_UnderReadProtectionWithNothingCached_ReturnTheReadError()
+        {
+            CBootLoader obBootLoader = Connect();
+            Assert.Equal(CResult.SUCCESS, obBootLoader.GetOptionByte());
+            string strPath = TempPath("ob.hex");
+            Assert.Equal(CResult.SUCCESS, obBootLoader.SaveOptionBytetoFile(strPath));
+            Assert.Equal(0, ATBLLIB.ATBL_READOUT_PROTECT(obBootLoader.m_hHandle));
+
+            // A fresh link has nothing cached, and the board refuses to read its option bytes.
+            CBootLoader obOther = Reconnect();
+            Assert.Equal(CResult.SYS_CMD_NOT_ALLOWED, obOther.SetOptionByte());
+            Assert.Equal(CResult.SYS_CMD_NOT_ALLOWED, obOther.SaveOptionBytetoFile(TempPath("ob2.hex")));
+            Assert.Equal(CResult.SYS_CMD_NOT_ALLOWED, obOther.LoadOptionByteFromFile(strPath));
+        }
+
+        [Fact]
         public void ResetMcu_ReconnectsToTheBootloader()
         {
             CBootLoader obBootLoader = Connect();

@@ -256,9 +256,13 @@ namespace Tests
                 Assert.Equal("08000000-08004FFF", item.SubItems[3].Text);
                 List<string> paths = new List<string>();
                 List<string> addrs = new List<string>();
+                // A setting changed and not yet saved is kept through the read of the saved list.
+                CConfig.SetFWCRCFillValue("5A", false);
                 CConfig.GetMultiFileInfo(ref paths, ref addrs);
+                Assert.Equal("5A", CConfig.GetFWCRCFillValue());
                 Assert.Equal(new[] { strHex }, paths);
                 Assert.Equal(new[] { "08000000" }, addrs);
+                CConfig.SetFWCRCFillValue("FF", true);
             }
             finally
             {

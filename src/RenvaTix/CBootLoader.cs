@@ -647,8 +647,7 @@ namespace RenvaTix
         }
         /// <summary>
         /// Writes the edited option bytes and then reconnects, because closing the interface resets
-        /// the chip. Any reopen failure and the Connect result are ignored, so the return reflects
-        /// only the write.
+        /// the chip. A failed reopen or reconnect is returned like a failed write.
         /// </summary>
         public int SetOptionByte()
         {
@@ -656,8 +655,12 @@ namespace RenvaTix
             if (m_ObOptionByte == null)
             {
                 // The cache is filled from the device when nothing was loaded yet. A failed read
-                // leaves it null and Get below throws.
-                GetOptionByte();
+                // is returned.
+                nResult = GetOptionByte();
+                if (nResult != 0x0)
+                {
+                    return nResult;
+                }
             }
             int nOpionByteLen = 0x0;
             int seriesId = int.Parse(m_ObDevice.m_StrSerial);
@@ -711,13 +714,19 @@ namespace RenvaTix
             for (i = 0; i < 5; i++) // 试图5次，10s重新连接
             {
                 System.Threading.Thread.Sleep(2000); // 等待mcu进行系统复位
-                if (ATBLLIB.Interface_Open(m_hHandle) == 0x0)
+                nResult = ATBLLIB.Interface_Open(m_hHandle);
+                if (nResult == 0x0)
                 {
                     break;
                 }
             }
+            // i only reaches 5 when all attempts failed.
+            if (i == 5)
+            {
+                return CResult.Convert(nResult);
+            }
             System.Threading.Thread.Sleep(100); // 启动boos程序需要时间
-            Connect(); // 重新连接
+            nResult = Connect(); // 重新连接
 
             return CResult.Convert(nResult);
 
@@ -747,7 +756,11 @@ namespace RenvaTix
 
             if (m_ObOptionByte == null)
             {
-                GetOptionByte();
+                nResult = GetOptionByte();
+                if (nResult != 0x0)
+                {
+                    return nResult;
+                }
             }
 
             if (m_ObOptionByte.GetElementData().Length < pElement.scElement.dwDataLength)
@@ -794,7 +807,11 @@ namespace RenvaTix
 
             if (m_ObOptionByte == null)
             {
-                GetOptionByte();
+                nResult = GetOptionByte();
+                if (nResult != 0x0)
+                {
+                    return nResult;
+                }
             }
             if (pElement.scElement.dwDataLength < m_ObDevice.m_UiOptionByteLen)
             {

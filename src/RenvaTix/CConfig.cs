@@ -16,9 +16,8 @@ namespace RenvaTix
     {
         /// <summary>
         /// This holds the single in-memory view of the .exe.config. Every XML helper that writes
-        /// the file replaces it with a freshly opened instance afterwards. Because of that,
-        /// AppSettings changes made through the setters and not yet saved are dropped when one of
-        /// those helpers runs.
+        /// the file replaces it with a freshly opened instance afterwards, so each first saves the
+        /// AppSettings changes made through the setters and not yet saved (SavePending).
         /// </summary>
         private static System.Configuration.Configuration m_Config;
 
@@ -108,6 +107,7 @@ namespace RenvaTix
             string config_path = m_Config.FilePath;
             if (File.Exists(config_path))
             {
+                SavePending();
                 XmlDocument xmldoc = new XmlDocument();
                 xmldoc.Load(config_path);
                 try
@@ -153,6 +153,7 @@ namespace RenvaTix
             string config_path = m_Config.FilePath;
             if (File.Exists(config_path))
             {
+                SavePending();
                 XmlDocument xmldoc = new XmlDocument();
                 xmldoc.Load(config_path);
                 try
@@ -198,6 +199,7 @@ namespace RenvaTix
             string config_path = m_Config.FilePath;
             if (File.Exists(config_path))
             {
+                SavePending();
                 XmlDocument xmldoc = new XmlDocument();
                 xmldoc.Load(config_path);
                 try
@@ -246,6 +248,7 @@ namespace RenvaTix
                 string config_path = m_Config.FilePath;
                 if (File.Exists(config_path))
                 {
+                    SavePending();
                     XmlDocument xmldoc = new XmlDocument();
                     xmldoc.Load(config_path);
                     try
@@ -327,6 +330,7 @@ namespace RenvaTix
 
             if (File.Exists(config_path))
             {
+                SavePending();
                 XmlDocument xmldoc = new XmlDocument();
                 // Load is outside the try, so an unreadable or malformed file throws to the
                 // caller.
@@ -360,8 +364,8 @@ namespace RenvaTix
                         adressList.Add(Address);
                     }
 
-                    // This saves the unchanged document and reopens the configuration. Any
-                    // AppSettings edits made in memory and not yet saved are dropped here too.
+                    // This saves the unchanged document and reopens the configuration, which
+                    // holds the AppSettings edits SavePending wrote above.
                     xmldoc.Save(config_path);
                     m_Config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
                 }
@@ -375,6 +379,24 @@ namespace RenvaTix
             }
         }
 
+
+        /// <summary>
+        /// Saves the setters' changes that are not yet in the file, before an XML helper rewrites
+        /// the file and reloads the cached configuration, so the reload keeps them. With nothing
+        /// pending it writes nothing.
+        /// </summary>
+        private static void SavePending()
+        {
+            KeyValueConfigurationCollection obSaved = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings;
+            foreach (KeyValueConfigurationElement obSetting in m_Config.AppSettings.Settings)
+            {
+                if (obSaved[obSetting.Key] == null || obSaved[obSetting.Key].Value != obSetting.Value)
+                {
+                    Save();
+                    return;
+                }
+            }
+        }
 
         public static bool hasFile()
         {

@@ -143,7 +143,7 @@ namespace RenvaTix
                     return CResult.Convert(iRes);
                 }
                 
-                // m_iAllSectorNum is zero on a first whole-chip run, so this reports 100 percent.
+                // m_iAllSectorNum is zero on a whole-chip run, so this reports 100 percent.
                 CalculatePercent();
                 CallCommand(Command.DONE);
                 return iRes;
@@ -179,8 +179,10 @@ namespace RenvaTix
                 Callback(COperation.InfoType.ACTION);
             }
             CallCommand(Command.DONE);
-            // Clearing the list means a later run without SetParameters erases the whole chip.
+            // Clearing the list means a later run without SetParameters erases the whole chip,
+            // which reports its progress from a sector count of zero.
             this.m_iSectorIndex = null;
+            this.m_iAllSectorNum = 0;
             return iRes;
         }
         ///重写的CalculatePercent()方法

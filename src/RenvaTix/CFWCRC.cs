@@ -282,6 +282,12 @@ namespace RenvaTix
                     array4k[j] = m_Parameters.m_fillData;
                 }
                 ImageElement = tmpProgramFile.GetElement();
+                // The device CRC is read from the first element of the data checked, so a pair of
+                // 1 KB elements is read from the address of the first one.
+                if (LoadData.Count == 0)
+                {
+                    ulAddressPage = ImageElement.scElement.dwAddress;
+                }
                 int isingleCount = 0;
                 // Only the first 0x1000 bytes of an element are used; anything longer is not
                 // covered by the CRC.
@@ -296,9 +302,10 @@ namespace RenvaTix
                 DownLoadFileSize += isingleCount;
                 int ipackageSize = 0;
                 // Below 0x08400000 a small-flash device (m_IFlashSize under 0x100) uses 1 KB pages
-                // and any other uses 2 KB pages. An element over 0x800 on a larger device fills no
-                // buffer here, and ipackageSize stays 0.
-                if (ImageElement.scElement.dwAddress + uiAddressOffset < 0x08400000)
+                // and any other uses 2 KB pages. An element over 0x800 on a larger device takes the
+                // 4 KB branch at the end.
+                if (ImageElement.scElement.dwAddress + uiAddressOffset < 0x08400000 &&
+                    (m_obBootLoader.m_ObDevice.m_IFlashSize < 0x100 || isingleCount <= 0x800))
                 {
                     if (m_obBootLoader.m_ObDevice.m_IFlashSize < 0x100)
                     {
@@ -362,7 +369,7 @@ namespace RenvaTix
                 LoadData.Clear();
                 Byte[] pReadData = new byte[4];
                 result = ATBLLIB.ATBL_GetFirmwareCRC(m_obBootLoader.m_hHandle,
-                  ImageElement.scElement.dwAddress + uiAddressOffset, (ushort)iSector, pReadData);
+                  ulAddressPage + uiAddressOffset, (ushort)iSector, pReadData);
                 if (result != CResult.SUCCESS)
                 {
                     return CResult.Convert(result);
@@ -571,9 +578,12 @@ namespace RenvaTix
                 }
                 else if (tmpProgramFile.m_Type == CFiles.Type.HEX)
                 {
+                CheckRun:
                     if (ulAddressPage != ImageElement.scElement.dwAddress || i == iSumNumber - 1)
                     {
-                        if (i == iSumNumber - 1)
+                        // The last element joins the run only where the run reaches it; a detached
+                        // one is checked on its own afterwards (below).
+                        if (i == iSumNumber - 1 && ulAddressPage == ImageElement.scElement.dwAddress)
                         {
                             // Here 1 KB pages are used only below 0x08400000, which differs from
                             // the BIN branch; above it, the 2 KB and 4 KB sizes apply.
@@ -660,6 +670,12 @@ namespace RenvaTix
                         iTmpElement += 1;
                         Marshal.Copy(ImageElement.scElement.Data, array4k, 0, isingleCount);
                         LoadData.AddRange(array4k);
+                    }
+                    // A detached last element now forms a run of its own, which is checked before
+                    // the loop ends.
+                    if (i == iSumNumber - 1 && m_iCurrentElementNum < iSumNumber)
+                    {
+                        goto CheckRun;
                     }
                 }
             }

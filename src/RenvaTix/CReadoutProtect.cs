@@ -65,15 +65,8 @@ namespace RenvaTix
 				{
 					return CResult.Convert(iRet);
 				}
-				if (isRDP)
-				{
-					//send callback
-					Thread.Sleep(500);
-					CalculatePercent();
-					CallCommand(Command.DONE);
-					return 0;
-				}
-
+				// The status does not tell level 1 from level 2, so level 2 is sent even when
+				// protection is already on.
 
 				iRet = 0;
 				iRet = ATBLLIB.ATBL_READOUT_PROTECT_LEVEL(m_obBootLoader.m_hHandle, 2);

@@ -31,7 +31,8 @@ namespace RenvaTix
             // loop and restored on every exit path.
             result = ATBLLIB.SetTimeOut(m_obBootLoader.m_hHandle, (uint)20000);
             //执行解除操作,如果芯片支持XOB会自动置位XOB
-            for (int i = 0; i < 2; i++)
+            int i;
+            for (i = 0; i < 2; i++)
             {
                 result = ATBLLIB.ATBL_READOUT_PERM_UNPROTECT(m_obBootLoader.m_hHandle);
                 if (result != CResult.SUCCESS)
@@ -79,6 +80,11 @@ namespace RenvaTix
                 }
             }
             ATBLLIB.SetTimeOut(m_obBootLoader.m_hHandle, (uint)iOldTimeOut*1000);
+            // i reaches 2 only when the device still reported read protection after both attempts.
+            if (i == 2)
+            {
+                return CResult.SYS_READ_PROTECTION;
+            }
             // Refresh the cached option bytes so later steps see the new protection state.
             result = m_obBootLoader.GetOptionByte();
             if (result != CResult.SUCCESS)

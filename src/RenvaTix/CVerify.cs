@@ -28,20 +28,20 @@ namespace RenvaTix
 
 		protected override int InitAction ()
 		{
+			if (m_obProgramFile == null)
+			{
+				return 0x0F000000;
+			}
+
 			string tmpStr = m_obProgramFile.m_StrPath;
 			// Takes the text after the last directory separator; a path with none makes Substring
-			// throw, and this runs before the null check below.
+			// throw.
 			string tmpFileName = tmpStr.Substring(tmpStr.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
 			m_strName = (CInfoStringName.GetInfoString("Info_Operation_Verify") + "------(" + tmpFileName + ")");
 
 			base.InitAction();
 
 			int iRet = 0;
-
-			if (m_obProgramFile == null)
-			{
-				return 0x0F000000;
-			}
 
 			// Rewinds the element cursor so each verify run starts from the first element.
 			m_obProgramFile.ResetElement();

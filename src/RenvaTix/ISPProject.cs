@@ -802,8 +802,8 @@ namespace RenvaTix
                     UInt32 uiStartAddress = 0;
                     string fileType = tmpProgramFile.LoadFileType.ToUpper();
 
-                    // Unlike CVerifyProject, bin files are not offset by the file's StartAddress
-                    // here; the part address is used as is.
+                    // Part addresses are absolute: a bin file's data was placed at its
+                    // StartAddress when the file was opened. The part address is used as is.
                     uiStartAddress = tmpinfo.PartStartAddress;
 
                     int iCount = tmpinfo.PartSize / iDataLength;
@@ -1051,12 +1051,12 @@ namespace RenvaTix
                     UInt32 uiStartAddress = 0;
                     string fileType = m_obProgramFile.LoadFileType.ToUpper();
 
-                    // For names ending in BIN the part addresses are relative and are added to the
-                    // file's start address; needs a type of at least three characters or Substring
-                    // throws.
+                    // Part addresses are absolute, a bin file's too (its data was placed at its
+                    // StartAddress when opened), as CDownloadProject writes them; needs a type of
+                    // at least three characters or Substring throws.
                     if (fileType.Substring(fileType.Length - 3, 3) == "BIN")
                     {
-                        uiStartAddress = m_obProgramFile.StartAddress + tmpinfo.PartStartAddress;
+                        uiStartAddress = tmpinfo.PartStartAddress;
                     }
                     else
                     {
