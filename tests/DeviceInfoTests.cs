@@ -366,6 +366,14 @@ namespace Tests
 
                 Assert.Equal(new[] { Info("SPIM_Autodetect_Info"), Info("SPIM_Autodetect_Failed_Info"), Info("Info_FlashStatus_RDP_Warning2") }, texts);
                 Assert.Equal(3, Get<ListView>(obDialog, "listView_SPIMType").Items.Count);
+
+                // A chooser made without a link has no board to detect.
+                texts.Clear();
+                using (FormSPIMChoose obUnlinked = new FormSPIMChoose())
+                {
+                    Raise(obUnlinked, "button_AutoDetect_Click");
+                }
+                Assert.Equal(new[] { Info("SPIM_Autodetect_Info"), Info("SPIM_Autodetect_Failed_Info") }, texts);
             }
             finally
             {

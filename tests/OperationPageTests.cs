@@ -266,6 +266,8 @@ namespace Tests
                 CConfig.SetRDPMessageShow(false, true);
 
                 Get<RadioButton>(obPage, "radioButtonGlobalErase").Checked = true;
+                // The SN boxes are not read while the SN is not written.
+                Get<TextBox>(obPage, "textBox_SNAddr").Text = "";
                 FormProgress obProgress = Next(obMainForm);
                 Assert.EndsWith(Info("Info_Progress_Operation_Success"), Log(obProgress));
                 Assert.Equal(0xFF, BoardTestHelper.Read(obBootLoader, FLASH + 100 * SECTOR, 1)[0]);
@@ -273,6 +275,7 @@ namespace Tests
                 // Another image over the first without erasing: programming only clears bits, so
                 // the verify finds the difference.
                 obPage = Back(obMainForm, obProgress);
+                Get<TextBox>(obPage, "textBox_SNAddr").Text = "0803FFFC";
                 Files(obPage).Items[0].Selected = true;
                 Raise(obPage, "button_DeleteFile_Click");
                 AddFile(obPage, BoardTestHelper.WriteHex("two.hex", FLASH, BoardTestHelper.Firmware(SECTOR, 9)));
@@ -407,6 +410,14 @@ namespace Tests
                 List<string> texts = Refused(obMainForm);
                 Assert.Single(texts);
                 Assert.EndsWith("lib.hex " + Info("Info_Slib_OperatePage_InSlib"), texts[0]);
+
+                // A file that starts before sLib and runs into it is refused too.
+                Files(obPage).Items[0].Selected = true;
+                Raise(obPage, "button_DeleteFile_Click");
+                AddFile(obPage, BoardTestHelper.WriteBin("into.bin", BoardTestHelper.Firmware(SECTOR, 8)), "08003C00");
+                texts = Refused(obMainForm);
+                Assert.Single(texts);
+                Assert.EndsWith("into.bin " + Info("Info_Slib_OperatePage_InSlib"), texts[0]);
             }
             finally
             {
@@ -617,6 +628,8 @@ namespace Tests
             {
                 Choose(obPage, "radioButtonFWCRC");
                 AddFile(obPage, BoardTestHelper.WriteHex("crc.hex", FLASH, hex));
+                Get<TextBox>(obPage, "textBoxFillData").Text = "";
+                Assert.Equal(new[] { "\"" + Get<Label>(obPage, "label4").Text + "\"" + Info("Input_Null_Info") }, Refused(obMainForm));
                 Get<TextBox>(obPage, "textBoxFillData").Text = "FF";
                 FormProgress obProgress = Next(obMainForm);
                 Assert.EndsWith(Info("Info_FWCRC_Operation_Success"), Log(obProgress));

@@ -119,6 +119,60 @@ namespace Tests
         }
 
         [Fact]
+        public void ReadProtectionChoice_OfAnUnlistedSeries_DisablesOrEnables()
+        {
+            FormMain obMainForm;
+            CBootLoader obBootLoader;
+            FormOptionByte obPage = OpenPage(out obMainForm, out obBootLoader);
+            ComboBox obRDP = Get<ComboBox>(obPage, "comboBox_RDP");
+            try
+            {
+                obBootLoader.m_ObDevice.m_StrSerial = "3";
+                obRDP.SelectedIndex = 1;
+                Raise(obPage, "comboBox_RDP_SelectionChangeCommitted");
+                Assert.Equal("FF", Text(obPage, "textBoxRDP"));
+                obRDP.SelectedIndex = 0;
+                Raise(obPage, "comboBox_RDP_SelectionChangeCommitted");
+
+                Assert.Equal("A5", Text(obPage, "textBoxRDP"));
+                Assert.Equal(2, obRDP.Items.Count);
+            }
+            finally
+            {
+                obBootLoader.m_ObDevice.m_StrSerial = "4";
+                obMainForm.SetChildForm(FormMain.ChildFormType.NONE);
+            }
+        }
+
+        [Fact]
+        public void WrpRowClicked_WhileTheOptionBytesCannotBeRead_OnlyTheRowChanges()
+        {
+            // A fresh link under read protection: nothing cached, and the board refuses the read.
+            CCom obCCom = BoardTestHelper.OpenCom();
+            CBootLoader obBootLoader = BoardTestHelper.Connect(obCCom);
+            Assert.Equal(0, ATBLLIB.ATBL_READOUT_PROTECT(obBootLoader.m_hHandle));
+            MapingList obList = new MapingList();
+            obList.CheckBoxes = true;
+            obList.AddItems(obBootLoader);
+            List<int> clicked = new List<int>();
+            obList.SetItemCheckedDelegate((sender, e) => clicked.Add(e.Item.Index));
+            ListView obView = Get<ListView>(obList, "listViewMap");
+            try
+            {
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(obView, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0) });
+                obView.Items[5].Checked = true;
+
+                Assert.Equal(new[] { 5 }, clicked);
+                Assert.Equal(new[] { 5 }, obView.CheckedIndices.Cast<int>());
+            }
+            finally
+            {
+                obList.Dispose();
+                obCCom.Close();
+            }
+        }
+
+        [Fact]
         public void SelectAll_ProtectsEverySector_AndFreesThemAgain()
         {
             FormMain obMainForm;

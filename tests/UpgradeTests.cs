@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -248,7 +249,11 @@ namespace Tests
             {
                 string strHex = Hex("match.hex", Image(SW, HW));
 
-                Assert.Empty(Select(Page(form), strHex));
+                // The file is open in another program too, which lets others read it.
+                using (new FileStream(strHex, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    Assert.Empty(Select(Page(form), strHex));
+                }
 
                 ListViewItem item = Files(Page(form)).Items.Cast<ListViewItem>().Single();
                 Assert.Equal("match.hex", item.SubItems[1].Text);

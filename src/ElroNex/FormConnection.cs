@@ -609,6 +609,8 @@ namespace ElroNex
                     if (result != (int)CResult.Result.RESULT_OK)
                     {
                         ShowInfo(CResult.GetInfoStringName(result), false);
+                        EnableNextButton(true, false);
+                        obConnectionParameter.m_autoEvent.Set();
                         return;
                     }
                     int i = 0;
@@ -636,6 +638,8 @@ namespace ElroNex
                     if (result != (int)CResult.Result.RESULT_OK)
                     {
                         ShowInfo(CResult.GetInfoStringName(result), false);
+                        EnableNextButton(true, false);
+                        obConnectionParameter.m_autoEvent.Set();
                         return;
                     }
                 }
@@ -2685,8 +2689,12 @@ namespace ElroNex
                     else
                         return;
                 }
+                else
+                {
+                    // A file that fails to open leaves the saved list as it was.
+                    return;
+                }
 
-                // Also reached when OpenDownloadFile fails, saving whatever the list then holds.
                 SaveConfigs_Operation();
             }
         }

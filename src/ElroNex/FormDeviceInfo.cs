@@ -422,7 +422,7 @@ namespace ElroNex
                 }
                 this.mapingListFlash.SetBank3Size(this.GetExtFlashSize());              
                 this.mapingListFlash.AddItems(obBootLoader);
-                int FLASH_DA = int.Parse(this.textBoxBank3FLASHDA.Text, System.Globalization.NumberStyles.HexNumber);
+                long FLASH_DA = long.Parse(this.textBoxBank3FLASHDA.Text, System.Globalization.NumberStyles.HexNumber);
                 // When the size shrinks, an offset past the new end is pulled back to the end.
                 // Example: "8MB" gives a limit of 8 × 1024 × 1024 = 0x800000.
                 if (FLASH_DA > this.GetExtFlashSize() * 1024)
@@ -494,6 +494,7 @@ namespace ElroNex
             obForm.ShowSPIMTypeEvent += ShowSPIMTypeEvent;
             obForm.ShowDialog();
             obForm.SetDefaultChecked(null);
+            obForm.Dispose();
         }
 
         /// <summary>
@@ -542,7 +543,7 @@ namespace ElroNex
             // Stored before the range check. An out-of-range value is overwritten below.
             CConfig.SetEnBank3FlashDA(this.textBoxBank3FLASHDA.Text, false);
 
-            int FLASH_DA = int.Parse(this.textBoxBank3FLASHDA.Text, System.Globalization.NumberStyles.HexNumber);
+            long FLASH_DA = long.Parse(this.textBoxBank3FLASHDA.Text, System.Globalization.NumberStyles.HexNumber);
             // The offset may equal the bank size but not exceed it. With 16MB, 0x1000000 is kept
             // and 0x1000001 is reset to 0x1000000. With no size the limit is 0, so any nonzero
             // offset is warned about and reset to 0.

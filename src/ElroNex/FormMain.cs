@@ -102,6 +102,7 @@ namespace ElroNex
             }
 
             this.Text = space + this.Text.Trim();
+            g.Dispose();
         }
 
         private void Init()
@@ -441,7 +442,8 @@ namespace ElroNex
                 }
                 if (keyBoard.OpenDevice(dir) == 0)
                 {
-                    this.tsslMsg.Text = "";
+                    // Runs on the heartbeat thread; the status bar belongs to the UI thread.
+                    this.Invoke(new Action(() => this.tsslMsg.Text = ""));
 
                     CConfig.SetHID_Dir(dir, true);
                     return true;
@@ -490,7 +492,7 @@ namespace ElroNex
                 else
                 {
                     SysPara.connectFlag = false;
-                    this.tsslDeviceInfo.Text = "";
+                    this.Invoke(new Action(() => this.tsslDeviceInfo.Text = ""));
                     UpdateStatusDisplay("", Color.Black, false);
                     return false;
                 }
@@ -594,7 +596,7 @@ namespace ElroNex
             // not remain if the reads fail.
             SysPara.SoftwareVer = "";
             SysPara.HardwareVer = "";
-            tsslDeviceInfo.Text = "";
+            this.Invoke(new Action(() => tsslDeviceInfo.Text = ""));
 
             // The order matters. The software-version reply is the last one and decides whether to
             // restore factory settings or switch to DFU, so the model and hardware version are

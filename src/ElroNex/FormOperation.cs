@@ -1390,9 +1390,13 @@ namespace ElroNex
             }
 
             obDownloadParameters.m_bWriteSN = this.cbox_writeSN.Checked;
-            obDownloadParameters.m_uiSNAddress = uint.Parse(this.textBox_SNAddr.Text, System.Globalization.NumberStyles.HexNumber);
-            obDownloadParameters.m_uiSNNumber = uint.Parse(this.textBox_SNNum.Text, System.Globalization.NumberStyles.HexNumber);
-            obDownloadParameters.m_uiSNStep = uint.Parse(this.textBox_SNStep.Text, System.Globalization.NumberStyles.HexNumber);
+            // The SN boxes are read only when the SN is written; they may be empty otherwise.
+            if (obDownloadParameters.m_bWriteSN)
+            {
+                obDownloadParameters.m_uiSNAddress = uint.Parse(this.textBox_SNAddr.Text, System.Globalization.NumberStyles.HexNumber);
+                obDownloadParameters.m_uiSNNumber = uint.Parse(this.textBox_SNNum.Text, System.Globalization.NumberStyles.HexNumber);
+                obDownloadParameters.m_uiSNStep = uint.Parse(this.textBox_SNStep.Text, System.Globalization.NumberStyles.HexNumber);
+            }
             obDownloadParameters.m_bEnableSlib = this.checkBox_EnableSlib.Checked;
             if (obDownloadParameters.m_bEnableSlib)
             {
@@ -1634,7 +1638,12 @@ namespace ElroNex
 
             obFWCRCParameters.m_strDownPathFile = m_listFilePath;
             obFWCRCParameters.m_uiStartAddress = m_listStartAddress;
-            // The fill byte text is read as hex: "FF" gives 255.
+            // The fill byte text is read as hex: "FF" gives 255. An empty box is refused.
+            if (textBoxFillData.Text == string.Empty)
+            {
+                MessageBox.Show("\"" + label4.Text + "\"" + CInfoStringName.GetInfoString("Input_Null_Info"), CInfoStringName.GetInfoString("Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
             obFWCRCParameters.m_fillData = Convert.ToByte(textBoxFillData.Text, 16);
 
             m_obBootLoader.FirmwareCRCCheck(obFWCRCParameters);
@@ -2920,8 +2929,9 @@ namespace ElroNex
             //循环进行每一次下载文件的检验
             for (int i = 0; i < listFileInfo.Count; i++)
             {
-                // The page of each element's first byte, after the offset, must lie outside the
-                // protected pages. m_IFlashSize is passed in KB, as FlashGetSectorIndex expects.
+                // Every page an element covers, from its first byte to its last, after the offset,
+                // must lie outside the protected pages. m_IFlashSize is passed in KB, as
+                // FlashGetSectorIndex expects.
                 SFileInfo tempFileInfo = listFileInfo[i];
 
                 if (string.IsNullOrEmpty(tempFileInfo.FilePath) || !File.Exists(tempFileInfo.FilePath))
@@ -2961,7 +2971,11 @@ namespace ElroNex
                     if (iEl != null)
                     {
                         Int32 Index = FlashGetSectorIndex(iEl.scElement.dwAddress + tempErrorAddr, iBank1);
-                        FileRequiredIndex.Add(Index);
+                        Int32 EndIndex = FlashGetSectorIndex(iEl.scElement.dwAddress + tempErrorAddr + iEl.scElement.dwDataLength - 1, iBank1);
+                        for (; Index <= EndIndex; Index++)
+                        {
+                            FileRequiredIndex.Add(Index);
+                        }
                     }
                 }
                 

@@ -1176,8 +1176,10 @@ namespace ElroNex
                         }
                         break;
                     default:
-                        comboBox_RDP.Items.Add(CInfoStringName.GetInfoString("Info_RDP_Disable"));
-                        comboBox_RDP.Items.Add(CInfoStringName.GetInfoString("Info_RDP_Enable"));
+                        if (comboBox_RDP.SelectedIndex == 0)
+                        {
+                            RDP_Value = 0xa5;
+                        }
                         break;
                 }
             }

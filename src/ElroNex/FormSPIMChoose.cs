@@ -11,7 +11,7 @@ namespace ElroNex
     {
         /// <summary>
         /// m_obCCom and m_obBootLoader stay null when the parameterless constructor is used.
-        /// SPIMREMAP and EnableSPIM then return false.
+        /// SPIMREMAP, EnableSPIM and AutoDetectOpration then return false.
         /// </summary>
         private CCom m_obCCom = null;
         private CBootLoader m_obBootLoader = null;
@@ -467,6 +467,10 @@ namespace ElroNex
         private bool AutoDetectOpration(out int bank3type)
         {
             bank3type = 0;
+            if (m_obBootLoader == null)
+            {
+                return false;
+            }
 
             //对低功耗系列，如果是UART通讯，且从BOOT1启动，则bank3先映射再实施操作，否则会将USART参数读到映射的SPIM里，猜测芯片内部是在读bank3特定地址检查数据
             int pinnum = int.Parse(m_obBootLoader.m_ObDevice.m_StrSerial);

@@ -344,8 +344,13 @@ namespace ElroNex
                     }
 
                     // Asks the option-byte map for the rows tied to the clicked one and mirrors
-                    // the new check state onto them.
-                    int[] WRPMapSectorIndexAll = m_obBootloader.m_ObOptionByte.GetWRPMapSectorIndex(e.Item.Index, GetItemsNum());
+                    // the new check state onto them. If the option bytes are still null, no row
+                    // follows.
+                    int[] WRPMapSectorIndexAll = null;
+                    if (m_obBootloader.m_ObOptionByte != null)
+                    {
+                        WRPMapSectorIndexAll = m_obBootloader.m_ObOptionByte.GetWRPMapSectorIndex(e.Item.Index, GetItemsNum());
+                    }
 
                     if (WRPMapSectorIndexAll != null)
                     {

@@ -41,14 +41,15 @@ namespace ElroNex
         {
             // Appends decoded record data to the ref strings, so callers should pass them empty;
             // any existing text stays as a prefix. Returns false for a missing file, missing
-            // version records or any exception.
+            // version records or any exception; the file is closed in every case.
+            FileStream fsHex = null;
             try
             {
                 string softwareVer_2 = "";
                 string hardwareVer_2 = "";
                 if (File.Exists(filePath))
                 {
-                    FileStream fsHex = new FileStream(filePath, FileMode.Open);
+                    fsHex = new FileStream(filePath, FileMode.Open, FileAccess.Read);
                     StreamReader srHexData = new StreamReader(fsHex);
 
                     // 将文件起始位置偏移到开始处
@@ -181,6 +182,10 @@ namespace ElroNex
             }
             catch
             {
+                if (fsHex != null)
+                {
+                    fsHex.Close();
+                }
                 return false;
             }
         }
@@ -294,7 +299,8 @@ namespace ElroNex
         public static byte[] HexStr2Bytes(string str)
         {
             // An odd length drops the last character. For example, "0A1B2" gives 0x0A, 0x1B.
-            int bytesLen = str.Trim().Length / 2;
+            str = str.Trim();
+            int bytesLen = str.Length / 2;
             byte[] bytes = new byte[bytesLen];
 
             for (int i = 0; i < bytesLen; i++)
