@@ -1052,16 +1052,8 @@ namespace RenvaTix
                     string fileType = m_obProgramFile.LoadFileType.ToUpper();
 
                     // Part addresses are absolute, a bin file's too (its data was placed at its
-                    // StartAddress when opened), as CDownloadProject writes them; needs a type of
-                    // at least three characters or Substring throws.
-                    if (fileType.Substring(fileType.Length - 3, 3) == "BIN")
-                    {
-                        uiStartAddress = tmpinfo.PartStartAddress;
-                    }
-                    else
-                    {
-                        uiStartAddress = tmpinfo.PartStartAddress;
-                    }
+                    // StartAddress when opened), as CDownloadProject writes them.
+                    uiStartAddress = tmpinfo.PartStartAddress;
 
                     int iCount = tmpinfo.PartSize / iDataLength;
                     int iMod = tmpinfo.PartSize % iDataLength;
