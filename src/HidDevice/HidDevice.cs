@@ -6,14 +6,14 @@ using System.Windows.Forms;
 namespace HidDevice
 {
     /// <summary>
-    /// Common header of a device-change broadcast; read dbcc_devicetype first to learn which larger
+    /// Common header of a device-change broadcast; read dbch_devicetype first to learn which larger
     /// structure follows.
     /// </summary>
     public struct DEV_BROADCAST_HDR
     {
-        public int dbcc_size;
-        public int dbcc_devicetype;
-        public int dbcc_reserved;
+        public int dbch_size;
+        public int dbch_devicetype;
+        public int dbch_reserved;
     }
 
     /// <summary>
