@@ -68,7 +68,7 @@ namespace ElroNex
         public string language = "zh-CN";
         public enum UpdateMode { manual = 0, automatic = 1 };
 
-        private int count = 0;
+        private int replyWaitTicks = 0;
 
         public FormMain()
         {
@@ -283,12 +283,12 @@ namespace ElroNex
                             this.sendCommandFlag = false;
                             UpdateOperateProgressDisplay(true);
                             string sendHexStr = "";
-                            string displayStr = "";
+                            string errMsg = "";
                             // sendCommandIndex must point into commandList. The flag is only
                             // raised by ReadDeviceInfo, SetDFUmode, RestoreFactory and
                             // DataReceive, which set the index to 0 or advance it within bounds.
-                            bool flag = kbProtocol.AssembleSendCommandFrame(commandList[sendCommandIndex], ref sendHexStr, ref displayStr);
-                            if (!flag)
+                            bool assembled = kbProtocol.AssembleSendCommandFrame(commandList[sendCommandIndex], ref sendHexStr, ref errMsg);
+                            if (!assembled)
                             {
                                 UpdateOperateProgressDisplay(false);
                                 if (this.language == "zh-CN")
@@ -307,7 +307,7 @@ namespace ElroNex
                                 // DataReceive stops it.
                                 if (keyBoard.SendBytes(buf) == 0)
                                 {
-                                    count = 0;
+                                    replyWaitTicks = 0;
                                     // A Forms timer ticks only on the UI thread. A reply that came
                                     // first has already cleared commFlag, so the timer stays off.
                                     this.Invoke(new Action(() => timer1.Enabled = SysPara.commFlag));
@@ -641,8 +641,8 @@ namespace ElroNex
                 string errMsg = "";
                 int addr = 0;
                 string returnData = "";
-                bool flag = kbProtocol.AnalyticalData(receiveStr, ref commandType, ref operateResult, ref addr, ref returnData, ref errMsg);
-                if (flag)
+                bool parsed = kbProtocol.AnalyticalData(receiveStr, ref commandType, ref operateResult, ref addr, ref returnData, ref errMsg);
+                if (parsed)
                 {
                     this.OperateResultDisplay(commandType, operateResult, addr, returnData, errMsg);
                 }
@@ -836,8 +836,8 @@ namespace ElroNex
         /// </summary>
         private void timer1_Tick(object sender, EventArgs e)
         {
-            count++;
-            if (count < 3)
+            replyWaitTicks++;
+            if (replyWaitTicks < 3)
                 return;
 
             timer1.Enabled = false;
