@@ -142,8 +142,8 @@ namespace ElroNex
                 m_haveBank3 = true;
                 try
                 {
-                int sizecommand = System.Convert.ToInt32(CConfig.GetEnBank3FlashSize().Substring(0, CConfig.GetEnBank3FlashSize().IndexOf("MB")), 10);
-                m_Bank3Szie = sizecommand * 1024;
+                int sizeMB = System.Convert.ToInt32(CConfig.GetEnBank3FlashSize().Substring(0, CConfig.GetEnBank3FlashSize().IndexOf("MB")), 10);
+                m_Bank3Szie = sizeMB * 1024;
                 }
                 catch
                 {
@@ -256,8 +256,7 @@ namespace ElroNex
                     byte[] id_value = new byte[12];
                     if (m_obBootLoader.GetUID(id_value) == 0)
                     {
-                        byte Version = (byte)((id_value[9] >> 4) & 0x07);
-                        m_413MCUMashVersion = Version;
+                        m_413MCUMashVersion = (byte)((id_value[9] >> 4) & 0x07);
                     }
                     else
                     {
@@ -498,8 +497,7 @@ namespace ElroNex
                 textBoxWRP1.Text = m_obOptionByte.WRP1.ToString("X2");
                 textBoxWRP2.Text = m_obOptionByte.WRP2.ToString("X2");
                 textBoxWRP3.Text = m_obOptionByte.WRP3.ToString("X2");
-                // The nested conditional reduces to m_Bank3Szie != 0, i.e. whether bank 3 exists.
-                checkBoxSelectAll.Checked = m_obOptionByte.GetAllSectorsISWRPStatus((m_Bank3Szie == 0 ? 0 : 1) == 0 ? false : true);
+                checkBoxSelectAll.Checked = m_obOptionByte.GetAllSectorsISWRPStatus(m_Bank3Szie != 0);
             }
         }
         #endregion
@@ -549,7 +547,7 @@ namespace ElroNex
                 mapingListWRP.RefreshIteamWValue();
                 MessageBox.Show(CInfoStringName.GetInfoString("Info_OptionByte_Operation_Succeed"),
                 CInfoStringName.GetInfoString("Messagebox_Confirm_Info"), MessageBoxButtons.OK, MessageBoxIcon.Information);
-                checkBoxSelectAll.Checked = m_obOptionByte.GetAllSectorsISWRPStatus((m_Bank3Szie == 0 ? 0 : 1) == 0 ? false : true);
+                checkBoxSelectAll.Checked = m_obOptionByte.GetAllSectorsISWRPStatus(m_Bank3Szie != 0);
 
             }
         }
@@ -856,7 +854,7 @@ namespace ElroNex
                     textBoxWRP1.Text = m_obOptionByte.WRP1.ToString("X2");
                     textBoxWRP2.Text = m_obOptionByte.WRP2.ToString("X2");
                     textBoxWRP3.Text = m_obOptionByte.WRP3.ToString("X2");
-                    checkBoxSelectAll.Checked = m_obOptionByte.GetAllSectorsISWRPStatus((m_Bank3Szie == 0 ? 0 : 1) == 0 ? false : true);
+                    checkBoxSelectAll.Checked = m_obOptionByte.GetAllSectorsISWRPStatus(m_Bank3Szie != 0);
                     mapingListWRP.RefreshIteamWValue();
                     MessageBox.Show(CInfoStringName.GetInfoString("Info_OptionByte_Operation_Succeed"),
                       CInfoStringName.GetInfoString("Messagebox_Confirm_Info"), MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -1006,7 +1004,7 @@ namespace ElroNex
                 textBoxWRP2.Text = m_obOptionByte.WRP2.ToString("X2");
                 textBoxWRP3.Text = m_obOptionByte.WRP3.ToString("X2");
             }
-            checkBoxSelectAll.Checked = m_obOptionByte.GetAllSectorsISWRPStatus((m_Bank3Szie == 0 ? 0 : 1) == 0 ? false : true);
+            checkBoxSelectAll.Checked = m_obOptionByte.GetAllSectorsISWRPStatus(m_Bank3Szie != 0);
             mapingListWRP.RefreshIteamWValue();
         }
 
@@ -1024,7 +1022,7 @@ namespace ElroNex
             mapingListWRP.CheckAll(checkBoxSelectAll.Checked);
             if (m_obOptionByte != null)
             {
-                m_obOptionByte.SetWRP(checkBoxSelectAll.Checked, (m_Bank3Szie == 0 ? 0 : 1) == 0 ? false : true);
+                m_obOptionByte.SetWRP(checkBoxSelectAll.Checked, m_Bank3Szie != 0);
                 textBoxWRP0.Text = m_obOptionByte.WRP0.ToString("X2");
                 textBoxWRP1.Text = m_obOptionByte.WRP1.ToString("X2");
                 textBoxWRP2.Text = m_obOptionByte.WRP2.ToString("X2");
