@@ -28,7 +28,7 @@ namespace ElroNex
         /// list is rebuilt.
         /// </summary>
         private string m_lastName = string.Empty;
-        public delegate void ShowSPIMTypeDelegate(string addr1, int typeValue, string size);
+        public delegate void ShowSPIMTypeDelegate(string typeName, int typeValue, string size);
         public event ShowSPIMTypeDelegate ShowSPIMTypeEvent;
         public FormSPIMChoose()
         {
@@ -110,23 +110,23 @@ namespace ElroNex
         /// </summary>
         public void SetDefaultChecked(string typename = null)
         {
-            string tmp = string.Empty;
+            string name = string.Empty;
             if (String.IsNullOrEmpty(typename))
             {
-                tmp = CConfig.GetEnBank3FlashTypeName();
+                name = CConfig.GetEnBank3FlashTypeName();
             }
             else
             {
-                tmp = typename;
+                name = typename;
             }
 
             for (int i = 0; i < listView_SPIMType.Items.Count; i++)
             {
-                if (listView_SPIMType.Items[i].SubItems[1].Text == tmp)
+                if (listView_SPIMType.Items[i].SubItems[1].Text == name)
                 {
                     listView_SPIMType.Items[i].Checked = true;
 
-                    m_lastName = tmp;
+                    m_lastName = name;
                     break;
                 }
             }
@@ -346,18 +346,18 @@ namespace ElroNex
                 return false;
             }
 
-            byte tmp = 0;
+            byte remap = 0;
             //默认不开，点SPIM映射开关才重映射
             if (CConfig.GetSPIMRemapFlash() == "true")
             {
-                tmp = 1;
+                remap = 1;
             }
             else
             {
-                tmp = 0;
+                remap = 0;
             }
 
-            if (ATBLLIB.ATBL_SPIMREMAP(m_obBootLoader.m_hHandle, tmp) != 0)
+            if (ATBLLIB.ATBL_SPIMREMAP(m_obBootLoader.m_hHandle, remap) != 0)
             {
                 return false;
             }
@@ -473,14 +473,14 @@ namespace ElroNex
             }
 
             //对低功耗系列，如果是UART通讯，且从BOOT1启动，则bank3先映射再实施操作，否则会将USART参数读到映射的SPIM里，猜测芯片内部是在读bank3特定地址检查数据
-            int pinnum = int.Parse(m_obBootLoader.m_ObDevice.m_StrSerial);
+            int serial = int.Parse(m_obBootLoader.m_ObDevice.m_StrSerial);
 
-            // Over UART, remap comes first for pin count 4 except the two named parts, and for pin
-            // counts 7 and 8.
+            // Over UART, remap comes first for serial 4 except the two named parts, and for
+            // serials 7 and 8.
             if (CConfig.GetPortType() == "UART")
             {
                 //新的type的判断
-                if (pinnum == 4)
+                if (serial == 4)
                 {
                     if (m_obBootLoader.m_ObDevice.m_StrName != "AT32F413KCU7-4")
                     {
@@ -496,7 +496,7 @@ namespace ElroNex
 
                 else
                 {
-                    if (pinnum == 7 || pinnum == 8)
+                    if (serial == 7 || serial == 8)
                     {
                         if (SPIMREMAP() == false)
                         {
@@ -648,7 +648,6 @@ namespace ElroNex
             }
 
             // 获取选择项，选中的项目为1
-            string seltype = string.Empty;
             foreach (ListViewItem item in listView_SPIMType.CheckedItems)
             {
                 item.SubItems[2].Text = comboBox_Bank3Size.Text;
