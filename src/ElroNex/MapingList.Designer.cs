@@ -54,7 +54,7 @@ namespace ElroNex
             this.listViewMap.View = System.Windows.Forms.View.Details;
             this.listViewMap.ItemChecked += new System.Windows.Forms.ItemCheckedEventHandler(this.listViewMap_ItemChecked);
             this.listViewMap.ItemSelectionChanged += new System.Windows.Forms.ListViewItemSelectionChangedEventHandler(this.listViewMap_ItemSelectionChanged);
-            this.listViewMap.MouseDown += new System.Windows.Forms.MouseEventHandler(this.listViewMap_MouseClick);
+            this.listViewMap.MouseDown += new System.Windows.Forms.MouseEventHandler(this.listViewMap_MouseDown);
             // 
             // columnHeaderName
             // 

@@ -407,8 +407,8 @@ namespace ElroNex
             }
         }
 
-        // When the mouse is clicked, the tag is set to be manually clicked
-        private void listViewMap_MouseClick(object sender, MouseEventArgs e)
+        // When the mouse is pressed, the tag is set to be manually clicked
+        private void listViewMap_MouseDown(object sender, MouseEventArgs e)
         {
             // Marks the next ItemChecked as user-driven. Wired to MouseDown: Mono toggles the check
             // box on mouse down, before any MouseClick, so MouseClick came one check too late.
