@@ -134,7 +134,7 @@ namespace ElroNex
                         return false;
                     }
 
-                    bool hex_find = false;
+                    bool versionFound = false;
                     if (!string.IsNullOrEmpty(softwareVer) && !string.IsNullOrEmpty(hardwareVer))
                     {
                         // Zero bytes are dropped while decoding, so padding inside the records
@@ -147,11 +147,11 @@ namespace ElroNex
                         {
                             // A decoded software string shorter than two characters throws, which
                             // ends in false.
-                            hex_find = true;
+                            versionFound = true;
                         }
                     }
 
-                    if (!hex_find)
+                    if (!versionFound)
                     {
                         if (!string.IsNullOrEmpty(softwareVer_2) && !string.IsNullOrEmpty(hardwareVer_2))
                         {
@@ -160,11 +160,11 @@ namespace ElroNex
 
                             if (softwareVer.Substring(0, 2) == "AT")
                             {
-                                hex_find = true;
+                                versionFound = true;
                             }
                         }
 
-                        if (!hex_find)
+                        if (!versionFound)
                         {
                             return false;
                         }
