@@ -213,13 +213,13 @@ namespace ElroNex
             this.ShowInfoDirect(CInfoStringName.GetInfoString(strName));
         }
 
-        private void ShowInfoDirect(string strName)
+        private void ShowInfoDirect(string strText)
         {
             if (this.textBoxInfo.TextLength != 0)
             {
                 this.textBoxInfo.AppendText("\r\n");
             }
-            this.textBoxInfo.AppendText(strName);
+            this.textBoxInfo.AppendText(strText);
         }
 
         /// <summary>
