@@ -200,7 +200,7 @@ namespace ElroNex
             if (obBootLoader != null)
             {
                 obDevice = obBootLoader.m_ObDevice;
-                string strBootVersion = null; ;
+                string strBootVersion = null;
                 string strBootID = null;
                 obBootLoader.GetVersion(out strBootVersion, out strBootID);
                 this.textBoxVersion.Text = strBootVersion;
