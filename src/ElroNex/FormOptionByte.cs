@@ -665,8 +665,8 @@ namespace ElroNex
 
             // The SRAM guard runs only for serial 7 and 8. It triggers when the chosen size
             // disagrees with bit 0 of the cached chip value: 224KB checked while bit 0 is set, or
-            // 96KB checked while bit 0 is clear. Then bit 3 of the status mask decides. For
-            // example, mask 0x08 gives (0x08 >> 3) & 1 = 1, and the write is refused with a
+            // 96KB checked while bit 0 is clear. Then bit 3 of the SLIB status decides. For
+            // example, status 0x08 gives (0x08 >> 3) & 1 = 1, and the write is refused with a
             // message. If the status call itself fails, the method returns with no message and
             // nothing is written.
             switch (int.Parse(m_obDevice.m_StrSerial))
@@ -676,18 +676,18 @@ namespace ElroNex
                     if (((radioButton_224KB.Checked == true) && ((m_403AEOPB0_Value & 0x01) == 1))
                     || ((radioButton_96KB.Checked == true) && ((m_403AEOPB0_Value & 0x01) == 0)))
                     {
-                        uint mask = 0;
-                        uint status = 0;
-                        uint operate = 0;
-                        if (ATBLLIB.ATBL_GetSlibStatus(m_obBootLoader.m_hHandle, out mask, out status, out operate)
+                        uint slibStatus = 0;
+                        uint pageStatus = 0;
+                        uint passwordStatus = 0;
+                        if (ATBLLIB.ATBL_GetSlibStatus(m_obBootLoader.m_hHandle, out slibStatus, out pageStatus, out passwordStatus)
                        != 0)
                         {
                             // An early return leaves the data and key values already copied into
                             // m_obOptionByte; they reach the chip only through a later apply.
                             return;
                         }
-                        mask = (mask >> 3) & 1;
-                        if (mask == 1)
+                        slibStatus = (slibStatus >> 3) & 1;
+                        if (slibStatus == 1)
                         {
                             MessageBox.Show(CInfoStringName.GetInfoString("AT403A_EOPB0_Notset_Info"),
                                   CInfoStringName.GetInfoString("Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error);
