@@ -114,8 +114,8 @@ namespace ElroNex
                     // The top two bits of the second byte give the operation. "40" is 01000000,
                     // giving 1 (write); "C0" gives 3 (clear). Value 2 leaves commandType
                     // unchanged.
-                    string hexOrder = Convert.ToString(Convert.ToInt32(frames.Substring(2, 2), 16), 2).PadLeft(8, '0').Substring(0, 2);
-                    switch (Convert.ToInt32(hexOrder, 2))
+                    string orderBits = Convert.ToString(Convert.ToInt32(frames.Substring(2, 2), 16), 2).PadLeft(8, '0').Substring(0, 2);
+                    switch (Convert.ToInt32(orderBits, 2))
                     {
                         case 0:
                             commandType = CommandType.ReadKeyValuePresetConfig;
@@ -158,8 +158,8 @@ namespace ElroNex
                 //宏定义读写报文解析
                 else if (frames.Substring(0, 2) == "17")
                 {
-                    string hexOrder = Convert.ToString(Convert.ToInt32(frames.Substring(2, 2), 16), 2).PadLeft(8, '0').Substring(0, 2);
-                    switch (Convert.ToInt32(hexOrder, 2))
+                    string orderBits = Convert.ToString(Convert.ToInt32(frames.Substring(2, 2), 16), 2).PadLeft(8, '0').Substring(0, 2);
+                    switch (Convert.ToInt32(orderBits, 2))
                     {
                         case 0:
                             commandType = CommandType.ReadMacroConfig;
