@@ -376,23 +376,23 @@ namespace ElroNex
                 keyBoard.FindHid(out hidDevice);
                 // The first path whose prefix matches wins. If nothing matches, SysPara.HID_Dir
                 // keeps whatever it held before, and that is what gets opened.
-                foreach (string str in hidDevice)
+                foreach (string path in hidDevice)
                 {
                     // Only the path side is lowercased, so the ids must be held in lowercase to
                     // match. Both branches cut the prefix at HID_ID's length, so the VIA ids are
                     // compared at that length too.
-                    if (str.Substring(0, SysPara.HID_ID.Length).ToLower() == SysPara.HID_ID || str.Substring(0, SysPara.HID_ID.Length).ToLower() == SysPara.HID_ID_New)
+                    if (path.Substring(0, SysPara.HID_ID.Length).ToLower() == SysPara.HID_ID || path.Substring(0, SysPara.HID_ID.Length).ToLower() == SysPara.HID_ID_New)
                     {
-                        SysPara.HID_Dir = str;
+                        SysPara.HID_Dir = path;
                         SysPara.IsVIA = false;
                         // The frame length decides the padding for every outgoing frame and the
                         // minimum accepted report size: 64 bytes normally, 32 for VIA.
                         SysPara.FrameDataLen = 64;
                         break;
                     }
-                    else if (str.Substring(0, SysPara.HID_ID.Length).ToLower() == SysPara.VIA_HID_ID || str.Substring(0, SysPara.HID_ID.Length).ToLower() == SysPara.VIAL_HID_ID || str.Substring(0, SysPara.HID_ID.Length).ToLower() == SysPara.VIA_HID_ID_New)
+                    else if (path.Substring(0, SysPara.HID_ID.Length).ToLower() == SysPara.VIA_HID_ID || path.Substring(0, SysPara.HID_ID.Length).ToLower() == SysPara.VIAL_HID_ID || path.Substring(0, SysPara.HID_ID.Length).ToLower() == SysPara.VIA_HID_ID_New)
                     {
-                        SysPara.HID_Dir = str;
+                        SysPara.HID_Dir = path;
                         SysPara.IsVIA = true;
                         SysPara.FrameDataLen = 32;
                         break;
@@ -477,10 +477,10 @@ namespace ElroNex
                 // Two fixed heartbeat frames, one per protocol variant. Each is padded with '0' to
                 // the frame length. For example, 16 hex chars become 128 (64 bytes) in normal
                 // mode.
-                string str = "120000000000D24E";
+                string frame = "120000000000D24E";
                 if (SysPara.IsVIA)
-                    str = "1200000000000587";
-                byte[] buffer = PublicCode.HexStr2Bytes(str.PadRight(SysPara.FrameDataLen * 2, '0'));
+                    frame = "1200000000000587";
+                byte[] buffer = PublicCode.HexStr2Bytes(frame.PadRight(SysPara.FrameDataLen * 2, '0'));
                 if (keyBoard.SendBytes(buffer) == 0)
                 {
                     // A successful write is the only place in this form that marks the device
