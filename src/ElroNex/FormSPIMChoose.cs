@@ -473,14 +473,14 @@ namespace ElroNex
             }
 
             //对低功耗系列，如果是UART通讯，且从BOOT1启动，则bank3先映射再实施操作，否则会将USART参数读到映射的SPIM里，猜测芯片内部是在读bank3特定地址检查数据
-            int serial = int.Parse(m_obBootLoader.m_ObDevice.m_StrSerial);
+            int series = int.Parse(m_obBootLoader.m_ObDevice.m_StrSerial);
 
-            // Over UART, remap comes first for serial 4 except the two named parts, and for
-            // serials 7 and 8.
+            // Over UART, remap comes first for series 4 except the two named parts, and for
+            // series 7 and 8.
             if (CConfig.GetPortType() == "UART")
             {
                 //新的type的判断
-                if (serial == 4)
+                if (series == 4)
                 {
                     if (m_obBootLoader.m_ObDevice.m_StrName != "AT32F413KCU7-4")
                     {
@@ -496,7 +496,7 @@ namespace ElroNex
 
                 else
                 {
-                    if (serial == 7 || serial == 8)
+                    if (series == 7 || series == 8)
                     {
                         if (SPIMREMAP() == false)
                         {
