@@ -174,7 +174,7 @@ namespace RenvaTix
             m_ObDevice = CDeviceManager.GetDevice(strPID, chipSeries.ToString("X2"), nFlashSize); // 通过PID锁定设备，并创建相关设备对象
             if (m_ObDevice == null)
             {
-                return CResult.Convert(0x12); // 未能成功通过PID锁定唯一的设备
+                return CResult.Convert(ATBLLIB.UNREOGNIZED_DEVICE); // 未能成功通过PID锁定唯一的设备
             }
 
 
@@ -282,7 +282,7 @@ namespace RenvaTix
         {
             if (bUID == null || bUID.Length < 12)
             {
-                return 33;
+                return ATBLLIB.INPUT_PARAMS_ERROR;
             }
             UInt32 addr = 0x1FFFF7E8;
             IntPtr pData = System.Runtime.InteropServices.Marshal.AllocHGlobal(12);
@@ -322,12 +322,12 @@ namespace RenvaTix
                 if (uiAddr == 0x0)
                 {
                     // This value is returned unconverted, unlike the other error paths.
-                    return 0x12;
+                    return ATBLLIB.UNREOGNIZED_DEVICE;
                 }
             }
             int flashSize = 0x0;
             nResult = GetFlashSize(uiAddr, out flashSize);
-            if (nResult == CResult.Convert(0x13) && this.m_pCmds.READ_CMD == 0x01)
+            if (nResult == CResult.Convert(ATBLLIB.CMD_NOT_ALLOWED) && this.m_pCmds.READ_CMD == 0x01)
             {
                 nResult = 0x0;
                 bEnabled = true;
@@ -751,7 +751,7 @@ namespace RenvaTix
             CFiles.CImageElement pElement = m_ObOptionByteFile.GetElement();
             if (pElement == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
 
             if (m_ObOptionByte == null)
@@ -766,7 +766,7 @@ namespace RenvaTix
             if (m_ObOptionByte.GetElementData().Length < pElement.scElement.dwDataLength)
             {
 
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
             System.Runtime.InteropServices.Marshal.Copy(m_ObOptionByte.GetElementData(), 0, pElement.scElement.Data,
             (int)pElement.scElement.dwDataLength);
@@ -802,7 +802,7 @@ namespace RenvaTix
             CFiles.CImageElement pElement = m_ObOptionByteFile.GetElement();
             if (pElement == null)
             {
-                return 0x0F008010;
+                return CResult.FILES_EMPTY;
             }
 
             if (m_ObOptionByte == null)
@@ -815,12 +815,12 @@ namespace RenvaTix
             }
             if (pElement.scElement.dwDataLength < m_ObDevice.m_UiOptionByteLen)
             {
-                return 0x0F008008;
+                return CResult.FILES_BADPARAMETER;
             }
 
             if (pElement.scElement.dwDataLength > OPTIONBYTES_LENGTH_413)
             {
-                return 0x0F008008;
+                return CResult.FILES_BADPARAMETER;
             }
             m_ObOptionByte.SetElementData(pElement);
             return nResult;
@@ -844,7 +844,7 @@ namespace RenvaTix
             CFiles.CImageElement pElement = m_ObOptionByteFile.GetElement();
             if (pElement == null)
             {
-                return 0x0F008010;
+                return CResult.FILES_EMPTY;
             }
 
             if (m_ObOptionByte == null)
@@ -858,11 +858,11 @@ namespace RenvaTix
 
             if (pElement.scElement.dwDataLength < m_ObDevice.m_UiOptionByteLen)
             {
-                return 0x0F008008;
+                return CResult.FILES_BADPARAMETER;
             }
             if (pElement.scElement.dwDataLength > OPTIONBYTES_LENGTH_413)
             {
-                return 0x0F008008;
+                return CResult.FILES_BADPARAMETER;
             }
             m_ObOptionByte.SetElementData(pElement);
 
@@ -889,7 +889,7 @@ namespace RenvaTix
             CFiles.CImageElement pElement = m_ObOptionByteFile.GetElement();
             if (pElement == null)
             {
-                return 0x0F008010;
+                return CResult.FILES_EMPTY;
             }
 
             if (m_ObOptionByte == null)
@@ -903,11 +903,11 @@ namespace RenvaTix
 
             if (pElement.scElement.dwDataLength < m_ObDevice.m_UiOptionByteLen)
             {
-                return 0x0F008008;
+                return CResult.FILES_BADPARAMETER;
             }
             if (pElement.scElement.dwDataLength > OPTIONBYTES_LENGTH_413)
             {
-                return 0x0F008008;
+                return CResult.FILES_BADPARAMETER;
             }
             m_ObOptionByte.SetElementData(pElement);
 
@@ -932,13 +932,13 @@ namespace RenvaTix
         }
         /// <summary>
         /// Same rules as the file loader, but the data comes from a caller array of
-        /// 0x0F008008-checked length.
+        /// FILES_BADPARAMETER-checked length.
         /// </summary>
         public int LoadOptionByteToDevice(byte[] optionBytes)
         {
             if (optionBytes == null)
             {
-                return 0x0F008010;
+                return CResult.FILES_EMPTY;
             }
 
             int nResult = 0x0;
@@ -954,15 +954,15 @@ namespace RenvaTix
             // option-byte object.
             if (m_ObOptionByte == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
             if (optionBytes.Length < m_ObDevice.m_UiOptionByteLen)
             {
-                return 0x0F008008;
+                return CResult.FILES_BADPARAMETER;
             }
             if (optionBytes.Length > OPTIONBYTES_LENGTH_413)
             {
-                return 0x0F008008;
+                return CResult.FILES_BADPARAMETER;
             }
             m_ObOptionByte.SetElementData(optionBytes);
             nResult = SetOptionByte(); // 另外BootLoader的Option bytes读出功能使用设备保存的值
@@ -972,7 +972,7 @@ namespace RenvaTix
         {
             if (optionBytes == null)
             {
-                return 0x0F008010;
+                return CResult.FILES_EMPTY;
             }
 
             int nResult = 0x0;
@@ -986,15 +986,15 @@ namespace RenvaTix
             }
             if (m_ObOptionByte == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
             if (optionBytes.Length < m_ObDevice.m_UiOptionByteLen)
             {
-                return 0x0F008008;
+                return CResult.FILES_BADPARAMETER;
             }
             if (optionBytes.Length > OPTIONBYTES_LENGTH_413)
             {
-                return 0x0F008008;
+                return CResult.FILES_BADPARAMETER;
             }
 
 
@@ -1023,7 +1023,7 @@ namespace RenvaTix
             GetReadOutProtectiosStatus(out bIsProtected);
             if (bIsProtected)
             {
-                return 0x0F002005;
+                return CResult.SYS_READ_PROTECTION;
             }
             int nResult = ATBLLIB.ATBL_GO(m_hHandle, uiAddress);
             if (nResult != 0x0)

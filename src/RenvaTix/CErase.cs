@@ -30,7 +30,7 @@ namespace RenvaTix
                 // sector stops the step with nothing erased.
                 if (this.m_obBootLoader.HasBeenWriteProtect(this.m_iSectorIndex))
                 {
-                    return 251666438;
+                    return CResult.SYS_WRITE_PROTECTION;
                 }
             }
             return Erase();

@@ -161,7 +161,7 @@ namespace RenvaTix
                 if (ProgramFile == null)
                 {
                     // The constructor never returns null, so this branch cannot run.
-                    return 0x0F000000;
+                    return CResult.UNKNOWN_ERROR;
                 }
                 ProgramFile.SetOptimizeForOpen(false);
                 result = ProgramFile.Open(m_Parameters.m_strDownPathFile[i], m_obBootLoader.m_ObDevice);
@@ -172,7 +172,7 @@ namespace RenvaTix
                 // An image with no data elements is rejected here rather than checked as empty.
                 if (ProgramFile.GetElementCount() == 0)
                 {
-                    return 0x0F008010;
+                    return CResult.FILES_EMPTY;
                 }
                 m_obProgramFile.Add(ProgramFile);
             }
@@ -246,7 +246,7 @@ namespace RenvaTix
             int iSumNumber = tmpProgramFile.GetElementCount();
             if (iSumNumber <= 0)
             {
-                return 0x0F008010;
+                return CResult.FILES_EMPTY;
             }
             m_iAllElementNum = iSumNumber;
             m_iCurrentElementNum = 0;
@@ -385,7 +385,7 @@ namespace RenvaTix
                 }
                 else
                 {
-                    return 0x0F008022;
+                    return CResult.FWCRC_CHECK_FAILED;
                 }
                 // Reset so paired elements only count once after a check succeeds.
                 iTmpElement = 0;
@@ -407,7 +407,7 @@ namespace RenvaTix
             int iSumNumber = tmpProgramFile.GetElementCount();
             if (iSumNumber <= 0)
             {
-                return 0x0F008010;
+                return CResult.FILES_EMPTY;
             }
             m_iAllElementNum = iSumNumber;
             m_iCurrentElementNum = 0;
@@ -538,7 +538,7 @@ namespace RenvaTix
                         }
                         else
                         {
-                            return 0x0F008022;
+                            return CResult.FWCRC_CHECK_FAILED;
                         }
                         if (IsCancel()) return result;
                         iSector = 0;
@@ -637,7 +637,7 @@ namespace RenvaTix
                         }
                         else
                         {
-                            return 0x0F008022;
+                            return CResult.FWCRC_CHECK_FAILED;
                         }
                         if (IsCancel()) return result;
                         iSector = 0;
@@ -703,7 +703,7 @@ namespace RenvaTix
         {
             if (m_obProgramFile.Count == 0)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
             int result = CResult.SUCCESS;
             m_uiAddressOffset.Clear();
@@ -729,7 +729,7 @@ namespace RenvaTix
                     // A file type left at its default value is rejected.
                     if (tmpProgramFile.m_Type == default(CFiles.Type))
                     {
-                        return 0x0F000000;
+                        return CResult.UNKNOWN_ERROR;
                     }
                     m_uiAddressOffset.Add(0);
                 }

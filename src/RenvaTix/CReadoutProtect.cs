@@ -77,7 +77,7 @@ namespace RenvaTix
 			}
 			else
             {
-				return 0x0F000000;
+				return CResult.UNKNOWN_ERROR;
 			}
 
 			// The interface is reopened up to five times, two seconds apart; after five failures

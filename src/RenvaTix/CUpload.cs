@@ -44,7 +44,7 @@ namespace RenvaTix
 				m_obProgramFile = new CProgramFile();
 				if (m_obProgramFile == null)
 				{
-					return 0x0F000000;
+					return CResult.UNKNOWN_ERROR;
 				}
 			}
 

@@ -30,7 +30,7 @@ namespace RenvaTix
 		{
 			if (m_obProgramFile == null)
 			{
-				return 0x0F000000;
+				return CResult.UNKNOWN_ERROR;
 			}
 
 			string tmpStr = m_obProgramFile.m_StrPath;
@@ -56,7 +56,7 @@ namespace RenvaTix
 		{
 			if (m_obProgramFile == null)
 			{
-				return 0x0F000000;
+				return CResult.UNKNOWN_ERROR;
 			}
 
 			int iRet = 0;
@@ -71,9 +71,9 @@ namespace RenvaTix
 				iRet = ATBLLIB.ATBL_VERIFY(m_obBootLoader.m_hHandle, (tmpimage.scElement.dwAddress + m_uiAddressOffset), tmpimage.scElement.Data, tmpimage.scElement.dwDataLength, m_obProgramFile.m_bOptimize?1:0);
 				if(iRet != 0)
 				{
-					if (iRet == 19)
+					if (iRet == ATBLLIB.CMD_NOT_ALLOWED)
 					{
-						iRet = 0x0F004004;
+						iRet = CResult.PROGRAM_VERIFY_DATA_NOT_MATCHING;
 					}
                     return CResult.Convert(iRet);
 				}

@@ -70,7 +70,7 @@ namespace RenvaTix
             public bool m_bRDP;
             /// <summary>
             /// Only 1 and 2 are accepted by CReadoutProtect; any other value makes that step fail
-            /// with 0x0F000000.
+            /// with UNKNOWN_ERROR.
             /// </summary>
             public byte m_bRDPLevel;
             public bool m_bRDUP;
@@ -264,7 +264,7 @@ namespace RenvaTix
         }
 
         /// <summary>
-        /// Returns 0x0F001042 if any page the files would write lies inside the active protected
+        /// Returns SLIB_DOWNLOADFILE_IN_SLIBPAGE_ERROR if any page the files would write lies inside the active protected
         /// library range, 0 if the library is off or no page overlaps.
         /// </summary>
         private int DownloadFileInSlibCheck()
@@ -297,14 +297,14 @@ namespace RenvaTix
             int[] aCodeSectorIndexs = GetNecessarySectorIndex();
             if (aCodeSectorIndexs == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
 
             for (int i = 0; i < aCodeSectorIndexs.Length; i++)
             {
                 if (aCodeSectorIndexs[i] >= uiStartPageNum && aCodeSectorIndexs[i] <= uiEndPageNum)
                 {
-                    return 0x0F001042;
+                    return CResult.SLIB_DOWNLOADFILE_IN_SLIBPAGE_ERROR;
                 }
             }
             return 0;
@@ -438,13 +438,13 @@ namespace RenvaTix
                     int[] aCodeSectorIndexs = GetNecessarySectorIndex();
                     if (aCodeSectorIndexs == null)
                     {
-                        return 0x0F000000;
+                        return CResult.UNKNOWN_ERROR;
                     }
 
                     bool hasWriteProtect = m_obBootLoader.HasBeenWriteProtect(aCodeSectorIndexs);
                     if (hasWriteProtect)
                     {
-                        return 0x0F002006;
+                        return CResult.SYS_WRITE_PROTECTION;
                     }
                 }
 
@@ -631,7 +631,7 @@ namespace RenvaTix
         {
             if (m_obErase == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
 
             int iRet = 0;
@@ -769,7 +769,7 @@ namespace RenvaTix
             int[] codeSectorIndexs = GetNecessarySectorIndex();
             if (codeSectorIndexs == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
 
             m_obErase.SetParameters(codeSectorIndexs);
@@ -867,7 +867,7 @@ namespace RenvaTix
         {
             if (m_obVerify == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
 
             m_obVerify.SetVerifyFile(tmpProgramFile);
@@ -880,7 +880,7 @@ namespace RenvaTix
         {
             if (m_obWriteSN == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
 
             CWriteSN.CParameters param = new CWriteSN.CParameters();
@@ -897,7 +897,7 @@ namespace RenvaTix
         {
             if (m_obRDP == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
             m_obRDP.SetParameters(m_Parameters.m_bRDPLevel);
             return m_obRDP.Start();
@@ -907,7 +907,7 @@ namespace RenvaTix
         {
             if (m_obRDUP == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
             return m_obRDUP.Start();
         }
@@ -916,7 +916,7 @@ namespace RenvaTix
         {
             if (m_obEnBank3 == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
 
             CEnBank3.CParameters param = new CEnBank3.CParameters();
@@ -935,7 +935,7 @@ namespace RenvaTix
         {
             if (m_obWriteOTP2File == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
             m_obWriteOTP2File.SetParameters(OptionByte);
             return m_obWriteOTP2File.Start();
@@ -946,7 +946,7 @@ namespace RenvaTix
             // Checks m_obWriteSN rather than the library object it then uses.
             if (m_obWriteSN == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
 
             CDisableSlib.CParameters param = new CDisableSlib.CParameters();
@@ -959,7 +959,7 @@ namespace RenvaTix
         {
             if (m_obWriteSN == null)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
 
             CEnableSlib.CParameters param = new CEnableSlib.CParameters();
@@ -1031,7 +1031,7 @@ namespace RenvaTix
             // compared.
             if (m_obProgramFile.partInfo.Count == 0)
             {
-                return 0x0F000000;
+                return CResult.UNKNOWN_ERROR;
             }
 
             int iRet = 0;
@@ -1068,11 +1068,11 @@ namespace RenvaTix
                         iRet = ATBLLIB.ATBL_VERIFY(m_obBootLoader.m_hHandle, uiAddress, data, (UInt32)iDataLength, m_bOptimize ? 1 : 0);
                         if (iRet != 0)
                         {
-                            // Library code 19 is turned into 0x0F004004 before conversion, so a
+                            // CMD_NOT_ALLOWED is turned into PROGRAM_VERIFY_DATA_NOT_MATCHING before conversion, so a
                             // data mismatch gets its own result.
-                            if (iRet == 19)
+                            if (iRet == ATBLLIB.CMD_NOT_ALLOWED)
                             {
-                                iRet = 0x0F004004;
+                                iRet = CResult.PROGRAM_VERIFY_DATA_NOT_MATCHING;
                             }
                             return CResult.Convert(iRet);
                         }
@@ -1097,9 +1097,9 @@ namespace RenvaTix
                         iRet = ATBLLIB.ATBL_VERIFY(m_obBootLoader.m_hHandle, uiAddress, data, (UInt32)iMod, m_bOptimize ? 1 : 0);
                         if (iRet != 0)
                         {
-                            if (iRet == 19)
+                            if (iRet == ATBLLIB.CMD_NOT_ALLOWED)
                             {
-                                iRet = 0x0F004004;
+                                iRet = CResult.PROGRAM_VERIFY_DATA_NOT_MATCHING;
                             }
                             return CResult.Convert(iRet);
                         }
