@@ -252,7 +252,7 @@ namespace RenvaTix
             strBID = "";
             UInt32 addr = 0x1FFFB100;
             IntPtr pData = System.Runtime.InteropServices.Marshal.AllocHGlobal(8);
-            byte nResult = ATBLLIB.ATBL_UPLOAD(m_hHandle, addr, pData, (UInt32)0x8);
+            byte nResult = ATBLLIB.ATBL_UPLOAD(m_hHandle, addr, pData, 0x8);
             if (nResult == 0x0)
             {
                 byte[] pReadBuffer = new byte[8];
@@ -487,7 +487,7 @@ namespace RenvaTix
         {
             m_ObOperation = COperation.CreateOperetion(COperation.Type.READOUT_PROTECT, this);
             // Unlike the other creators, there is no null check here, so a null operation throws.
-            m_ObOperation.SetParameters((object)Level);
+            m_ObOperation.SetParameters(Level);
         }
         /// <summary>
         /// 解除回读保护(异步)

@@ -136,7 +136,7 @@ namespace RenvaTix
                 // Stop bits are always m_fStopBit (1). The stored baud, bit and parity values
                 // change only when the native call returns 0. On failure the previous values are
                 // kept.
-                byte emErr = ATBLLIB.SetCOMSettings(out m_hHandle, m_IPortNum, (int)speedInBaud, (int)nbBit, (int)parity, (float)m_fStopBit);
+                byte emErr = ATBLLIB.SetCOMSettings(out m_hHandle, m_IPortNum, speedInBaud, nbBit, parity, m_fStopBit);
                 if (emErr == 0)
                 {
                     m_iSpeedInBaud = speedInBaud;

@@ -38,7 +38,7 @@ namespace RenvaTix
             int iOldTimeOut = CConfig.GetTimeOut();
             // Timeout is raised to 20 s for the command and restored to the saved seconds times
             // 1000.
-            result = ATBLLIB.SetTimeOut(m_obBootLoader.m_hHandle, (uint)20000);
+            result = ATBLLIB.SetTimeOut(m_obBootLoader.m_hHandle, 20000);
             result = ATBLLIB.ATBL_DisableSlib(m_obBootLoader.m_hHandle, m_Parameters.m_uiPassword);
             // Result 65 is also treated as success, since the chip may reset before it answers;
             // the link is then rebuilt.

@@ -501,7 +501,7 @@ namespace RenvaTix
             if (m_obProgramFile.Count > 0)
             {
                 m_InitInfo.m_strFilePath = m_obProgramFile[0].m_StrPath;
-                m_InitInfo.m_uiFileSize = (uint)(m_obProgramFile[0].m_UiFileSize);
+                m_InitInfo.m_uiFileSize = m_obProgramFile[0].m_UiFileSize;
             }
 
             return iResult;
@@ -805,7 +805,7 @@ namespace RenvaTix
             }
 
             // The RDP level byte is passed boxed as the sub-operation's parameter.
-            m_obRDP.SetParameters((Object)m_Parameters.m_bRDPLevel);
+            m_obRDP.SetParameters(m_Parameters.m_bRDPLevel);
             int iResult = m_obRDP.Start();
             return iResult;
         }

@@ -70,7 +70,7 @@ namespace RenvaTix
             }
 
             result = ATBLLIB.ATBL_EnableBank3(m_obBootLoader.m_hHandle, m_Parameters.m_bFlashType,
-                (uint)(m_Parameters.m_uiFlashSize * 1024), m_Parameters.m_uiFlashDA);
+                m_Parameters.m_uiFlashSize * 1024, m_Parameters.m_uiFlashDA);
             if (result != CResult.SUCCESS)
             {
                 return CResult.Convert(result);

@@ -89,7 +89,7 @@ namespace RenvaTix
                             // The value before "MB" is turned into bytes, not KB: "2MB" gives
                             // 2097152, and 2097152 / 4096 gives 512 indices. Text without "MB"
                             // makes IndexOf return -1, and Substring then throws.
-                            int igEnBank3FlashSizeKB = (int)System.Convert.ToInt32(CConfig.GetEnBank3FlashSize().Substring(0, CConfig.GetEnBank3FlashSize().IndexOf("MB")), 10) * 1024 * 1024;
+                            int igEnBank3FlashSizeKB = System.Convert.ToInt32(CConfig.GetEnBank3FlashSize().Substring(0, CConfig.GetEnBank3FlashSize().IndexOf("MB")), 10) * 1024 * 1024;
                             int[] arrayTemp_int = new int[igEnBank3FlashSizeKB / 4096];//128个page，多少的扇区
                             //软件上的page换成硬件上的page，4096是硬件上的扇区
                             for (int i = 0; i < igEnBank3FlashSizeKB / 4096; i++)

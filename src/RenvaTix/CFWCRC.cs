@@ -514,7 +514,7 @@ namespace RenvaTix
                         CheckSum = GetLoadFileCRCCode(pLoadFileData,pLoadFileData.Length);
                         // A multi-sector CRC read can be slow, so the timeout is raised to 100 s
                         // and restored on both the success and the error path.
-                        result = ATBLLIB.SetTimeOut(m_obBootLoader.m_hHandle, (uint)100000);
+                        result = ATBLLIB.SetTimeOut(m_obBootLoader.m_hHandle, 100000);
                         Byte[] pReadData = new byte[4];
                         int iOldTimeOut = CConfig.GetTimeOut();
                         //最后发送的一部分数据可能不足0x1000时
@@ -613,7 +613,7 @@ namespace RenvaTix
                         Byte[] pLoadFileData = LoadData.ToArray();
                         //计算从ImageElement.scElement.dwAddress开始的一段数据的校验值
                         CheckSum = GetLoadFileCRCCode(pLoadFileData,pLoadFileData.Length);
-                        result = ATBLLIB.SetTimeOut(m_obBootLoader.m_hHandle, (uint)100000);
+                        result = ATBLLIB.SetTimeOut(m_obBootLoader.m_hHandle, 100000);
                         Byte[] pReadData = new byte[4];
                         int iOldTimeOut = CConfig.GetTimeOut();
                         //最后发送的一部分数据可能不足0x1000时
@@ -720,7 +720,7 @@ namespace RenvaTix
                     {
                         return result;
                     }
-                    uint ulTmpOffset = (uint)m_Parameters.m_uiStartAddress[i] - uiAddressStart;
+                    uint ulTmpOffset = m_Parameters.m_uiStartAddress[i] - uiAddressStart;
                     m_uiAddressOffset.Add(ulTmpOffset);
 
                 }

@@ -29,7 +29,7 @@ namespace RenvaTix
             int iOldTimeOut = CConfig.GetTimeOut();
             // Unprotecting can take long, so the link timeout is raised to 20000 ms for the whole
             // loop and restored on every exit path.
-            result = ATBLLIB.SetTimeOut(m_obBootLoader.m_hHandle, (uint)20000);
+            result = ATBLLIB.SetTimeOut(m_obBootLoader.m_hHandle, 20000);
             //执行解除操作,如果芯片支持XOB会自动置位XOB
             int i;
             for (i = 0; i < 2; i++)

@@ -700,7 +700,7 @@ namespace RenvaTix
         {
             List<int> pageIndexList = new List<int>();
 
-            int upgradePageSize = (int)m_obBootLoader.m_ObDevice.m_IPageSize;
+            int upgradePageSize = m_obBootLoader.m_ObDevice.m_IPageSize;
 
             for (int j = 0; j < m_Parameters.m_DownFileInfo.Count; j++)
             {
