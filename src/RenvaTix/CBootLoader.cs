@@ -167,8 +167,8 @@ namespace RenvaTix
 
             // strPID is a hex string of 4 or 8 digits from GetPID. An 8-digit value such as
             // "FFFFFFFF" exceeds int and makes Parse throw.
-            int flashSize = int.Parse(strPID, System.Globalization.NumberStyles.HexNumber);
-            nFlashSize = AT32GetFlashSize(flashSize);
+            int iPID = int.Parse(strPID, System.Globalization.NumberStyles.HexNumber);
+            nFlashSize = AT32GetFlashSize(iPID);
 
 
             m_ObDevice = CDeviceManager.GetDevice(strPID, chipSeries.ToString("X2"), nFlashSize); // 通过PID锁定设备，并创建相关设备对象

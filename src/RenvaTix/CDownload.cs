@@ -19,7 +19,7 @@ namespace RenvaTix
         private CWriteSN m_obWriteSN;
         private CReadoutProtect m_obRDP;
         public CParameters m_Parameters;
-        private CWriteOptionBytes m_obWriteOTP2File;
+        private CWriteOptionBytes m_obWriteOptionBytes;
         private CEnableSlib m_obEnableSlib;
         private CEnBank3 m_obEnBank3;
 
@@ -44,8 +44,8 @@ namespace RenvaTix
             m_obRDP = new CReadoutProtect(obBootLoader);
             m_obRDP.SetSubOperation(true);
 
-            m_obWriteOTP2File = new CWriteOptionBytes(obBootLoader);
-            m_obWriteOTP2File.SetSubOperation(true);
+            m_obWriteOptionBytes = new CWriteOptionBytes(obBootLoader);
+            m_obWriteOptionBytes.SetSubOperation(true);
 
             m_obEnableSlib = new CEnableSlib(obBootLoader);
             m_obEnableSlib.SetSubOperation(true);
@@ -76,9 +76,9 @@ namespace RenvaTix
             {
                 m_obWriteSN.SetOperationInfoDelegate(Info);
             }
-            if (m_obWriteOTP2File != null)
+            if (m_obWriteOptionBytes != null)
             {
-                m_obWriteOTP2File.SetOperationInfoDelegate(Info);
+                m_obWriteOptionBytes.SetOperationInfoDelegate(Info);
             }
 
             if (m_obRDP != null)
@@ -117,9 +117,9 @@ namespace RenvaTix
             {
                 m_obWriteSN.Cancel();
             }
-            if (m_obWriteOTP2File != null )
+            if (m_obWriteOptionBytes != null )
             {
-                m_obWriteOTP2File.Cancel();
+                m_obWriteOptionBytes.Cancel();
             }
             if (m_obRDP != null)
             {
@@ -811,15 +811,15 @@ namespace RenvaTix
         }
 
 
-        private int ApplyOptionByte(byte[] strOptionByte)
+        private int ApplyOptionByte(byte[] optionBytes)
         {
-            if (m_obWriteOTP2File == null)
+            if (m_obWriteOptionBytes == null)
             {
                 return (int)CResult.Result.R_UNKNOW;
             }
 
-            m_obWriteOTP2File.SetParameters(strOptionByte);
-            int iResult = m_obWriteOTP2File.Start();
+            m_obWriteOptionBytes.SetParameters(optionBytes);
+            int iResult = m_obWriteOptionBytes.Start();
             return iResult;
         }
 
@@ -982,14 +982,14 @@ namespace RenvaTix
                 m_uiFlashDA = 0;
             }
 
-            public CParameters(List<string> strDownPathFile, EraseMode EraseMode, bool bOptimize, bool bJump, bool bVerify, byte[] strOptionByte, bool bWriteSN, uint uiSNAddr, uint uiSNNumber, uint uiSNStep)
+            public CParameters(List<string> strDownPathFile, EraseMode EraseMode, bool bOptimize, bool bJump, bool bVerify, byte[] optionBytes, bool bWriteSN, uint uiSNAddr, uint uiSNNumber, uint uiSNStep)
             {
                 m_strDownPathFile = strDownPathFile;
                 m_enEraseMode = EraseMode;
                 m_bOptimize = bOptimize;
                 m_bJump = bJump;
                 m_bVerify = bVerify;
-                m_OptionBytesArray = strOptionByte;
+                m_OptionBytesArray = optionBytes;
                 m_bRDP = false;
                 // This constructor sets RDP level 1; the parameterless one leaves it at 0, which
                 // ActionDone treats like level 1.

@@ -89,23 +89,23 @@ namespace RenvaTix
                             // The value before "MB" is turned into bytes, not KB: "2MB" gives
                             // 2097152, and 2097152 / 4096 gives 512 indices. Text without "MB"
                             // makes IndexOf return -1, and Substring then throws.
-                            int igEnBank3FlashSizeKB = System.Convert.ToInt32(CConfig.GetEnBank3FlashSize().Substring(0, CConfig.GetEnBank3FlashSize().IndexOf("MB")), 10) * 1024 * 1024;
-                            int[] arrayTemp_int = new int[igEnBank3FlashSizeKB / 4096];//128个page，多少的扇区
+                            int iBank3FlashSize = System.Convert.ToInt32(CConfig.GetEnBank3FlashSize().Substring(0, CConfig.GetEnBank3FlashSize().IndexOf("MB")), 10) * 1024 * 1024;
+                            int[] aBank3PageIndex = new int[iBank3FlashSize / 4096];//128个page，多少的扇区
                             //软件上的page换成硬件上的page，4096是硬件上的扇区
-                            for (int i = 0; i < igEnBank3FlashSizeKB / 4096; i++)
+                            for (int i = 0; i < iBank3FlashSize / 4096; i++)
                             {
                                 // Indices start at 32768, so the first page is 32768 and the 512th
                                 // is 33279.
-                                arrayTemp_int[i] = 32768 + i;//2的15次方（32k）
+                                aBank3PageIndex[i] = 32768 + i;//2的15次方（32k）
                             }
 
                             byte[] bytesC = new byte[2];
-                            for (int i = 0; i < arrayTemp_int.Length; i++)
+                            for (int i = 0; i < aBank3PageIndex.Length; i++)
                             {
                                 // Index is sent low byte first. Only 16 bits go out, so an index
                                 // above 65535 would wrap.
-                                bytesC[0] = (byte)(arrayTemp_int[i] & 0xff);
-                                bytesC[1] = (byte)((arrayTemp_int[i] >> 8) & 0xff);
+                                bytesC[0] = (byte)(aBank3PageIndex[i] & 0xff);
+                                bytesC[1] = (byte)((aBank3PageIndex[i] >> 8) & 0xff);
                                 iRes = ATBLLIB.ATBL_ERASE(this.m_obBootLoader.m_hHandle, 1, bytesC, 2048);
                                 if (iRes != CResult.RES_OK)
                                 {

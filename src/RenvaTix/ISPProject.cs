@@ -15,7 +15,7 @@ namespace RenvaTix
         private CWriteSN m_obWriteSN;
         private CReadoutProtect m_obRDP;
         private CReadoutUnProtect m_obRDUP;
-        private CWriteOptionBytes m_obWriteOTP2File;
+        private CWriteOptionBytes m_obWriteOptionBytes;
         private CEnBank3 m_obEnBank3;
         private CEnableSlib m_obEnableSlib;
         private CDisableSlib m_obDisableSlib;
@@ -160,8 +160,8 @@ namespace RenvaTix
             m_obRDUP = new CReadoutUnProtect(obBootLoader);
             m_obRDUP.SetSubOperation(true);
 
-            m_obWriteOTP2File = new CWriteOptionBytes(obBootLoader);
-            m_obWriteOTP2File.SetSubOperation(true);
+            m_obWriteOptionBytes = new CWriteOptionBytes(obBootLoader);
+            m_obWriteOptionBytes.SetSubOperation(true);
 
             m_obEnBank3 = new CEnBank3(obBootLoader);
             m_obEnBank3.SetSubOperation(true);
@@ -196,9 +196,9 @@ namespace RenvaTix
             {
                 m_obWriteSN.SetOperationInfoDelegate(Info);
             }
-            if (m_obWriteOTP2File != null)
+            if (m_obWriteOptionBytes != null)
             {
-                m_obWriteOTP2File.SetOperationInfoDelegate(Info);
+                m_obWriteOptionBytes.SetOperationInfoDelegate(Info);
             }
             if (m_obRDP != null)
             {
@@ -241,9 +241,9 @@ namespace RenvaTix
             {
                 m_obWriteSN.Cancel();
             }
-            if (m_obWriteOTP2File != null)
+            if (m_obWriteOptionBytes != null)
             {
-                m_obWriteOTP2File.Cancel();
+                m_obWriteOptionBytes.Cancel();
             }
             if (m_obRDP != null)
             {
@@ -933,12 +933,12 @@ namespace RenvaTix
 
         private int ApplyOptionByte(byte[] OptionByte)
         {
-            if (m_obWriteOTP2File == null)
+            if (m_obWriteOptionBytes == null)
             {
                 return CResult.UNKNOWN_ERROR;
             }
-            m_obWriteOTP2File.SetParameters(OptionByte);
-            return m_obWriteOTP2File.Start();
+            m_obWriteOptionBytes.SetParameters(OptionByte);
+            return m_obWriteOptionBytes.Start();
         }
 
         private int DisableSlib(uint uiPassword)
