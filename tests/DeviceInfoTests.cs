@@ -22,7 +22,7 @@ namespace Tests
         private static void ResetBank3Settings()
         {
             CConfig.SetExtBank3Flag("false", true);
-            CConfig.SetSPIMRemapFlash("false", true);
+            CConfig.SetSPIMRemapFlag("false", true);
             CConfig.SetEnBank3FlashType("1", true);
             CConfig.SetEnBank3FlashTypeName("GD25Q127C", true);
             CConfig.SetEnBank3FlashSize("16MB", true);

@@ -184,7 +184,7 @@ namespace ElroNex
             this.textBoxBank3Size.Text = CConfig.GetEnBank3FlashSize();
             this.textBoxBank3Type.Text = CConfig.GetEnBank3FlashTypeName();
             this.textBoxBank3FLASHDA.Text = CConfig.GetEnBank3FlashDA();
-            if (CConfig.GetSPIMRemapFlash() == "true")
+            if (CConfig.GetSPIMRemapFlag() == "true")
             {
                 this.checkBox_Remap.Checked = true;
             }
@@ -323,11 +323,11 @@ namespace ElroNex
             CConfig.SetEnBank3FlashDA(this.textBoxBank3FLASHDA.Text, true);
             if (this.checkBox_Remap.Checked == true)
             {
-                CConfig.SetSPIMRemapFlash("true", true);
+                CConfig.SetSPIMRemapFlag("true", true);
             }
             else
             {
-                CConfig.SetSPIMRemapFlash("false", true);
+                CConfig.SetSPIMRemapFlag("false", true);
             }
 
             // Settings are already saved when this sends the user back to reconnect.
@@ -481,11 +481,11 @@ namespace ElroNex
             // Config holds the current remap choice before the chooser opens.
             if (this.checkBox_Remap.Checked == true)
             {
-                CConfig.SetSPIMRemapFlash("true", true);
+                CConfig.SetSPIMRemapFlag("true", true);
             }
             else
             {
-                CConfig.SetSPIMRemapFlash("false", true);
+                CConfig.SetSPIMRemapFlag("false", true);
             }
 
             FormSPIMChoose obForm = new FormSPIMChoose(this.m_obCCom);

@@ -1691,7 +1691,7 @@ namespace ElroNex
 
             m_RemapFlag = 0;
 
-            if (CConfig.GetSPIMRemapFlash() == "true")
+            if (CConfig.GetSPIMRemapFlag() == "true")
             {
                 m_RemapFlag = 1;
             }

@@ -348,7 +348,7 @@ namespace ElroNex
 
             byte remap = 0;
             //默认不开，点SPIM映射开关才重映射
-            if (CConfig.GetSPIMRemapFlash() == "true")
+            if (CConfig.GetSPIMRemapFlag() == "true")
             {
                 remap = 1;
             }

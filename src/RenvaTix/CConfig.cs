@@ -1196,10 +1196,7 @@ namespace RenvaTix
         #endregion
 
         #region SPIMRemapFlag
-        /// <summary>
-        /// Reads the SPIMRemapFlag key even though the method name ends in Flash.
-        /// </summary>
-        public static string GetSPIMRemapFlash()
+        public static string GetSPIMRemapFlag()
         {
             if (m_Config.AppSettings.Settings["SPIMRemapFlag"] == null)
             {
@@ -1207,7 +1204,7 @@ namespace RenvaTix
             }
             return m_Config.AppSettings.Settings["SPIMRemapFlag"].Value;
         }
-        public static void SetSPIMRemapFlash(string strSPIMRemapFlag, bool bSavedImmediately = false)
+        public static void SetSPIMRemapFlag(string strSPIMRemapFlag, bool bSavedImmediately = false)
         {
             if (m_Config.AppSettings.Settings["SPIMRemapFlag"] == null)
             {
