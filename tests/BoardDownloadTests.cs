@@ -170,7 +170,7 @@ namespace Tests
             Array.Copy(data, part.pData, data.Length);
             SFileInfo fileInfo = new SFileInfo();
             fileInfo.FilePath = WriteHex("fw.hex", FLASH + 0x400, data);
-            fileInfo.LoadFileType = "HEX";
+            fileInfo.FileName = "HEX";
             fileInfo.StartAddress = part.PartStartAddress;
             fileInfo.FileSize = data.Length;
             fileInfo.partInfo = new List<HEXFILEPARTINFO> { part };
@@ -190,7 +190,7 @@ namespace Tests
             // start address.
             SFileInfo binInfo = new SFileInfo();
             binInfo.FilePath = WriteBin("fw.bin", data);
-            binInfo.LoadFileType = "fw.bin";
+            binInfo.FileName = "fw.bin";
             binInfo.StartAddress = FLASH + 0x8000;
             Assert.Equal(0, ElroNex.FileOperation.OpenFile(ref binInfo));
             obParameters.m_DownFileInfo = new List<SFileInfo> { binInfo };

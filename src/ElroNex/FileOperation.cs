@@ -24,7 +24,7 @@ namespace ElroNex
     public static class FileOperation
     {
         /// <summary>
-        /// The caller sets FilePath, LoadFileType and, for a BIN file, StartAddress. This fills
+        /// The caller sets FilePath, FileName and, for a BIN file, StartAddress. This fills
         /// FileSize, Filechecksum and partInfo, and for HEX/S-record files StartAddress with the
         /// file's own start address. Parts hold absolute addresses (a BIN file's data is placed at
         /// StartAddress) and at most 64 KB each, the size of HEXFILEPARTINFO.pData.

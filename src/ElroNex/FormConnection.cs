@@ -1141,7 +1141,7 @@ namespace ElroNex
                 string TempLower = strFileName.ToUpper();
                 SFileInfo newFileInfo = new SFileInfo();
                 newFileInfo.FilePath = FilePath;
-                newFileInfo.LoadFileType = strFileName;
+                newFileInfo.FileName = strFileName;
                 uint StartAddress = 0;
 
                 //判断该文件类型是否为bin类型
@@ -1231,7 +1231,7 @@ namespace ElroNex
                 //检查下载文件的地址是否重叠
                 if (!ShareParameter.MultiFileDownloadAddrClashCheck(newFileInfo, listFileInfo, out wrongFileName))
                 {
-                    MessageBox.Show(CInfoStringName.GetInfoString(@"MultiFile_Address_Same_Info") + wrongFileName + " / " + newFileInfo.LoadFileType,
+                    MessageBox.Show(CInfoStringName.GetInfoString(@"MultiFile_Address_Same_Info") + wrongFileName + " / " + newFileInfo.FileName,
                        CInfoStringName.GetInfoString(@"Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0);
 
                     return false;
@@ -1240,7 +1240,7 @@ namespace ElroNex
                 int res = MultiFileDownloadAddrPageClashCheck(newFileInfo, listFileInfo, out wrongFileName);
                 if (res == 0)
                 {
-                    MessageBox.Show(CInfoStringName.GetInfoString(@"MultiFile_AddressPage_Same_Info") + wrongFileName + " / " + newFileInfo.LoadFileType,
+                    MessageBox.Show(CInfoStringName.GetInfoString(@"MultiFile_AddressPage_Same_Info") + wrongFileName + " / " + newFileInfo.FileName,
                        CInfoStringName.GetInfoString(@"Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0);
                     return false;
                 }
@@ -1435,14 +1435,14 @@ namespace ElroNex
 
                 ListViewItem li = new ListViewItem();
                 li.UseItemStyleForSubItems = false;
-                li.SubItems.Add(tempElement.LoadFileType);
+                li.SubItems.Add(tempElement.FileName);
                 //添加文件大小
                 int fileSize = tempElement.FileSize;
 
                 li.SubItems.Add(fileSize.ToString());
 
                 //判断该文件类型是否为bin类型
-                string TempLower = tempElement.LoadFileType.ToUpper();
+                string TempLower = tempElement.FileName.ToUpper();
                 if (TempLower.Substring(TempLower.Length - 3, 3) == @"HEX"
                     || TempLower.Substring(TempLower.Length - 3, 3) == @"S19"
                     || TempLower.Substring(TempLower.Length - 4, 4) == @"SREC")
@@ -1850,7 +1850,7 @@ namespace ElroNex
 
                     SFileInfo newFileInfo = new SFileInfo();
                     newFileInfo.FilePath = FilePath;
-                    newFileInfo.LoadFileType = strFileName;
+                    newFileInfo.FileName = strFileName;
                     newFileInfo.StartAddress = ShareParameter.StringToUInt32(tempStartAddress[i], 16);
 
                     if ((TempLower.Substring(TempLower.Length - 3, 3) != @"HEX") && (TempLower.Substring(TempLower.Length - 3, 3) != @"BIN")
@@ -2653,7 +2653,7 @@ namespace ElroNex
                 string TempLower = strFileName.ToUpper();
                 SFileInfo newFileInfo = new SFileInfo();
                 newFileInfo.FilePath = FilePath;
-                newFileInfo.LoadFileType = strFileName;
+                newFileInfo.FileName = strFileName;
                 uint StartAddress = 0;
 
                 //判断该文件类型是否为bin类型

@@ -3060,7 +3060,7 @@ namespace ElroNex
 
                 string filePath = ofd.FileName;
                 // The text after the last backslash is the file name. It is stored as
-                // LoadFileType, and its type is judged by its last 3 or 4 characters.
+                // FileName, and its type is judged by its last 3 or 4 characters.
                 string fileType = filePath.Substring(filePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
 
 
@@ -3068,7 +3068,7 @@ namespace ElroNex
                 SFileInfo tempFileInfo;
                 tempFileInfo = default(SFileInfo);
                 tempFileInfo.FilePath = filePath;
-                tempFileInfo.LoadFileType = fileType;
+                tempFileInfo.FileName = fileType;
 
 
                 UInt32 startAddr = 0;
@@ -3166,11 +3166,11 @@ namespace ElroNex
                 SFileInfo tempFileInfo = listFileInfo[i];
                 ListViewItem listViewItem = new ListViewItem();
                 listViewItem.UseItemStyleForSubItems = false;
-                listViewItem.SubItems.Add(tempFileInfo.LoadFileType);
+                listViewItem.SubItems.Add(tempFileInfo.FileName);
                 Int32 FileSize = tempFileInfo.FileSize;
                 listViewItem.SubItems.Add(FileSize.ToString());
 
-                string tempFileTypeToUpper = tempFileInfo.LoadFileType.ToUpper();
+                string tempFileTypeToUpper = tempFileInfo.FileName.ToUpper();
 
                 if (tempFileTypeToUpper.Substring(tempFileTypeToUpper.Length - 3, 3) == "HEX" || 
                     tempFileTypeToUpper.Substring(tempFileTypeToUpper.Length - 3, 3) == "S19" || 
@@ -3351,7 +3351,7 @@ namespace ElroNex
             // a further message.
             if (!ShareParameter.MultiFileDownloadAddrClashCheck(newFileInfo, listFileInfo, out clashFileName, -1))
             {
-                MessageBox.Show(CInfoStringName.GetInfoString("MultiFile_Address_Same_Info") + clashFileName + " / " + newFileInfo.LoadFileType, CInfoStringName.GetInfoString("Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0);
+                MessageBox.Show(CInfoStringName.GetInfoString("MultiFile_Address_Same_Info") + clashFileName + " / " + newFileInfo.FileName, CInfoStringName.GetInfoString("Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0);
                 return false;
             }
             else
@@ -3359,7 +3359,7 @@ namespace ElroNex
                 int res = MultiFileDownloadAddrPageClashCheck(newFileInfo, listFileInfo, out clashFileName);
                 if (res == 0)
                 {
-                    MessageBox.Show(CInfoStringName.GetInfoString("MultiFile_AddressPage_Same_Info") + clashFileName + " / " + newFileInfo.LoadFileType, CInfoStringName.GetInfoString("Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0);
+                    MessageBox.Show(CInfoStringName.GetInfoString("MultiFile_AddressPage_Same_Info") + clashFileName + " / " + newFileInfo.FileName, CInfoStringName.GetInfoString("Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0);
                     return false;
                 }
                 else if (res == -1)
@@ -3456,7 +3456,7 @@ namespace ElroNex
                 SFileInfo tempFileInfo;
                 tempFileInfo = default(SFileInfo);
                 tempFileInfo.FilePath = filePath;
-                tempFileInfo.LoadFileType = fileType;
+                tempFileInfo.FileName = fileType;
                 // The saved address is hex text.
                 tempFileInfo.StartAddress = ShareParameter.StringToUInt32(listStartAddressStr[i], 16);
 

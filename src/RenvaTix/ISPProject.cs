@@ -314,8 +314,8 @@ namespace RenvaTix
         {
             // Only the first file sets the title and progress size here; Action refreshes them for
             // each later file.
-            string loadFileType = m_Parameters.m_DownFileInfo[0].LoadFileType;
-            m_strName = (CInfoStringName.GetInfoString("Info_Operation_Download") + "------(" + loadFileType + ")");
+            string fileName = m_Parameters.m_DownFileInfo[0].FileName;
+            m_strName = (CInfoStringName.GetInfoString("Info_Operation_Download") + "------(" + fileName + ")");
 
             base.InitAction();
             int iRet = 0;
@@ -460,8 +460,8 @@ namespace RenvaTix
                 {
                     m_InitInfo.m_strFilePath = (programFile.FilePath);
                     m_InitInfo.m_uiFileSize = ((uint)programFile.FileSize);
-                    string loadFileType = programFile.LoadFileType;
-                    m_InitInfo.m_strName = (CInfoStringName.GetInfoString("Info_Operation_Download") + "------(" + loadFileType + ")");
+                    string fileName = programFile.FileName;
+                    m_InitInfo.m_strName = (CInfoStringName.GetInfoString("Info_Operation_Download") + "------(" + fileName + ")");
                     Callback(InfoType.INIT);
                 }
 
@@ -708,7 +708,7 @@ namespace RenvaTix
                 for (int i = 0; i < programFile.partInfo.Count; i++)
                 {
                     UInt32 uiStartAddress = 0;
-                    string fileType = programFile.LoadFileType.ToUpper();
+                    string fileType = programFile.FileName.ToUpper();
 
                     uiStartAddress = programFile.partInfo[i].PartStartAddress;
 
@@ -800,7 +800,7 @@ namespace RenvaTix
                 if (tmpinfo != null)
                 {
                     UInt32 uiStartAddress = 0;
-                    string fileType = tmpProgramFile.LoadFileType.ToUpper();
+                    string fileType = tmpProgramFile.FileName.ToUpper();
 
                     // Part addresses are absolute: a bin file's data was placed at its
                     // StartAddress when the file was opened. The part address is used as is.
@@ -1015,8 +1015,8 @@ namespace RenvaTix
 
         protected override int InitAction()
         {
-            string loadFileType = m_obProgramFile.LoadFileType;
-            m_strName = (CInfoStringName.GetInfoString("Info_Operation_Verify") + "------(" + loadFileType + ")");
+            string fileName = m_obProgramFile.FileName;
+            m_strName = (CInfoStringName.GetInfoString("Info_Operation_Verify") + "------(" + fileName + ")");
 
             base.InitAction();
 
@@ -1049,7 +1049,7 @@ namespace RenvaTix
                 if (tmpinfo != null)
                 {
                     UInt32 uiStartAddress = 0;
-                    string fileType = m_obProgramFile.LoadFileType.ToUpper();
+                    string fileType = m_obProgramFile.FileName.ToUpper();
 
                     // Part addresses are absolute, a bin file's too (its data was placed at its
                     // StartAddress when opened), as CDownloadProject writes them.

@@ -9,7 +9,7 @@ namespace RenvaTix
     public struct SFileInfo
     {
         public string FilePath;
-        public string LoadFileType;
+        public string FileName;
         public int Filechecksum;
         public uint StartAddress;
         public int FileSize;
