@@ -185,7 +185,6 @@ namespace RenvaTix
                 // bytes are reapplied except for RDP.
                 if((m_Parameters.m_uiFlashDA > 0) && (m_Parameters.m_OptionBytesArray != null))
                 {
-                    Result = 0;
                     //apply original option bytes 
                     Result = m_obBootLoader.LoadOptionByteToDeviceExceptRDP(m_Parameters.m_OptionBytesArray);
                     if (Result != CResult.R_OK)
@@ -439,8 +438,7 @@ namespace RenvaTix
         {
             if (m_Parameters.m_bEnableSlib == true)
             {
-                int iResult = (int)CResult.Result.R_OK;
-                iResult = ResetMcu();
+                int iResult = ResetMcu();
                 if (iResult != (int)CResult.Result.R_OK)
                 {
                     return iResult;
@@ -774,9 +772,7 @@ namespace RenvaTix
             }
             m_obVerify.SetVerifyFile(tmpProgramFile);
             m_obVerify.SetAddressOffset(uiAddressOffset);
-            int iResult = m_obVerify.Start();
-
-            return iResult;
+            return m_obVerify.Start();
         }
 
         private int WriteSN(uint uiAddress, uint uiSNNumber, uint uiSNStep)
@@ -792,9 +788,7 @@ namespace RenvaTix
             temSNParameters.m_uiSNStep = uiSNStep;
 
             m_obWriteSN.SetParameters(temSNParameters);
-            int iResult = m_obWriteSN.Start();
-
-            return iResult;
+            return m_obWriteSN.Start();
         }
 
         private int RDP()
@@ -806,8 +800,7 @@ namespace RenvaTix
 
             // The RDP level byte is passed boxed as the sub-operation's parameter.
             m_obRDP.SetParameters(m_Parameters.m_bRDPLevel);
-            int iResult = m_obRDP.Start();
-            return iResult;
+            return m_obRDP.Start();
         }
 
 
@@ -819,8 +812,7 @@ namespace RenvaTix
             }
 
             m_obWriteOptionBytes.SetParameters(optionBytes);
-            int iResult = m_obWriteOptionBytes.Start();
-            return iResult;
+            return m_obWriteOptionBytes.Start();
         }
 
         private int EnableSlib(UInt32 uiPassword, UInt16 usStartPage, UInt16 usStartDataPage, UInt16 usEndPage)
@@ -838,8 +830,7 @@ namespace RenvaTix
             temEnableSlibParameters.m_usEndPage = usEndPage;
 
             m_obEnableSlib.SetParameters(temEnableSlibParameters);
-            int iResult = m_obEnableSlib.Start();
-            return iResult;
+            return m_obEnableSlib.Start();
         }
 
         private int JumpToUserProgram(uint uiAddressOffset)
@@ -860,8 +851,7 @@ namespace RenvaTix
 
         private int ResetMcu()
         {
-            int iResult = m_obBootLoader.ResetMcu();
-            return iResult;
+            return m_obBootLoader.ResetMcu();
         }
 
         private int ConfirmAddressOffset()

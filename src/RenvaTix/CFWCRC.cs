@@ -222,12 +222,10 @@ namespace RenvaTix
         /// </summary>
         private uint GetLoadFileCRCCode(Byte[] pFileAllData, int reallength)
         {
-            int realFileLength = reallength;
-
             int i;
             uint nTmpCrcCode = 0xFFFFFFFF;
 
-            for (i = 0; i < realFileLength; i++)
+            for (i = 0; i < reallength; i++)
             {
                 nTmpCrcCode = (nTmpCrcCode << 8) ^ crc32table[((nTmpCrcCode >> 24) ^ pFileAllData[i]) & 0xFF];
             }

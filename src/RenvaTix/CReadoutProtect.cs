@@ -49,7 +49,6 @@ namespace RenvaTix
 					return 0;
 				}
 
-				iRet = 0;
 				iRet = ATBLLIB.ATBL_READOUT_PROTECT(m_obBootLoader.m_hHandle);
 				if (iRet != 0)
 				{
@@ -68,7 +67,6 @@ namespace RenvaTix
 				// The status does not tell level 1 from level 2, so level 2 is sent even when
 				// protection is already on.
 
-				iRet = 0;
 				iRet = ATBLLIB.ATBL_READOUT_PROTECT_LEVEL(m_obBootLoader.m_hHandle, 2);
 				if (iRet != 0)
 				{

@@ -380,7 +380,6 @@ namespace RenvaTix
                 // when a bank 3 data area size is given.
                 if (m_Parameters.m_uiFlashDA > 0 && m_Parameters.m_OptionBytesArray != null)
                 {
-                    iRet = 0;
                     iRet = m_obBootLoader.LoadOptionByteToDeviceExceptRDP(m_Parameters.m_OptionBytesArray);
                     if (iRet != 0)
                     {
