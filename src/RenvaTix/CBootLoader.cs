@@ -43,11 +43,11 @@ namespace RenvaTix
         public bool m_bHasJumpToUserProgram { get; private set; }
         public byte m_InterfaceType { get; private set; }
 
-        public CBootLoader(IntPtr hCComHandle, byte typev)
+        public CBootLoader(IntPtr hCComHandle, byte interfaceType)
         {
             m_hHandle = hCComHandle;
             m_bHasJumpToUserProgram = false;
-            m_InterfaceType = typev;
+            m_InterfaceType = interfaceType;
         }
 
         public int Connect()

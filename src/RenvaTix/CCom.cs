@@ -71,15 +71,15 @@ namespace RenvaTix
             InitSupportTimeOut();
         }
 
-        public CCom(int iPortNum, byte typev)
+        public CCom(int iPortNum, byte interfaceType)
         {
             // Type 2 takes the handle directly from the port number minus one (port 3 gives handle
             // 2). It applies no serial settings and leaves m_StrPortName null.
-            if (typev == 2)
+            if (interfaceType == 2)
             {
                 m_hHandle = (IntPtr)iPortNum - 1;
                 m_IPortNum = iPortNum - 1;
-                m_InterfaceType = typev;
+                m_InterfaceType = interfaceType;
                 return;
             }
             m_InterfaceType = 0;

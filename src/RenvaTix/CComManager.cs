@@ -35,10 +35,10 @@ namespace RenvaTix
         {
             m_nDefPortNums = 255;
         }
-        public static void SetInterfaceType(byte typev) // 0:COM, 1：USB_HID, 2:USB_VCOM
+        public static void SetInterfaceType(byte interfaceType) // 0:COM, 1：USB_HID, 2:USB_VCOM
         {
-            m_InterfaceType = typev;
-            ATBLLIB.TARGET_SetComIntType(typev);
+            m_InterfaceType = interfaceType;
+            ATBLLIB.TARGET_SetComIntType(interfaceType);
         }
         /// <summary>
         /// 获取所支持的com端口

@@ -21,7 +21,7 @@ namespace RenvaTix
         private CDisableSlib m_obDisableSlib;
         public CParameters m_Parameters;
         /// <summary>
-        /// Never read or written by the shown code.
+        /// Never used.
         /// </summary>
         private List<uint> m_uiAddressOffset = new List<uint>();
 
@@ -616,8 +616,8 @@ namespace RenvaTix
         /// </summary>
         protected override void CalculatePercent(object obj)
         {
-            int iFile = (int)obj;
-            m_TempDownlaodedFileSize += ((uint)iFile);
+            int iBytes = (int)obj;
+            m_TempDownlaodedFileSize += ((uint)iBytes);
             m_ActionInfo.m_uiFileStatus = (m_TempDownlaodedFileSize);
             m_ActionInfo.m_iPercent = ((int)(100.0 * m_TempDownlaodedFileSize / m_TempDownlaodFileSize));
         }
@@ -1127,8 +1127,8 @@ namespace RenvaTix
 
         protected override void CalculatePercent(object obj)
         {
-            int iFile = (int)obj;
-            m_TempDownlaodedFileSize += ((uint)iFile);
+            int iBytes = (int)obj;
+            m_TempDownlaodedFileSize += ((uint)iBytes);
             m_ActionInfo.m_uiFileStatus = (m_TempDownlaodedFileSize);
 
             m_ActionInfo.m_iPercent = ((int)(100.0 * m_TempDownlaodedFileSize / m_TempDownlaodFileSize));
