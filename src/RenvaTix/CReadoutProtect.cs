@@ -13,8 +13,8 @@ namespace RenvaTix
 
 		public CReadoutProtect(CBootLoader obBootLoader):base(obBootLoader)
 		{
-			m_EmType = (Type.READOUT_PROTECT);
-			m_strName = (CInfoStringName.GetInfoString("Info_Operation_RDP_E"));
+			m_EmType = Type.READOUT_PROTECT;
+			m_strName = CInfoStringName.GetInfoString("Info_Operation_RDP_E");
 		}
 
 		public override void SetParameters (object obj)

@@ -26,8 +26,8 @@ namespace RenvaTix
 
 		public CUpload (CBootLoader obBootLoader): base(obBootLoader)
 		{
-			m_EmType = (Type.UPLOAD);
-			m_strName = (CInfoStringName.GetInfoString("Info_Operation_Upload"));
+			m_EmType = Type.UPLOAD;
+			m_strName = CInfoStringName.GetInfoString("Info_Operation_Upload");
 		}
 
 
@@ -57,8 +57,8 @@ namespace RenvaTix
 				return iRet;
 			}
 
-			m_InitInfo.m_strFilePath = (m_Parameters.m_strUploadPathFile);
-			m_InitInfo.m_uiFileSize = (m_obProgramFile.m_UiFileSize);
+			m_InitInfo.m_strFilePath = m_Parameters.m_strUploadPathFile;
+			m_InitInfo.m_uiFileSize = m_obProgramFile.m_UiFileSize;
 
 			return iRet;
 		}
@@ -106,14 +106,14 @@ namespace RenvaTix
 
 		public override void SetParameters (object obj)
 		{
-			m_Parameters = (obj as CParameters);
+			m_Parameters = obj as CParameters;
 		}
 
 		protected override void CalculatePercent()
 		{
-			m_ActionInfo.m_uiFileStatus = (m_obProgramFile.m_uiFileStatus);
+			m_ActionInfo.m_uiFileStatus = m_obProgramFile.m_uiFileStatus;
 
-			m_ActionInfo.m_iPercent = ((int)(100.0 * m_obProgramFile.m_uiFileStatus / m_obProgramFile.m_UiFileSize));
+			m_ActionInfo.m_iPercent = (int)(100.0 * m_obProgramFile.m_uiFileStatus / m_obProgramFile.m_UiFileSize);
 		}
 	}//end of class CUpload :
 }// end of namespace RenvaTix

@@ -12,18 +12,18 @@ namespace RenvaTix
 
 		public CVerify (CBootLoader obBootLoader): base(obBootLoader)
 		{
-			m_EmType = (Type.VERIFY);
-			m_strName = (CInfoStringName.GetInfoString("Info_Operation_Verify"));
+			m_EmType = Type.VERIFY;
+			m_strName = CInfoStringName.GetInfoString("Info_Operation_Verify");
 		}
 
 		public void SetVerifyFile(CProgramFile obVerifyFile)
 		{
-			m_obProgramFile = (obVerifyFile);
+			m_obProgramFile = obVerifyFile;
 		}
 
 		public void SetAddressOffset(uint uiAddressOffset)
 		{
-			m_uiAddressOffset = (uiAddressOffset);
+			m_uiAddressOffset = uiAddressOffset;
 		}
 
 		protected override int InitAction ()
@@ -37,7 +37,7 @@ namespace RenvaTix
 			// Takes the text after the last directory separator; a path with none makes Substring
 			// throw.
 			string tmpFileName = tmpStr.Substring(tmpStr.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
-			m_strName = (CInfoStringName.GetInfoString("Info_Operation_Verify") + "------(" + tmpFileName + ")");
+			m_strName = CInfoStringName.GetInfoString("Info_Operation_Verify") + "------(" + tmpFileName + ")";
 
 			base.InitAction();
 
@@ -46,8 +46,8 @@ namespace RenvaTix
 			// Rewinds the element cursor so each verify run starts from the first element.
 			m_obProgramFile.ResetElement();
 
-			m_InitInfo.m_strFilePath = (m_obProgramFile.m_StrPath);
-			m_InitInfo.m_uiFileSize = (m_obProgramFile.m_UiFileSize);
+			m_InitInfo.m_strFilePath = m_obProgramFile.m_StrPath;
+			m_InitInfo.m_uiFileSize = m_obProgramFile.m_UiFileSize;
 
 			return iRet;
 		}
@@ -92,9 +92,9 @@ namespace RenvaTix
 
 		protected override void CalculatePercent()
 		{
-			m_ActionInfo.m_uiFileStatus = (m_obProgramFile.m_uiFileStatus);
+			m_ActionInfo.m_uiFileStatus = m_obProgramFile.m_uiFileStatus;
 
-			m_ActionInfo.m_iPercent = ((int)(100.0 * m_obProgramFile.m_uiFileStatus / m_obProgramFile.m_UiFileSize));
+			m_ActionInfo.m_iPercent = (int)(100.0 * m_obProgramFile.m_uiFileStatus / m_obProgramFile.m_UiFileSize);
 		}
 
 	}//end of class CVerify :

@@ -102,37 +102,37 @@ namespace RenvaTix
             {
                 // Left null; InitAction and Action index into this list, so callers must fill it
                 // with at least one file first.
-                m_DownFileInfo = (null);
-                m_enEraseMode = (EraseMode.NECESSARY);
-                m_bOptimize = (false);
-                m_bJump = (false);
-                m_bVerify = (false);
-                m_OptionBytesArray = (null);
+                m_DownFileInfo = null;
+                m_enEraseMode = EraseMode.NECESSARY;
+                m_bOptimize = false;
+                m_bJump = false;
+                m_bVerify = false;
+                m_OptionBytesArray = null;
 
-                m_bWriteSN = (false);
-                m_uiSNAddress = (0);
-                m_uiSNNumber = (0);
-                m_uiSNStep = (0);
+                m_bWriteSN = false;
+                m_uiSNAddress = 0;
+                m_uiSNNumber = 0;
+                m_uiSNStep = 0;
 
-                m_bRDUP = (false);
-                m_bRDP = (false);
-                m_bRDPLevel = (1);
+                m_bRDUP = false;
+                m_bRDP = false;
+                m_bRDPLevel = 1;
 
-                m_bEnBank3 = (false);
-                m_bRemapFlag = (false);
-                m_bNeedRemap = (false);
-                m_bFlashType = (0x90);
-                m_uiFlashSize = (0);
-                m_uiFlashDA = (0);
+                m_bEnBank3 = false;
+                m_bRemapFlag = false;
+                m_bNeedRemap = false;
+                m_bFlashType = 0x90;
+                m_uiFlashSize = 0;
+                m_uiFlashDA = 0;
 
-                m_bEnableSlib = (false);
-                m_uiEnablePassword = (0);
-                m_usStartPage = (0);
-                m_usStartDataPage = (0);
-                m_usEndPage = (0);
+                m_bEnableSlib = false;
+                m_uiEnablePassword = 0;
+                m_usStartPage = 0;
+                m_usStartDataPage = 0;
+                m_usEndPage = 0;
 
-                m_bDisableSlib = (false);
-                m_uiDisablePassword = (0);
+                m_bDisableSlib = false;
+                m_uiDisablePassword = 0;
             }
         };
 
@@ -142,8 +142,8 @@ namespace RenvaTix
         /// </summary>
         public CDownloadProject(CBootLoader obBootLoader) : base(obBootLoader)
         {
-            m_EmType = (Type.DOWNLOAD);
-            m_strName = (CInfoStringName.GetInfoString("Info_Operation_Download"));
+            m_EmType = Type.DOWNLOAD;
+            m_strName = CInfoStringName.GetInfoString("Info_Operation_Download");
 
             m_obErase = new CErase(obBootLoader);
             m_obErase.SetSubOperation(true);
@@ -289,8 +289,8 @@ namespace RenvaTix
 
             // Start page is the low 11 bits and end page bits 22 to 31 of the range word; a page
             // index equal to either bound counts as inside.
-            uint uiStartPageNum = (uiSlibRange & 0x7ff);
-            uint uiEndPageNum = ((uiSlibRange >> 22) & 0x03ff);
+            uint uiStartPageNum = uiSlibRange & 0x7ff;
+            uint uiEndPageNum = (uiSlibRange >> 22) & 0x03ff;
 
             // Indexes at or above 0x8000 stand for the other flash area and are compared with the
             // same page bounds.
@@ -315,13 +315,13 @@ namespace RenvaTix
             // Only the first file sets the title and progress size here; Action refreshes them for
             // each later file.
             string fileName = m_Parameters.m_DownFileInfo[0].FileName;
-            m_strName = (CInfoStringName.GetInfoString("Info_Operation_Download") + "------(" + fileName + ")");
+            m_strName = CInfoStringName.GetInfoString("Info_Operation_Download") + "------(" + fileName + ")";
 
             base.InitAction();
             int iRet = 0;
 
-            m_InitInfo.m_strFilePath = (m_Parameters.m_DownFileInfo[0].FilePath);
-            m_InitInfo.m_uiFileSize = ((uint)m_Parameters.m_DownFileInfo[0].FileSize);
+            m_InitInfo.m_strFilePath = m_Parameters.m_DownFileInfo[0].FilePath;
+            m_InitInfo.m_uiFileSize = (uint)m_Parameters.m_DownFileInfo[0].FileSize;
 
             //RDUP
             if (m_Parameters.m_bRDUP)
@@ -457,10 +457,10 @@ namespace RenvaTix
                 // raise a fresh INIT callback.
                 if (i != 0)
                 {
-                    m_InitInfo.m_strFilePath = (programFile.FilePath);
-                    m_InitInfo.m_uiFileSize = ((uint)programFile.FileSize);
+                    m_InitInfo.m_strFilePath = programFile.FilePath;
+                    m_InitInfo.m_uiFileSize = (uint)programFile.FileSize;
                     string fileName = programFile.FileName;
-                    m_InitInfo.m_strName = (CInfoStringName.GetInfoString("Info_Operation_Download") + "------(" + fileName + ")");
+                    m_InitInfo.m_strName = CInfoStringName.GetInfoString("Info_Operation_Download") + "------(" + fileName + ")";
                     Callback(InfoType.INIT);
                 }
 
@@ -520,7 +520,7 @@ namespace RenvaTix
             }
 
             //sn automation plus
-            m_Parameters.m_uiSNNumber += (m_Parameters.m_uiSNStep);
+            m_Parameters.m_uiSNNumber += m_Parameters.m_uiSNStep;
 
             //applyoptionbyte
             if (m_Parameters.m_OptionBytesArray != null && m_Parameters.m_bRDP)
@@ -607,7 +607,7 @@ namespace RenvaTix
 
         public override void SetParameters(object obj)
         {
-            m_Parameters = (obj as CParameters);
+            m_Parameters = obj as CParameters;
         }
 
         /// <summary>
@@ -617,9 +617,9 @@ namespace RenvaTix
         protected override void CalculatePercent(object obj)
         {
             int iBytes = (int)obj;
-            m_TempDownlaodedFileSize += ((uint)iBytes);
-            m_ActionInfo.m_uiFileStatus = (m_TempDownlaodedFileSize);
-            m_ActionInfo.m_iPercent = ((int)(100.0 * m_TempDownlaodedFileSize / m_TempDownlaodFileSize));
+            m_TempDownlaodedFileSize += (uint)iBytes;
+            m_ActionInfo.m_uiFileStatus = m_TempDownlaodedFileSize;
+            m_ActionInfo.m_iPercent = (int)(100.0 * m_TempDownlaodedFileSize / m_TempDownlaodFileSize);
         }
 
         /// <summary>
@@ -637,7 +637,7 @@ namespace RenvaTix
             switch (enEraseMode)
             {
                 case CParameters.EraseMode.NONE:
-                    return (0);
+                    return 0;
                 case CParameters.EraseMode.NECESSARY:
                     iRet = SetEraseNecessary();
                     if (iRet != 0)
@@ -721,7 +721,7 @@ namespace RenvaTix
                         int start = (int)uiStartAddress % upgradePageSize;
                         if ((programFile.partInfo[i].PartSize + start) % upgradePageSize == 0)
                         {
-                            cnt = ((programFile.partInfo[i].PartSize + start) / upgradePageSize);
+                            cnt = (programFile.partInfo[i].PartSize + start) / upgradePageSize;
                         }
                         else
                         {
@@ -730,7 +730,7 @@ namespace RenvaTix
 
                         // Addresses below 0x08000000 give a negative or wrong index, since the
                         // subtraction wraps before the cast.
-                        int addrSectorIndex = ((int)(uiStartAddress - 0x08000000) / upgradePageSize);
+                        int addrSectorIndex = (int)(uiStartAddress - 0x08000000) / upgradePageSize;
                         for (int n = addrSectorIndex; n < (addrSectorIndex + cnt); n++)
                         {
                             pageIndexList.Add(n);
@@ -743,7 +743,7 @@ namespace RenvaTix
 
                         if ((programFile.partInfo[i].PartSize + start) % 4096 == 0)
                         {
-                            cnt = ((programFile.partInfo[i].PartSize + start) / 4096);
+                            cnt = (programFile.partInfo[i].PartSize + start) / 4096;
                         }
                         else
                         {
@@ -784,7 +784,7 @@ namespace RenvaTix
         {
             int iRet = 0;
 
-            m_TempDownlaodFileSize = ((uint)tmpProgramFile.FileSize);
+            m_TempDownlaodFileSize = (uint)tmpProgramFile.FileSize;
             m_TempDownlaodedFileSize = 0;
 
             // One buffer is reused for every block; the short last block sends only its first iMod
@@ -883,9 +883,9 @@ namespace RenvaTix
             }
 
             CWriteSN.CParameters param = new CWriteSN.CParameters();
-            param.m_uiAddr = (uiAddress);
-            param.m_uiSNNum = (uiSNNumber);
-            param.m_uiSNStep = (uiSNStep);
+            param.m_uiAddr = uiAddress;
+            param.m_uiSNNum = uiSNNumber;
+            param.m_uiSNStep = uiSNStep;
 
             m_obWriteSN.SetParameters(param);
 
@@ -949,7 +949,7 @@ namespace RenvaTix
             }
 
             CDisableSlib.CParameters param = new CDisableSlib.CParameters();
-            param.m_uiPassword = (uiPassword);
+            param.m_uiPassword = uiPassword;
 
             m_obDisableSlib.SetParameters(param);
             return m_obDisableSlib.Start();
@@ -962,10 +962,10 @@ namespace RenvaTix
             }
 
             CEnableSlib.CParameters param = new CEnableSlib.CParameters();
-            param.m_uiPassword = (uiPassword);
-            param.m_usStartPage = (usStartPage);
-            param.m_usStartDataPage = (usStartDataPage);
-            param.m_usEndPage = (usEndPage);
+            param.m_uiPassword = uiPassword;
+            param.m_usStartPage = usStartPage;
+            param.m_usStartDataPage = usStartDataPage;
+            param.m_usEndPage = usEndPage;
 
             m_obEnableSlib.SetParameters(param);
             return m_obEnableSlib.Start();
@@ -998,29 +998,29 @@ namespace RenvaTix
 
         public CVerifyProject(CBootLoader obBootLoader) : base(obBootLoader)
         {
-            m_EmType = (Type.VERIFY);
-            m_strName = (CInfoStringName.GetInfoString("Info_Operation_Verify"));
+            m_EmType = Type.VERIFY;
+            m_strName = CInfoStringName.GetInfoString("Info_Operation_Verify");
         }
 
         public void SetVerifyFile(SFileInfo obVerifyFile)
         {
-            m_obProgramFile = (obVerifyFile);
+            m_obProgramFile = obVerifyFile;
         }
 
         public void SetVerifyOptimize(bool flag)
         {
-            m_bOptimize = (flag);
+            m_bOptimize = flag;
         }
 
         protected override int InitAction()
         {
             string fileName = m_obProgramFile.FileName;
-            m_strName = (CInfoStringName.GetInfoString("Info_Operation_Verify") + "------(" + fileName + ")");
+            m_strName = CInfoStringName.GetInfoString("Info_Operation_Verify") + "------(" + fileName + ")";
 
             base.InitAction();
 
-            m_InitInfo.m_strFilePath = (m_obProgramFile.FilePath);
-            m_InitInfo.m_uiFileSize = ((uint)m_obProgramFile.FileSize);
+            m_InitInfo.m_strFilePath = m_obProgramFile.FilePath;
+            m_InitInfo.m_uiFileSize = (uint)m_obProgramFile.FileSize;
             return 0;
         }
 
@@ -1035,7 +1035,7 @@ namespace RenvaTix
 
             int iRet = 0;
 
-            m_TempDownlaodFileSize = ((uint)m_obProgramFile.FileSize);
+            m_TempDownlaodFileSize = (uint)m_obProgramFile.FileSize;
             m_TempDownlaodedFileSize = 0;
 
             byte[] data = new byte[1024];
@@ -1128,10 +1128,10 @@ namespace RenvaTix
         protected override void CalculatePercent(object obj)
         {
             int iBytes = (int)obj;
-            m_TempDownlaodedFileSize += ((uint)iBytes);
-            m_ActionInfo.m_uiFileStatus = (m_TempDownlaodedFileSize);
+            m_TempDownlaodedFileSize += (uint)iBytes;
+            m_ActionInfo.m_uiFileStatus = m_TempDownlaodedFileSize;
 
-            m_ActionInfo.m_iPercent = ((int)(100.0 * m_TempDownlaodedFileSize / m_TempDownlaodFileSize));
+            m_ActionInfo.m_iPercent = (int)(100.0 * m_TempDownlaodedFileSize / m_TempDownlaodFileSize);
         }
 
     }//end of class CVerifyProject :
@@ -1142,8 +1142,8 @@ namespace RenvaTix
 
         public CWriteOptionBytesProject(CBootLoader obBootLoader) : base(obBootLoader)
         {
-            m_EmType = (Type.WRITEOPTIONBYTES);
-            m_strName = (CInfoStringName.GetInfoString("Info_Operation_WRITEOPTIONBYTES"));
+            m_EmType = Type.WRITEOPTIONBYTES;
+            m_strName = CInfoStringName.GetInfoString("Info_Operation_WRITEOPTIONBYTES");
         }
 
         protected override int InitAction()
