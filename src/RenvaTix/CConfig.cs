@@ -64,14 +64,14 @@ namespace RenvaTix
                     {
                         // Every child must be an element. A comment or other non-element node
                         // fails this cast, and the whole list is discarded in the catch.
-                        XmlElement title = (XmlElement)Item;
+                        XmlElement member = (XmlElement)Item;
 
                         // Value is stored as hexadecimal without a prefix, which matches the "X"
                         // format AddOneEXTFlashInfo writes. For example, "1F" reads back as 31. A
                         // value with a "0x" prefix or an empty value throws here.
-                        int Value = int.Parse(title.GetAttribute("Value"), System.Globalization.NumberStyles.HexNumber);
-                        string Name = title.GetAttribute("Name");
-                        string Size = title.GetAttribute("Size");
+                        int Value = int.Parse(member.GetAttribute("Value"), System.Globalization.NumberStyles.HexNumber);
+                        string Name = member.GetAttribute("Name");
+                        string Size = member.GetAttribute("Size");
 
                         TypeName.Add(Name);
                         TypeValue.Add(Value);
@@ -354,12 +354,12 @@ namespace RenvaTix
                     {
                         // A non-element child throws here. The catch then leaves whatever entries
                         // were already added.
-                        XmlElement title = (XmlElement)Item;
+                        XmlElement member = (XmlElement)Item;
 
-                        string Path = title.GetAttribute("Path");
+                        string Path = member.GetAttribute("Path");
                         // Returned as stored, for example "08000000". The caller has to parse it
                         // as hex.
-                        string Address = title.GetAttribute("Address");
+                        string Address = member.GetAttribute("Address");
                         pathList.Add(Path);
                         adressList.Add(Address);
                     }

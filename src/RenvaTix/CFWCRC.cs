@@ -486,7 +486,7 @@ namespace RenvaTix
                             }
                         }
 
-                        int iTmpIsector = iSector;
+                        int iReadSectors = iSector;
                         // Above 0x08400000 a small-flash device is read in 2 KB units, so the 1 KB
                         // sector count is halved, e.g. 3 becomes 2, and an odd count gets one 1 KB
                         // block of fill added.
@@ -495,11 +495,11 @@ namespace RenvaTix
                             //只支持1k的整数读出
                             if (iSector % 2 == 0)
                             {
-                                iTmpIsector = iSector / 2;
+                                iReadSectors = iSector / 2;
                             }
                             else
                             {
-                                iTmpIsector = iSector / 2 + 1;
+                                iReadSectors = iSector / 2 + 1;
                                 for (int j = 0; j < 0x400; j++)
                                 {
                                     array1k[j] = m_Parameters.m_fillData;
@@ -520,7 +520,7 @@ namespace RenvaTix
                         //也可能是执行操作前的这段延时会引起的
                         System.Threading.Thread.Sleep(50);
                         result = ATBLLIB.ATBL_GetFirmwareCRC(m_obBootLoader.m_hHandle,
-                            ulAddressPageLast + uiAddressOffset, (ushort)iTmpIsector, pReadData);
+                            ulAddressPageLast + uiAddressOffset, (ushort)iReadSectors, pReadData);
                         if (result != CResult.SUCCESS)
                         {
                             ATBLLIB.SetTimeOut(m_obBootLoader.m_hHandle, (uint)iOldTimeOut * 1000);
@@ -607,7 +607,7 @@ namespace RenvaTix
                                 LoadData.AddRange(array4k);
                             }
                         }
-                        int iTmpIsector = iSector;
+                        int iReadSectors = iSector;
                         Byte[] pLoadFileData = LoadData.ToArray();
                         //计算从ImageElement.scElement.dwAddress开始的一段数据的校验值
                         CheckSum = GetLoadFileCRCCode(pLoadFileData,pLoadFileData.Length);
@@ -619,7 +619,7 @@ namespace RenvaTix
                         //也可能是执行操作前的这段延时会引起的
                         System.Threading.Thread.Sleep(50);
                         result = ATBLLIB.ATBL_GetFirmwareCRC(m_obBootLoader.m_hHandle,
-                            ulAddressPageLast + uiAddressOffset, (ushort)iTmpIsector, pReadData);
+                            ulAddressPageLast + uiAddressOffset, (ushort)iReadSectors, pReadData);
                         if (result != CResult.SUCCESS)
                         {
                             ATBLLIB.SetTimeOut(m_obBootLoader.m_hHandle, (uint)iOldTimeOut * 1000);
