@@ -190,143 +190,143 @@ namespace RenvaTix
             switch (iRet)
             {
                 // Zero is the only raw code that maps to SUCCESS.
-                case 0:
+                case ATBLLIB.SUCCESS:
                     e = CResult.SUCCESS;
                     break;
-                case 1:
+                case ATBLLIB.NO_COM_AVAILABLE:
                     e = COM_NOT_OPENED;
                     break;
-                case 2:
+                case ATBLLIB.COM_ALREADY_OPENED:
                     e = COM_ALREADY_OPENED;
                     break;
-                case 3:
+                case ATBLLIB.CANT_OPEN_COM:
                     e = COM_CANT_OPEN_COM;
                     break;
-                case 4:
+                case ATBLLIB.SEND_FAIL:
                     e = COM_SEND_FAIL;
                     break;
-                case 5:
+                case ATBLLIB.READ_FAIL:
                     e = COM_READ_FAIL;
                     break;
                 /* SYS MEM error definition */
-                case 17:
+                case ATBLLIB.CANT_INIT_BL:
                     e = SYS_CANT_INIT_BL;
                     break;
-                case 18:
+                case ATBLLIB.UNREOGNIZED_DEVICE:
                     e = SYS_UNREOGNIZED_DEVICE;
                     break;
-                case 19:
+                case ATBLLIB.CMD_NOT_ALLOWED:
                     e = SYS_CMD_NOT_ALLOWED;
                     break;
-                case 20:
+                case ATBLLIB.CMD_FAIL:
                     e = SYS_CMD_FAIL;
                     break;
                 /* Program error definition */
-                case 0x21:
+                case ATBLLIB.INPUT_PARAMS_ERROR:
                     e = PROGRAM_INPUT_PARAMS_ERROR;
                     break;
-                case 34:
+                case ATBLLIB.INPUT_PARAMS_MEMORY_ALLOCATION_ERROR:
                     e = PROGRAM_INPUT_PARAMS_MEMORY_ALLOCATION_ERROR;
                     break;
-                case 35:
+                case ATBLLIB.LIB_LOADING_ERROR:
                     e = PROGRAM_LIB_LOADING_ERROR;
                     break;
                 /* DFU error definition */
 
-                case 0x51:
+                case ATBLLIB.NO_DFU_AVAILABLE:
                     e = NO_DFU_AVAILABLE;
                     break;
-                case 0x52:
+                case ATBLLIB.DFU_ALREADY_OPENED:
                     e = DFU_ALREADY_OPENED;
                     break;
-                case 0x53:
+                case ATBLLIB.CANT_OPEN_DFU:
                     e = CANT_OPEN_DFU;
                     break;
-                case 0x54:
+                case ATBLLIB.DFU_SEND_FAIL:
                     e = DFU_SEND_FAIL;
                     break;
-                case 0x55:
+                case ATBLLIB.DFU_READ_FAIL:
                     e = DFU_READ_FAIL;
                     break;
-                case 0x56:
+                case ATBLLIB.DFU_READ_PROTECT:
                     e = DFU_READ_PROTECT;
                     break;
-                case 0x57:
+                case ATBLLIB.DFU_COMMUNICATION_FAIL:
                     e = DFU_COMMUNICATION_FAIL;
                     break;
-                case 0x58:
+                case ATBLLIB.DFU_NOT_DFUMODE:
                     e = DFU_NOT_DFUMODE;
                     break;
-                case 0x59:
+                case ATBLLIB.DFU_TRANSFER_SIZE_ERROR:
                     e = DFU_TRANSFER_SIZE_ERROR;
                     break;
-                case 0x5A:
+                case ATBLLIB.DFU_STATUS_STATE_DFU_ERROR:
                     e = DFU_STATUS_STATE_DFU_ERROR;
                     break;
-                case 0xA1:
+                case ATBLLIB.DFU_STATUS_ERROR_TARGET:
                     e = DFU_STATUS_ERROR_TARGET;
                     break;
-                case 0xA2:
+                case ATBLLIB.DFU_STATUS_ERROR_FILE:
                     e = DFU_STATUS_ERROR_FILE;
                     break;
-                case 0xA3:
+                case ATBLLIB.DFU_STATUS_ERROR_WRITE:
                     e = DFU_STATUS_ERROR_WRITE;
                     break;
-                case 0xA4:
+                case ATBLLIB.DFU_STATUS_ERROR_ERASE:
                     e = DFU_STATUS_ERROR_ERASE;
                     break;
-                case 0xA5:
+                case ATBLLIB.DFU_STATUS_ERROR_CHECK_ERASED:
                     e = DFU_STATUS_ERROR_CHECK_ERASED;
                     break;
-                case 0xA6:
+                case ATBLLIB.DFU_STATUS_ERROR_PROG:
                     e = DFU_STATUS_ERROR_PROG;
                     break;
-                case 0xA7:
+                case ATBLLIB.DFU_STATUS_ERROR_VERIFY:
                     e = DFU_STATUS_ERROR_VERIFY;
                     break;
-                case 0xA8:
+                case ATBLLIB.DFU_STATUS_ERROR_ADDRESS:
                     e = DFU_STATUS_ERROR_ADDRESS;
                     break;
-                case 0xA9:
+                case ATBLLIB.DFU_STATUS_ERROR_NOTDONE:
                     e = DFU_STATUS_ERROR_NOTDONE;
                     break;
-                case 0xAA:
+                case ATBLLIB.DFU_STATUS_ERROR_FIRMWARE:
                     e = DFU_STATUS_ERROR_FIRMWARE;
                     break;
-                case 0xAB:
+                case ATBLLIB.DFU_STATUS_ERROR_VENDOR:
                     e = DFU_STATUS_ERROR_VENDOR;
                     break;
-                case 0xAC:
+                case ATBLLIB.DFU_STATUS_ERROR_USBR:
                     e = DFU_STATUS_ERROR_USBR;
                     break;
-                case 0xAD:
+                case ATBLLIB.DFU_STATUS_ERROR_POR:
                     e = DFU_STATUS_ERROR_POR;
                     break;
-                case 0xAE:
+                case ATBLLIB.DFU_STATUS_ERROR_UNKNOWN:
                     e = DFU_STATUS_ERROR_UNKNOWN;
                     break;
-                case 0xAF:
+                case ATBLLIB.DFU_STATUS_ERROR_STALLEDPKT:
                     e = DFU_STATUS_ERROR_STALLEDPKT;
                     break;
                 // Raw 0x31 to 0x35 come from enabling Slib, and 0x41 comes from disabling it. No
                 // raw code produces SLIB_DOWNLOADFILE_IN_SLIBPAGE_ERROR or
                 // SLIB_ENABLE_NOTSETEOPB0_ERROR.
-                case 0x31:
+                case ATBLLIB.SLIB_HASBEEN_ENABLE_ERROR:
                     e = SLIB_HASBEEN_ENABLE_ERROR;
                     break;
-                case 0x32:
+                case ATBLLIB.SLIB_STARTPAGE_ERROR:
                     e = SLIB_STARTPAGE_ERROR;
                     break;
-                case 0x33:
+                case ATBLLIB.SLIB_STARTDATAPAGE_ERROR:
                     e = SLIB_STARTDATAPAGE_ERROR;
                     break;
-                case 0x34:
+                case ATBLLIB.SLIB_ENDPAGE_ERROR:
                     e = SLIB_ENDPAGE_ERROR;
                     break;
-                case 0x35:
+                case ATBLLIB.SLIB_PASSWORD_ERROR:
                     e = SLIB_PASSWORD_ERROR;
                     break;
-                case 0x41:
+                case ATBLLIB.SLIB_DISABLE_PASSWORD_ERROR:
                     e = SLIB_DISABLE_PASSWORD_ERROR;
                     break;
                 // Any raw code not listed, such as 6 to 16 or 0x5B to 0xA0, becomes UNKNOWN_ERROR.
@@ -349,37 +349,37 @@ namespace RenvaTix
             switch(uiRet)
             {
                 /* file error */
-                case 0x12340000:
+                case Files.FILES_NOERROR:
                     e = Convert((int)0);
                     break;
-                case 0x12346002:
+                case Files.FILES_BADSUFFIX:
                     e = FILES_BADSUFFIX;
                     break;
-                case 0x12346003:
+                case Files.FILES_UNABLETOOPENFILE:
                     e = FILES_UNABLETOOPENFILE;
                     break;
-                case 0x12346004:
+                case Files.FILES_UNABLETOOPENTEMPFILE:
                     e = FILES_UNABLETOOPENTEMPFILE;
                     break;
-                case 0x12346005:
+                case Files.FILES_BADFORMAT:
                     e = FILES_BADFORMAT;
                     break;
-                case 0x12346006:
+                case Files.FILES_BADADDRESSRANGE:
                     e = FILES_BADADDRESSRANGE;
                     break;
-                case 0x12346008:
+                case Files.FILES_BADPARAMETER:
                     e = FILES_BADPARAMETER;
                     break;
-                case 0x1234600A:
+                case Files.FILES_UNEXPECTEDERROR:
                     e = FILES_UNEXPECTEDERROR;
                     break;
-                case 0x1234600D:
+                case Files.FILES_FILEGENERALERROR:
                     e = FILES_FILEGENERALERROR;
                     break;
-                case 0x1234600E:
+                case Files.FILES_NOTOPEN:
                     e = FILES_NOTOPEN;
                     break;
-                case 0x1234600F:
+                case Files.FILES_SETELEMENTFULL:
                     e = FILES_SETELEMENTFULL;
                     break;
                 // Any other value becomes UNKNOWN_ERROR, and no uint code reaches FILES_EMPTY.
