@@ -887,7 +887,7 @@ namespace RenvaTix
                     UInt32 uiAddressOffset = m_Parameters.m_uiStartAddress[i] - uiStartAddress;
                     m_uiAddressOffset.Add(uiAddressOffset);
                 }
-                else if (tmpProgramFile.m_Type == 0)
+                else if (tmpProgramFile.m_Type == CFiles.Type.NONE)
                 {
                     return (int)CResult.Result.R_UNKNOW;
                 }
