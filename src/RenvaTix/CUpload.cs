@@ -69,10 +69,10 @@ namespace RenvaTix
 			int iRet = 0;
 
 			m_obProgramFile.GetElementCount();
-			CFiles.CImageElement tmpimage = m_obProgramFile.GetElement();
-			if (tmpimage != null)
+			CFiles.CImageElement obElement = m_obProgramFile.GetElement();
+			if (obElement != null)
 			{
-				iRet = ATBLLIB.ATBL_UPLOAD(m_obBootLoader.m_hHandle, tmpimage.scElement.dwAddress, tmpimage.scElement.Data, tmpimage.scElement.dwDataLength);
+				iRet = ATBLLIB.ATBL_UPLOAD(m_obBootLoader.m_hHandle, obElement.scElement.dwAddress, obElement.scElement.Data, obElement.scElement.dwDataLength);
 
 				if(iRet != 0)
 				{

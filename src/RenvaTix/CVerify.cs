@@ -62,13 +62,13 @@ namespace RenvaTix
 			int iRet = 0;
 
 			m_obProgramFile.GetElementCount();
-			CFiles.CImageElement tmpimage = m_obProgramFile.GetElement();
-			if (tmpimage != null)
+			CFiles.CImageElement obElement = m_obProgramFile.GetElement();
+			if (obElement != null)
 			{
 
 				// The set offset is added to every element address, so files can be checked at a
 				// shifted location.
-				iRet = ATBLLIB.ATBL_VERIFY(m_obBootLoader.m_hHandle, (tmpimage.scElement.dwAddress + m_uiAddressOffset), tmpimage.scElement.Data, tmpimage.scElement.dwDataLength, m_obProgramFile.m_bOptimize?1:0);
+				iRet = ATBLLIB.ATBL_VERIFY(m_obBootLoader.m_hHandle, (obElement.scElement.dwAddress + m_uiAddressOffset), obElement.scElement.Data, obElement.scElement.dwDataLength, m_obProgramFile.m_bOptimize?1:0);
 				if(iRet != 0)
 				{
 					if (iRet == ATBLLIB.CMD_NOT_ALLOWED)
