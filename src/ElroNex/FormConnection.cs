@@ -546,13 +546,13 @@ namespace ElroNex
                     return false;
                 }
 
-                if (m_lsCCom.Count <= (int)wIndex)
+                if (m_lsCCom.Count <= wIndex)
                 {
                     ShowInfo(@"Info_NO_DFU_DEVICE", false);
                     return false;
                 }
 
-                m_obCCom = m_lsCCom.ElementAt((int)wIndex);
+                m_obCCom = m_lsCCom.ElementAt(wIndex);
 
                 // Closing first lets Open start from a closed port even if an earlier attempt left
                 // it open.
@@ -1396,7 +1396,7 @@ namespace ElroNex
             // flashSize 512 it is sector 3.
             if ((addr < 0x83F8000) && (addr >= 0x8000000))
             {
-                int tempaddr = (int)((int)addr - 0x8000000);
+                int tempaddr = (int)addr - 0x8000000;
                 int sectorNum = 0;
 
                 if (flashSize < FLASH_SMALL_FLASH_SIZE)
@@ -1415,8 +1415,8 @@ namespace ElroNex
             {
                 // Example: 0x083F9000 is offset 4096 into this region, so the index is 32768 + 1 =
                 // 32769.
-                int tempaddr = (int)((int)addr - 0x83F8000);
-                return (int)(32768 + (tempaddr / 4096));
+                int tempaddr = (int)addr - 0x83F8000;
+                return 32768 + (tempaddr / 4096);
             }
             return -1;
         }
@@ -1462,7 +1462,7 @@ namespace ElroNex
                     {
                         if ((j + 1) != tempElement.partInfo.Count)
                         {
-                            if (((uint)tempElement.partInfo[j].PartStartAddress + tempElement.partInfo[j].PartSize) != (uint)tempElement.partInfo[j + 1].PartStartAddress)
+                            if ((tempElement.partInfo[j].PartStartAddress + tempElement.partInfo[j].PartSize) != tempElement.partInfo[j + 1].PartStartAddress)
                             {
                                 temp2 = tempElement.partInfo[j].PartEndAddress;
 
@@ -1769,7 +1769,7 @@ namespace ElroNex
 
             // Only bit 3 of the status word is kept. The value is therefore always 0 or 1, and the
             // UNKNOWN branch below is not reached from here.
-            uiSlibStatus = (uint)((uiSlibStatus >> 3) & 0x01);
+            uiSlibStatus = (uiSlibStatus >> 3) & 0x01;
             if (uiSlibStatus == 0)
             {
                 m_SlibStaus = (int)MCUStruct.Slib_Status.SLIB_DISABLE;
@@ -1785,7 +1785,7 @@ namespace ElroNex
                 m_SlibStaus = (int)MCUStruct.Slib_Status.SLIB_UNKNOWN;
             }
             // Bits 16 to 24 hold the remaining count, 0 to 511. Example: 0x00050000 gives 5.
-            uiRemainInfo = (uint)((uiRemainInfo >> 16) & 0x01FF);
+            uiRemainInfo = (uiRemainInfo >> 16) & 0x01FF;
 
             m_SlibRemainTimes = (int)uiRemainInfo;
 
@@ -1970,7 +1970,7 @@ namespace ElroNex
             {
                 parameters.m_bEnBank3 = true;
                 parameters.m_uiFlashSize = m_Bank3Szie;
-                parameters.m_bFlashType = (byte)m_bFlashType;
+                parameters.m_bFlashType = m_bFlashType;
                 parameters.m_uiFlashDA = m_FlashDA;
                 parameters.m_bNeedRemap = m_NeedRemap;
                 parameters.m_bRemapFlag = (m_RemapFlag == 0 ? false : true);
@@ -2034,7 +2034,7 @@ namespace ElroNex
 
                 // Both sizes are held in kilobytes. Example: an m_IFlashSize of 64 gives 65536
                 // bytes, so main flash ends at 0x08010000.
-                int flashsize = (int)(m_obBootLoader.m_ObDevice.m_IFlashSize) * 1024; //应该是mcu正常区域的大小
+                int flashsize = m_obBootLoader.m_ObDevice.m_IFlashSize * 1024; //应该是mcu正常区域的大小
                 int bank3SizeTemp = (int)(m_Bank3Szie) * 1024;//bank3的大小
 
                 // This is valid only while m_listStartAddress stays index-aligned with
@@ -2457,12 +2457,12 @@ namespace ElroNex
                         // Dropping iOver + 2 characters and adding the 2-char ".." shortens the
                         // path by exactly iOver, leaving 53.
                         tempArray[tempArray.Count() - 1] = tempArray[tempArray.Count() - 1].Substring(iOver + 2);
-                        tempArray[tempArray.Count() - 1] = "..".ToString() + tempArray[tempArray.Count() - 1];
+                        tempArray[tempArray.Count() - 1] = ".." + tempArray[tempArray.Count() - 1];
                     }
                     //不显示路径
                     else
                     {
-                        tempArray[tempArray.Count() - iIndex] = "..".ToString();
+                        tempArray[tempArray.Count() - iIndex] = "..";
                     }
 
                     tempPath = string.Empty;
@@ -2471,11 +2471,11 @@ namespace ElroNex
                     {
                         if ((i + 1) == tempArray.Count())
                         {
-                            tempPath = tempPath + tempArray[i].ToString();
+                            tempPath = tempPath + tempArray[i];
                         }
                         else
                         {
-                            tempPath = tempPath + tempArray[i].ToString() + "\\";
+                            tempPath = tempPath + tempArray[i] + "\\";
                         }
                     }
 
@@ -2527,7 +2527,7 @@ namespace ElroNex
         /// </summary>
         private void timerOperation_Tick(object sender, EventArgs e)
         {
-            labelTime.Text = (stw.Elapsed.ToString()).Substring(0, 8);
+            labelTime.Text = stw.Elapsed.ToString().Substring(0, 8);
         }
 
         /// <summary>
