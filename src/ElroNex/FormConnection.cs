@@ -336,10 +336,10 @@ namespace ElroNex
                     tempSerialArr[i] = '\0';
                 }
 
-                DeviceNameInfo anString = new DeviceNameInfo();
-                anString.deviceInfo = new char[255 * 255];
+                DeviceNameInfo deviceNames = new DeviceNameInfo();
+                deviceNames.deviceInfo = new char[255 * 255];
                 string[] serialString = new string[255];
-                uint r = ATBLLIB.ATBL_GetATDeviceList(out ATDeviceNumber, VIDList, PIDList, out anString);
+                uint r = ATBLLIB.ATBL_GetATDeviceList(out ATDeviceNumber, VIDList, PIDList, out deviceNames);
 
                 // On a failed query, m_lsCCom stays cleared, the device list keeps its rows, and
                 // automatic upgrade is not checked.
@@ -355,12 +355,12 @@ namespace ElroNex
                 {
                     for (int j = 0; j < 255; j++)
                     {
-                        if (anString.deviceInfo[itemIndex * 255 + j] == 0)
+                        if (deviceNames.deviceInfo[itemIndex * 255 + j] == 0)
                         {
                             break;
                         }
 
-                        serialString[itemIndex] += anString.deviceInfo[itemIndex * 255 + j].ToString();
+                        serialString[itemIndex] += deviceNames.deviceInfo[itemIndex * 255 + j].ToString();
                     }
 
                 }
@@ -528,13 +528,13 @@ namespace ElroNex
             else if (comboBox_PortType.SelectedIndex == 1)
             {
                 int result = 0;
-                int wIndex = 0;
+                int checkedIndex = 0;
 
-                // With no row checked, wIndex ends at Items.Count. The count check below then
+                // With no row checked, checkedIndex ends at Items.Count. The count check below then
                 // rejects it whenever m_lsCCom has no more entries than the list.
-                for (wIndex = 0; wIndex < listView_DFUDevice.Items.Count; wIndex++)
+                for (checkedIndex = 0; checkedIndex < listView_DFUDevice.Items.Count; checkedIndex++)
                 {
-                    if (listView_DFUDevice.Items[wIndex].Checked == true)
+                    if (listView_DFUDevice.Items[checkedIndex].Checked == true)
                     {
                         break;
                     }
@@ -546,13 +546,13 @@ namespace ElroNex
                     return false;
                 }
 
-                if (m_lsCCom.Count <= wIndex)
+                if (m_lsCCom.Count <= checkedIndex)
                 {
                     ShowInfo(@"Info_NO_DFU_DEVICE", false);
                     return false;
                 }
 
-                m_obCCom = m_lsCCom.ElementAt(wIndex);
+                m_obCCom = m_lsCCom.ElementAt(checkedIndex);
 
                 // Closing first lets Open start from a closed port even if an earlier attempt left
                 // it open.
@@ -945,15 +945,15 @@ namespace ElroNex
         {
             try
             {
-                byte nCount1 = 0;
+                byte deviceCount = 0;
                 UInt16[] vidList = new UInt16[255];
                 UInt16[] pidList = new UInt16[255];
-                DeviceNameInfo anString;
-                anString = new DeviceNameInfo();
-                uint result = ATBLLIB.ATBL_GetATDeviceList(out nCount1, vidList, pidList, out anString);
+                DeviceNameInfo deviceNames;
+                deviceNames = new DeviceNameInfo();
+                uint result = ATBLLIB.ATBL_GetATDeviceList(out deviceCount, vidList, pidList, out deviceNames);
                 if (result == 0)
                 {
-                    if (nCount1 == 0)
+                    if (deviceCount == 0)
                     {
                         if (listView_DFUDevice.Items.Count > 0)
                         {
@@ -1188,29 +1188,29 @@ namespace ElroNex
         static public bool OpenDownloadFile(ref SFileInfo tempFileinfo, bool ThreadDisplay = false)
         {
 
-            MessageBoxOptions x = (MessageBoxOptions)0;
+            MessageBoxOptions options = (MessageBoxOptions)0;
             if (ThreadDisplay == true)
             {
-                x = MessageBoxOptions.ServiceNotification;
+                options = MessageBoxOptions.ServiceNotification;
             }
             int openRes = FileOperation.OpenFile(ref tempFileinfo);
 
             if (openRes == 1)
             {
                 MessageBox.Show(CInfoStringName.GetInfoString(@"Info_Files_Empty"),
-                    CInfoStringName.GetInfoString(@"Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, x);
+                    CInfoStringName.GetInfoString(@"Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, options);
                 return false;
             }
             else if (openRes == 2)
             {
                 MessageBox.Show(tempFileinfo.FilePath + " " + CInfoStringName.GetInfoString(@"File_Empty_Error_Info"),
-                    CInfoStringName.GetInfoString(@"Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, x);
+                    CInfoStringName.GetInfoString(@"Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, options);
                 return false;
             }
             else if (openRes == 3)
             {
                 MessageBox.Show(tempFileinfo.FilePath + " " + CInfoStringName.GetInfoString(@"Info_Files_BADFORMAT"),
-                    CInfoStringName.GetInfoString(@"Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, x);
+                    CInfoStringName.GetInfoString(@"Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, options);
                 return false;
             }
 
@@ -1359,22 +1359,22 @@ namespace ElroNex
                     continue;
                 }
 
-                int j = 0;
-                j = FlashGetSectorIndex(Element.scElement.dwAddress + operateOffAddress, m_obBootLoader.m_ObDevice.m_IFlashSize);
-                tempSectorList.Add(j);
+                int sectorIndex = 0;
+                sectorIndex = FlashGetSectorIndex(Element.scElement.dwAddress + operateOffAddress, m_obBootLoader.m_ObDevice.m_IFlashSize);
+                tempSectorList.Add(sectorIndex);
             }
 
             //----------------去掉列表中相同的值--------------------
-            List<int> result1 = new List<int>();
+            List<int> distinctSectors = new List<int>();
             foreach (int item in tempSectorList)
             {
-                if (!result1.Contains(item))
+                if (!distinctSectors.Contains(item))
                 {
-                    result1.Add(item);
+                    distinctSectors.Add(item);
                 }
             }
             //返回该文件对应扇区数
-            pageArrayByInt = result1.ToArray();
+            pageArrayByInt = distinctSectors.ToArray();
             return pageArrayByInt;
         }
 
@@ -1448,11 +1448,11 @@ namespace ElroNex
                     || TempLower.Substring(TempLower.Length - 4, 4) == @"SREC")
                 {
                     string AddressForUiShow = string.Empty;
-                    uint temp1 = 0;
-                    uint temp2 = 0;
+                    uint rangeStart = 0;
+                    uint rangeEnd = 0;
 
                     // Needs at least one part.
-                    temp1 = tempElement.partInfo[0].PartStartAddress;
+                    rangeStart = tempElement.partInfo[0].PartStartAddress;
 
                     // Parts whose end (start + size) meets the next part's start are merged into
                     // one range, and a gap closes the range. Example: parts at 0x08000000 size
@@ -1464,17 +1464,17 @@ namespace ElroNex
                         {
                             if ((tempElement.partInfo[j].PartStartAddress + tempElement.partInfo[j].PartSize) != tempElement.partInfo[j + 1].PartStartAddress)
                             {
-                                temp2 = tempElement.partInfo[j].PartEndAddress;
+                                rangeEnd = tempElement.partInfo[j].PartEndAddress;
 
-                                AddressForUiShow = AddressForUiShow + temp1.ToString("X8") + "-" + temp2.ToString("X8") + ",";
+                                AddressForUiShow = AddressForUiShow + rangeStart.ToString("X8") + "-" + rangeEnd.ToString("X8") + ",";
 
-                                temp1 = tempElement.partInfo[j + 1].PartStartAddress;
+                                rangeStart = tempElement.partInfo[j + 1].PartStartAddress;
                             }
                         }
                         else
                         {
-                            temp2 = tempElement.partInfo[j].PartEndAddress;
-                            AddressForUiShow = AddressForUiShow + temp1.ToString("X8") + "-" + temp2.ToString("X8");
+                            rangeEnd = tempElement.partInfo[j].PartEndAddress;
+                            AddressForUiShow = AddressForUiShow + rangeStart.ToString("X8") + "-" + rangeEnd.ToString("X8");
                         }
                     }
 
@@ -1628,21 +1628,21 @@ namespace ElroNex
         /// </summary>
         private void InitSlibPage()
         {
-            int i = 0;
-            int j = 0;
+            int pageNum = 0;
+            int firstPage = 0;
             int waferNum = int.Parse(m_obBootLoader.m_ObDevice.m_StrSerial);
 
             if (m_obBootLoader.m_ObDevice.m_IPageSize == 1024)
             {
-                j = 4;
+                firstPage = 4;
             }
             else
             {
-                j = 2;
+                firstPage = 2;
             }
 
             //按页统计SLIB使用时需要保护的页面
-            i = j;
+            pageNum = firstPage;
             foreach (RenvaTix.Files.MAPPINGSECTOR Sector in m_obBootLoader.m_ObDevice.m_CMapping.m_AMappingSector)
             {
                 if (Sector.dwSectorSize == (0x00000400))
@@ -1655,7 +1655,7 @@ namespace ElroNex
                         }
                         else
                         {
-                            i++;
+                            pageNum++;
                         }
                     }
                 }
@@ -1669,14 +1669,14 @@ namespace ElroNex
                         }
                         else
                         {
-                            i++;
+                            pageNum++;
                         }
                     }
                 }
             }
 
             //SLIB起始页使用时需要写入的起始页，页大小为2K的时候，本程序定义的Page Size=2，若页大小为1K，本程序定义的Page Size=4
-            i = j;
+            pageNum = firstPage;
             foreach (RenvaTix.Files.MAPPINGSECTOR Sector in m_obBootLoader.m_ObDevice.m_CMapping.m_AMappingSector)
             {
                 if (Sector.dwSectorSize == (0x00000400))
@@ -1689,7 +1689,7 @@ namespace ElroNex
                         }
                         else
                         {
-                            i++;
+                            pageNum++;
                         }
                     }
                 }
@@ -1703,14 +1703,14 @@ namespace ElroNex
                         }
                         else
                         {
-                            i++;
+                            pageNum++;
                         }
                     }
                 }
             }
 
             //SLIBStartData is used to save the index of first enable data page.
-            i = j;
+            pageNum = firstPage;
             foreach (RenvaTix.Files.MAPPINGSECTOR Sector in m_obBootLoader.m_ObDevice.m_CMapping.m_AMappingSector)
             {
                 if (Sector.dwSectorSize == (0x00000400))
@@ -1723,7 +1723,7 @@ namespace ElroNex
                         }
                         else
                         {
-                            i++;
+                            pageNum++;
                         }
                     }
                 }
@@ -1737,7 +1737,7 @@ namespace ElroNex
                         }
                         else
                         {
-                            i++;
+                            pageNum++;
                         }
                     }
                 }
@@ -1791,26 +1791,26 @@ namespace ElroNex
 
             // Page word layout: bits 0-10 hold the start page, bits 11-21 the start data page and
             // bits 22-31 the end page. Example: 0x02803005 gives start 5, data 6 and end 10.
-            uint tempv1 = uiPageInfo & 0x7FF;
-            uint tempv2 = (uiPageInfo >> 11) & 0x7FF;
-            uint tempv3 = (uiPageInfo >> 22) & 0x3FF; /* page can't over 1023 */
+            uint startPage = uiPageInfo & 0x7FF;
+            uint startDataPage = (uiPageInfo >> 11) & 0x7FF;
+            uint endPage = (uiPageInfo >> 22) & 0x3FF; /* page can't over 1023 */
 
-            m_SlibStartPage = (int)tempv1;
-            m_SlibStartDataPage = (int)tempv2;
-            m_SlibEndPage = (int)tempv3;
+            m_SlibStartPage = (int)startPage;
+            m_SlibStartDataPage = (int)startDataPage;
+            m_SlibEndPage = (int)endPage;
 
-            uint pageIndex = 0;
+            uint firstPage = 0;
             if (m_obBootLoader.m_ObDevice.m_IPageSize == 1024)
             {
-                pageIndex = 4;
+                firstPage = 4;
             }
             else
             {
-                pageIndex = 2;
+                firstPage = 2;
             }
-            tempv1 -= pageIndex;
-            tempv2 -= pageIndex;
-            tempv3 -= pageIndex;
+            startPage -= firstPage;
+            startDataPage -= firstPage;
+            endPage -= firstPage;
 
             return true;
         }
@@ -2440,16 +2440,16 @@ namespace ElroNex
             }
             else
             {
-                const int MagicVar = 53;
+                const int maxLen = 53;
 
                 string tempPath = filePath;
                 string[] tempArray = tempPath.Split('\\');
 
                 int iIndex = 2;
 
-                while (tempPath.Length > MagicVar)
+                while (tempPath.Length > maxLen)
                 {
-                    int iOver = tempPath.Length - MagicVar;
+                    int iOver = tempPath.Length - maxLen;
 
                     //不显示路径的最后一部分
                     if (iIndex == tempArray.Count())
