@@ -215,14 +215,14 @@ namespace ElroNex
         private void InitDataBits()
         {
             int lastSelectedDataBits = CConfig.GetDataBits();
-            List<int> lsSupSpeed = CCom.m_LsSupiBit;
+            List<int> lsSupDataBits = CCom.m_LsSupiBit;
 
             if (comboBoxDataBits.Items.Count > 0)
             {
                 return;
             }
 
-            foreach (int i in lsSupSpeed)
+            foreach (int i in lsSupDataBits)
             {
                 comboBoxDataBits.Items.Add(i.ToString());
                 if (lastSelectedDataBits == i)
@@ -1138,14 +1138,14 @@ namespace ElroNex
                 m_DownloadFilterIndex = openFileDialog.FilterIndex;
                 string FilePath = openFileDialog.FileName;
                 string strFileName = FilePath.Substring(FilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
-                string TempLower = strFileName.ToUpper();
+                string upperFileName = strFileName.ToUpper();
                 SFileInfo newFileInfo = new SFileInfo();
                 newFileInfo.FilePath = FilePath;
                 newFileInfo.FileName = strFileName;
                 uint StartAddress = 0;
 
                 //判断该文件类型是否为bin类型
-                if (TempLower.Substring(TempLower.Length - 3, 3) == @"BIN")
+                if (upperFileName.Substring(upperFileName.Length - 3, 3) == @"BIN")
                 {
                     BinFileAddressForm GetAddrForm = new BinFileAddressForm(m_obBootLoader);
                     if (GetAddrForm.ShowDialog() == DialogResult.OK)
@@ -1442,10 +1442,10 @@ namespace ElroNex
                 li.SubItems.Add(fileSize.ToString());
 
                 //判断该文件类型是否为bin类型
-                string TempLower = tempElement.FileName.ToUpper();
-                if (TempLower.Substring(TempLower.Length - 3, 3) == @"HEX"
-                    || TempLower.Substring(TempLower.Length - 3, 3) == @"S19"
-                    || TempLower.Substring(TempLower.Length - 4, 4) == @"SREC")
+                string upperFileName = tempElement.FileName.ToUpper();
+                if (upperFileName.Substring(upperFileName.Length - 3, 3) == @"HEX"
+                    || upperFileName.Substring(upperFileName.Length - 3, 3) == @"S19"
+                    || upperFileName.Substring(upperFileName.Length - 4, 4) == @"SREC")
                 {
                     string AddressForUiShow = string.Empty;
                     uint rangeStart = 0;
@@ -1480,7 +1480,7 @@ namespace ElroNex
 
                     li.SubItems.Add(AddressForUiShow);
                 }
-                else if (TempLower.Substring(TempLower.Length - 3, 3) == @"BIN")
+                else if (upperFileName.Substring(upperFileName.Length - 3, 3) == @"BIN")
                 {
                     // The end is the last byte, inclusive. Example: a start of 0x08004000 with
                     // 4096 bytes gives 08004FFF.
@@ -1846,15 +1846,15 @@ namespace ElroNex
                 {
                     string FilePath = tempFilePath[i];
                     string strFileName = FilePath.Substring(FilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
-                    string TempLower = strFileName.ToUpper();
+                    string upperFileName = strFileName.ToUpper();
 
                     SFileInfo newFileInfo = new SFileInfo();
                     newFileInfo.FilePath = FilePath;
                     newFileInfo.FileName = strFileName;
                     newFileInfo.StartAddress = ShareParameter.StringToUInt32(tempStartAddress[i], 16);
 
-                    if ((TempLower.Substring(TempLower.Length - 3, 3) != @"HEX") && (TempLower.Substring(TempLower.Length - 3, 3) != @"BIN")
-                        && (TempLower.Substring(TempLower.Length - 3, 3) != @"S19") && (TempLower.Substring(TempLower.Length - 4, 4) != @"SREC"))
+                    if ((upperFileName.Substring(upperFileName.Length - 3, 3) != @"HEX") && (upperFileName.Substring(upperFileName.Length - 3, 3) != @"BIN")
+                        && (upperFileName.Substring(upperFileName.Length - 3, 3) != @"S19") && (upperFileName.Substring(upperFileName.Length - 4, 4) != @"SREC"))
                     {
                         continue;
                     }
@@ -2019,8 +2019,8 @@ namespace ElroNex
                 }
 
                 //同时还要校验则里面对应的文件大小以及起始地址是否正确
-                CProgramFile m_obTransferFile = new CProgramFile();
-                int result = m_obTransferFile.Open(tempElement.FilePath, m_obBootLoader.m_ObDevice);
+                CProgramFile transferFile = new CProgramFile();
+                int result = transferFile.Open(tempElement.FilePath, m_obBootLoader.m_ObDevice);
 
                 if (result != (int)CResult.Result.RESULT_OK)
                 {
@@ -2030,7 +2030,7 @@ namespace ElroNex
                     return false;
                 }
                 //文件的块数量
-                int iElementCount = m_obTransferFile.GetElementCount();
+                int iElementCount = transferFile.GetElementCount();
 
                 // Both sizes are held in kilobytes. Example: an m_IFlashSize of 64 gives 65536
                 // bytes, so main flash ends at 0x08010000.
@@ -2041,14 +2041,14 @@ namespace ElroNex
                 // listFileInfo.
                 uint startAddressNew = m_listStartAddress[i];
                 uint offAddress = 0;
-                result = m_obTransferFile.GetStartAddress(out offAddress);
+                result = transferFile.GetStartAddress(out offAddress);
                 if (result != (int)CResult.Result.RESULT_OK)
                 {
                     return false;
                 }
 
                 //判断文件类型
-                if (m_obTransferFile.m_Type == CFiles.Type.BIN)
+                if (transferFile.m_Type == CFiles.Type.BIN)
                 {
                     // Starts below 0x83F8000 are bounded by main flash, all others by the bank3
                     // size.
@@ -2057,7 +2057,7 @@ namespace ElroNex
                         // Example: with 64 KB of flash, a start of 0x0800F000 plus 0x2000 bytes
                         // ends at 0x08011000. That is past 0x08010000, so the file is rejected.
                         // Ending exactly at the limit is accepted.
-                        if ((startAddressNew + m_obTransferFile.m_UiFileSize) > (0x8000000 + flashsize))
+                        if ((startAddressNew + transferFile.m_UiFileSize) > (0x8000000 + flashsize))
                         {
                             MessageBox.Show(CInfoStringName.GetInfoString(@"File_Addr_Invalid_Info"),
                                 CInfoStringName.GetInfoString(@"Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -2067,7 +2067,7 @@ namespace ElroNex
                     }
                     else
                     {
-                        if ((startAddressNew + m_obTransferFile.m_UiFileSize) > (0x83F8000 + bank3SizeTemp))
+                        if ((startAddressNew + transferFile.m_UiFileSize) > (0x83F8000 + bank3SizeTemp))
                         {
                             MessageBox.Show(CInfoStringName.GetInfoString(@"File_Addr_Invalid_Info"),
                                 CInfoStringName.GetInfoString(@"Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -2078,10 +2078,10 @@ namespace ElroNex
                 }
                 else
                 {
-                    m_obTransferFile.ResetElement();
+                    transferFile.ResetElement();
                     for (int j = 0; j < iElementCount; j++)
                     {
-                        CFiles.CImageElement Element = m_obTransferFile.GetElement();
+                        CFiles.CImageElement Element = transferFile.GetElement();
                         if (Element == null)
                         {
                             continue;
@@ -2650,14 +2650,14 @@ namespace ElroNex
                 m_DownloadFilterIndex = openFileDialog.FilterIndex;
                 string FilePath = openFileDialog.FileName;
                 string strFileName = FilePath.Substring(FilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
-                string TempLower = strFileName.ToUpper();
+                string upperFileName = strFileName.ToUpper();
                 SFileInfo newFileInfo = new SFileInfo();
                 newFileInfo.FilePath = FilePath;
                 newFileInfo.FileName = strFileName;
                 uint StartAddress = 0;
 
                 //判断该文件类型是否为bin类型
-                if (TempLower.Substring(TempLower.Length - 3, 3) == @"BIN")
+                if (upperFileName.Substring(upperFileName.Length - 3, 3) == @"BIN")
                 {
                     BinFileAddressForm GetAddrForm = new BinFileAddressForm(m_obBootLoader);
                     if (GetAddrForm.ShowDialog() == DialogResult.OK)
