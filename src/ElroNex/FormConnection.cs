@@ -995,28 +995,28 @@ namespace ElroNex
             SaveConfigs();
         }
 
-        private void SetComPortDisp(bool flag)
+        private void SetComPortDisp(bool visible)
         {
-            this.label2.Visible = flag;
-            this.label3.Visible = flag;
-            this.label4.Visible = flag;
-            this.label5.Visible = flag;
-            this.label6.Visible = flag;
-            this.label7.Visible = flag;
-            this.label9.Visible = flag;
+            this.label2.Visible = visible;
+            this.label3.Visible = visible;
+            this.label4.Visible = visible;
+            this.label5.Visible = visible;
+            this.label6.Visible = visible;
+            this.label7.Visible = visible;
+            this.label9.Visible = visible;
 
-            this.comboBoxPortName.Visible = flag;
-            this.comboBoxParity.Visible = flag;
-            this.comboBoxBaudRate.Visible = flag;
-            this.comboBoxBootSwitch.Visible = flag;
-            this.comboBoxDataBits.Visible = flag;
-            this.comboBoxTimeout.Visible = flag;
-            this.comboBoxBootOption.Visible = flag;
+            this.comboBoxPortName.Visible = visible;
+            this.comboBoxParity.Visible = visible;
+            this.comboBoxBaudRate.Visible = visible;
+            this.comboBoxBootSwitch.Visible = visible;
+            this.comboBoxDataBits.Visible = visible;
+            this.comboBoxTimeout.Visible = visible;
+            this.comboBoxBootOption.Visible = visible;
         }
 
-        private void SetDFUPortDisp(bool flag)
+        private void SetDFUPortDisp(bool visible)
         {
-            this.listView_DFUDevice.Visible = flag;
+            this.listView_DFUDevice.Visible = visible;
         }
 
         /// <summary>
