@@ -960,7 +960,7 @@ namespace ElroNex
                 //获取文件起始地址。
                 UInt32 tempFileInfoStartAddr = 0;
                 iRes = ofProgramFile.GetStartAddress(out tempFileInfoStartAddr);
-                if (iRes != (UInt32)CResult.Result.RESULT_SUCCESS)
+                if (iRes != (Int32)CResult.Result.RESULT_SUCCESS)
                 {
                     return false;
                 }
@@ -1408,11 +1408,11 @@ namespace ElroNex
                 {
                     // Page 2-3 must be a reserved page with a 1K page size
                     // If you don’t start at page4 here, the DLL will report an error
-                    obDownloadParameters.m_usStartPage = (UInt16)((Int32)(this.comboBox_StartPage.SelectedIndex) + 4);
+                    obDownloadParameters.m_usStartPage = (UInt16)(this.comboBox_StartPage.SelectedIndex + 4);
                 }
                 else
                 {
-                    obDownloadParameters.m_usStartPage = (UInt16)((Int32)(this.comboBox_StartPage.SelectedIndex) + 2);
+                    obDownloadParameters.m_usStartPage = (UInt16)(this.comboBox_StartPage.SelectedIndex + 2);
                 }
 
                 // "None" is the last item and is sent as 2047 (0x7FF), the value GetSlibStatus
@@ -1425,21 +1425,21 @@ namespace ElroNex
                 {
                     if (m_obBootLoader.m_ObDevice.m_IPageSize == 1024)
                     {
-                        obDownloadParameters.m_usStartDataPage = (UInt16)((Int32)(this.comboBox_StartDataPage.SelectedIndex) + 4);
+                        obDownloadParameters.m_usStartDataPage = (UInt16)(this.comboBox_StartDataPage.SelectedIndex + 4);
                     }
                     else
                     {
-                        obDownloadParameters.m_usStartDataPage = (UInt16)((Int32)(this.comboBox_StartDataPage.SelectedIndex) + 2);
+                        obDownloadParameters.m_usStartDataPage = (UInt16)(this.comboBox_StartDataPage.SelectedIndex + 2);
                     }
                 }
                 
                 if (m_obBootLoader.m_ObDevice.m_IPageSize == 1024)
                 {
-                    obDownloadParameters.m_usEndPage = (UInt16)((Int32)(this.comboBox_EndPage.SelectedIndex) + 4);
+                    obDownloadParameters.m_usEndPage = (UInt16)(this.comboBox_EndPage.SelectedIndex + 4);
                 }
                 else
                 {
-                    obDownloadParameters.m_usEndPage = (UInt16)((Int32)(this.comboBox_EndPage.SelectedIndex) + 2);
+                    obDownloadParameters.m_usEndPage = (UInt16)(this.comboBox_EndPage.SelectedIndex + 2);
                 }
             }
             else
@@ -1575,7 +1575,7 @@ namespace ElroNex
                 //获取文件起始地址。
                 UInt32 tempFileInfoStartAddr = 0;
                 iRes = ofProgramFile.GetStartAddress(out tempFileInfoStartAddr);
-                if (iRes != (UInt32)CResult.Result.RESULT_SUCCESS)
+                if (iRes != (Int32)CResult.Result.RESULT_SUCCESS)
                 {
                     return false;
                 }
@@ -1742,7 +1742,7 @@ namespace ElroNex
             
             m_FlashDA = UInt32.Parse(CConfig.GetEnBank3FlashDA(), System.Globalization.NumberStyles.HexNumber);
             
-            if ((int)(ATBLLIB.ATBL_EnableBank3(m_obBootLoader.m_hHandle, m_bFlashType, m_Bank3Szie * 1024u, m_FlashDA)) != (int)CResult.Result.RESULT_SUCCESS)
+            if (ATBLLIB.ATBL_EnableBank3(m_obBootLoader.m_hHandle, m_bFlashType, m_Bank3Szie * 1024u, m_FlashDA) != (int)CResult.Result.RESULT_SUCCESS)
             {
                 return false;
             }
@@ -2956,7 +2956,7 @@ namespace ElroNex
                 //获取文件起始地址。
                 UInt32 tempFileInfoStartAddr = 0;
                 iRes = ofProgramFile.GetStartAddress(out tempFileInfoStartAddr);
-                if (iRes != (UInt32)CResult.Result.RESULT_SUCCESS)
+                if (iRes != (Int32)CResult.Result.RESULT_SUCCESS)
                 {
                     return false;
                 }
@@ -3297,7 +3297,7 @@ namespace ElroNex
 
             UInt32 tempFileInfoStartAddr = 0;
             iRes = ofProgramFile.GetStartAddress(out tempFileInfoStartAddr);
-            if (iRes != (UInt32)CResult.Result.RESULT_SUCCESS)
+            if (iRes != (Int32)CResult.Result.RESULT_SUCCESS)
             {
                 return arrayNecessarySectors;
             }
