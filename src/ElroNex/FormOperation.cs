@@ -591,12 +591,12 @@ namespace ElroNex
             //Read out protertion
             checkBoxEnableRDP.Checked = CConfig.GetDownloadEnableRDP();
 
-            Int32 i = CConfig.GetDownloadEnableRDPLevel();
+            Int32 rdpLevelIndex = CConfig.GetDownloadEnableRDPLevel();
 
             // A saved index past the end of the list leaves nothing selected.
-            if (i < comboBox_ProtectLevel.Items.Count)
+            if (rdpLevelIndex < comboBox_ProtectLevel.Items.Count)
             {
-                comboBox_ProtectLevel.SelectedIndex = i;
+                comboBox_ProtectLevel.SelectedIndex = rdpLevelIndex;
             }
             else
             {
@@ -637,17 +637,17 @@ namespace ElroNex
         /// Enables or disables the serial-number address, current number and step controls as one
         /// group.
         /// </summary>
-        private void SNControlDisplay(bool flag)
+        private void SNControlDisplay(bool enabled)
         {
-            labeladdr1.Enabled = flag;
-            labeladdr2.Enabled = flag;
-            textBox_SNAddr.Enabled = flag;
-            labelcurrentsn1.Enabled = flag;
-            labelcurrentsn2.Enabled = flag;
-            textBox_SNNum.Enabled = flag;
-            labelstep1.Enabled = flag;
-            labelstep2.Enabled = flag;
-            textBox_SNStep.Enabled = flag;
+            labeladdr1.Enabled = enabled;
+            labeladdr2.Enabled = enabled;
+            textBox_SNAddr.Enabled = enabled;
+            labelcurrentsn1.Enabled = enabled;
+            labelcurrentsn2.Enabled = enabled;
+            textBox_SNNum.Enabled = enabled;
+            labelstep1.Enabled = enabled;
+            labelstep2.Enabled = enabled;
+            textBox_SNStep.Enabled = enabled;
         }
 
 
@@ -965,7 +965,7 @@ namespace ElroNex
                     return false;
                 }
                 //获取文件起始地址和靶向机起始地址的偏差。
-                UInt32 tempErrorAddr = tempStartAddress - tempFileInfoStartAddr;
+                UInt32 addressOffset = tempStartAddress - tempFileInfoStartAddr;
 
                 if (ofProgramFile.m_Type == CFiles.Type.BIN)
                 {
@@ -1067,13 +1067,13 @@ namespace ElroNex
                         {
                             // The SN may not overlap any element of this file once the offset is
                             // applied.
-                            if (iSNStartAddr >= (iEl.scElement.dwAddress + tempErrorAddr) && iSNStartAddr < (iEl.scElement.dwAddress + tempErrorAddr + iEl.scElement.dwDataLength))
+                            if (iSNStartAddr >= (iEl.scElement.dwAddress + addressOffset) && iSNStartAddr < (iEl.scElement.dwAddress + addressOffset + iEl.scElement.dwDataLength))
                             {
                                 MessageBox.Show(CInfoStringName.GetInfoString("SN_Addr_Invalid_Info"), CInfoStringName.GetInfoString("Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                 return false;
                             }
 
-                            if (iSNEndAddr >= (iEl.scElement.dwAddress + tempErrorAddr) && iSNEndAddr < (iEl.scElement.dwAddress + tempErrorAddr + iEl.scElement.dwDataLength))
+                            if (iSNEndAddr >= (iEl.scElement.dwAddress + addressOffset) && iSNEndAddr < (iEl.scElement.dwAddress + addressOffset + iEl.scElement.dwDataLength))
                             {
                                 MessageBox.Show(CInfoStringName.GetInfoString("SN_Addr_Invalid_Info"), CInfoStringName.GetInfoString("Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                 return false;
@@ -1892,21 +1892,21 @@ namespace ElroNex
 
             CConfig.SetDownloadPathFilterIndex(m_DownloadFilterIndex, false);
 
-            Int32 i;
+            Int32 eraseOption;
             if (radioButtonEraseNecessary.Checked)
             {
-                i = 0;
+                eraseOption = 0;
             }
             else if (radioButtonNoErase.Checked)
             {
-                i = 1;
+                eraseOption = 1;
             }
             else
             {
-                i = 2;
+                eraseOption = 2;
             }
 
-            CConfig.SetDownloadEraseOption(i, false);
+            CConfig.SetDownloadEraseOption(eraseOption, false);
             CConfig.SetDownloadOptimize(checkBoxOptimize.Checked, false);
             CConfig.SetDownloadVerify(checkBoxVerify.Checked, false);
             CConfig.SetDownloadJump(checkBoxJump.Checked, false);
@@ -2653,15 +2653,15 @@ namespace ElroNex
             m_SlibStartDataPage = (int)StartDataPage;
             m_SlibEndPage = (int)EndPage;
 
-            UInt32 tempNum = 0;
+            UInt32 firstPage = 0;
 
             if (m_obBootLoader.m_ObDevice.m_IPageSize == 1024)
             {
-                tempNum = 4;
+                firstPage = 4;
             }
             else
             {
-                tempNum = 2;
+                firstPage = 2;
             }
 
 
@@ -2670,7 +2670,7 @@ namespace ElroNex
             // Example: raw start page 6 on a 1 KB-page device selects index 2, labelled "page6".
             // StartPage is unsigned, so a page below the offset wraps to a huge value, fails the
             // Count test and leaves no selection.
-            StartPage = StartPage - tempNum;
+            StartPage = StartPage - firstPage;
 
             if (StartPage >= 0 && StartPage < comboBox_StartPage.Items.Count)
             {
@@ -2690,7 +2690,7 @@ namespace ElroNex
             }
             else
             {
-                StartDataPage = StartDataPage - tempNum;
+                StartDataPage = StartDataPage - firstPage;
                 if (StartDataPage >= 0 && StartDataPage < comboBox_StartDataPage.Items.Count)
                 {
                     comboBox_StartDataPage.SelectedIndex = (int)StartDataPage;
@@ -2701,7 +2701,7 @@ namespace ElroNex
                 }
             }
 
-            EndPage = EndPage - tempNum;
+            EndPage = EndPage - firstPage;
             if (EndPage >= 0 && EndPage < comboBox_EndPage.Items.Count)
             {
                 comboBox_EndPage.SelectedIndex = (int)EndPage;
@@ -2951,7 +2951,7 @@ namespace ElroNex
                 }
 
                 Int32 iElementCount = ofProgramFile.GetElementCount();
-                Int32 iBank1 = m_obBootLoader.m_ObDevice.m_IFlashSize;
+                Int32 flashSize = m_obBootLoader.m_ObDevice.m_IFlashSize;
                 UInt32 tempStartAddress = m_listStartAddress[i];
                 //获取文件起始地址。
                 UInt32 tempFileInfoStartAddr = 0;
@@ -2961,7 +2961,7 @@ namespace ElroNex
                     return false;
                 }
                 //获取文件起始地址和靶向机起始地址的偏差。
-                UInt32 tempErrorAddr = tempStartAddress - tempFileInfoStartAddr;
+                UInt32 addressOffset = tempStartAddress - tempFileInfoStartAddr;
 
                 ofProgramFile.ResetElement();
 
@@ -2970,8 +2970,8 @@ namespace ElroNex
                     CFiles.CImageElement iEl = ofProgramFile.GetElement();
                     if (iEl != null)
                     {
-                        Int32 Index = FlashGetSectorIndex(iEl.scElement.dwAddress + tempErrorAddr, iBank1);
-                        Int32 EndIndex = FlashGetSectorIndex(iEl.scElement.dwAddress + tempErrorAddr + iEl.scElement.dwDataLength - 1, iBank1);
+                        Int32 Index = FlashGetSectorIndex(iEl.scElement.dwAddress + addressOffset, flashSize);
+                        Int32 EndIndex = FlashGetSectorIndex(iEl.scElement.dwAddress + addressOffset + iEl.scElement.dwDataLength - 1, flashSize);
                         for (; Index <= EndIndex; Index++)
                         {
                             FileRequiredIndex.Add(Index);
@@ -3061,21 +3061,21 @@ namespace ElroNex
                 string filePath = ofd.FileName;
                 // The text after the last backslash is the file name. It is stored as
                 // FileName, and its type is judged by its last 3 or 4 characters.
-                string fileType = filePath.Substring(filePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
+                string fileName = filePath.Substring(filePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
 
 
-                string fileTypeToUpper = fileType.ToUpper();
+                string fileNameToUpper = fileName.ToUpper();
                 SFileInfo tempFileInfo;
                 tempFileInfo = default(SFileInfo);
                 tempFileInfo.FilePath = filePath;
-                tempFileInfo.FileName = fileType;
+                tempFileInfo.FileName = fileName;
 
 
                 UInt32 startAddr = 0;
 
                 
                 //如果文件为bin文件,弹出BinFileAddressForm界面让用户配置文件的起始地址
-                if (fileTypeToUpper.Substring(fileTypeToUpper.Length - 3, 3) == "BIN")
+                if (fileNameToUpper.Substring(fileNameToUpper.Length - 3, 3) == "BIN")
                 {
                     // A BIN file carries no address, so the user enters one as hex. Cancelling
                     // adds nothing.
@@ -3302,7 +3302,7 @@ namespace ElroNex
                 return arrayNecessarySectors;
             }
 
-            UInt32 tempErrorAddr = uiStartAddress - tempFileInfoStartAddr;//文件起始地址和坐标机起始地址的偏差。
+            UInt32 addressOffset = uiStartAddress - tempFileInfoStartAddr;//文件起始地址和坐标机起始地址的偏差。
             Int32 iElementCount = ofProgramFile.GetElementCount();
 
             if (m_obBootLoader == null || m_obBootLoader.m_ObDevice == null || m_obBootLoader.m_ObDevice.m_CMapping == null)
@@ -3319,7 +3319,7 @@ namespace ElroNex
                 {
                     int iSectorIndex = 0;
 
-                    iSectorIndex = FlashGetSectorIndex(iEl.scElement.dwAddress + tempErrorAddr, m_obBootLoader.m_ObDevice.m_IFlashSize);
+                    iSectorIndex = FlashGetSectorIndex(iEl.scElement.dwAddress + addressOffset, m_obBootLoader.m_ObDevice.m_IFlashSize);
                     ofnecessarySectors.Add(iSectorIndex);
                 }
             }
@@ -3413,8 +3413,8 @@ namespace ElroNex
                             if (OldFileIndexs[m] == NewFileIndexs[n])
                             {
                                 string tempFilePath = listFileInfo[i].FilePath;
-                                string tempFileType = tempFilePath.Substring(tempFilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
-                                fileName = tempFileType.Substring(1);
+                                string tempFileName = tempFilePath.Substring(tempFilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
+                                fileName = tempFileName.Substring(1);
                                 return 0;
                             }
                         }
@@ -3451,21 +3451,21 @@ namespace ElroNex
             {
                 string filePath = listFilePath[i];
 
-                string fileType = filePath.Substring(filePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
-                string fileTypeToUppper = fileType.ToUpper();
+                string fileName = filePath.Substring(filePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)).Substring(1);
+                string fileNameToUpper = fileName.ToUpper();
                 SFileInfo tempFileInfo;
                 tempFileInfo = default(SFileInfo);
                 tempFileInfo.FilePath = filePath;
-                tempFileInfo.FileName = fileType;
+                tempFileInfo.FileName = fileName;
                 // The saved address is hex text.
                 tempFileInfo.StartAddress = ShareParameter.StringToUInt32(listStartAddressStr[i], 16);
 
 
                 if (
-                    fileTypeToUppper.Substring(fileTypeToUppper.Length - 3, 3) == "HEX" ||
-                    fileTypeToUppper.Substring(fileTypeToUppper.Length - 3, 3) == "BIN" ||
-                    fileTypeToUppper.Substring(fileTypeToUppper.Length - 3, 3) == "S19" ||
-                    fileTypeToUppper.Substring(fileTypeToUppper.Length - 4, 4) == "SREC")
+                    fileNameToUpper.Substring(fileNameToUpper.Length - 3, 3) == "HEX" ||
+                    fileNameToUpper.Substring(fileNameToUpper.Length - 3, 3) == "BIN" ||
+                    fileNameToUpper.Substring(fileNameToUpper.Length - 3, 3) == "S19" ||
+                    fileNameToUpper.Substring(fileNameToUpper.Length - 4, 4) == "SREC")
                 {
                     if (OpenDownloadFile(ref tempFileInfo) && MultiFileDownloadAddrCheck(tempFileInfo))
                     {
