@@ -894,7 +894,7 @@ namespace ElroNex
             if (radioButtonAll.Checked)
             {
                 //AT32F403A/AT32F407/AT32F415
-                if (m_SlibStaus == 1 && MessageBox.Show(CInfoStringName.GetInfoString("Info_Slib_No_Erase"), CInfoStringName.GetInfoString("Messagebox_Confirm_Info"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+                if (m_SlibStaus == (int)MCUStruct.Slib_Status.SLIB_ENABLE && MessageBox.Show(CInfoStringName.GetInfoString("Info_Slib_No_Erase"), CInfoStringName.GetInfoString("Messagebox_Confirm_Info"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                 {
                     return false;
                 }
@@ -1335,7 +1335,7 @@ namespace ElroNex
 
 
             //The flash has been written and enable function, It should be to judge the page to write the conflict
-            if (m_SlibStaus == 1)
+            if (m_SlibStaus == (int)MCUStruct.Slib_Status.SLIB_ENABLE)
             {                
                 //Check download file in range
                 if (!DownloadFileInSlibCheck())
@@ -1774,7 +1774,7 @@ namespace ElroNex
                     }
 
                     //AT32F403A/AT32F407/AT32F415
-                    if (m_SlibStaus == 1 && MessageBox.Show(CInfoStringName.GetInfoString("Info_Slib_No_Erase"), CInfoStringName.GetInfoString("Messagebox_Confirm_Info"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+                    if (m_SlibStaus == (int)MCUStruct.Slib_Status.SLIB_ENABLE && MessageBox.Show(CInfoStringName.GetInfoString("Info_Slib_No_Erase"), CInfoStringName.GetInfoString("Messagebox_Confirm_Info"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                     {
                         return false;
                     }
@@ -2595,7 +2595,7 @@ namespace ElroNex
 
             label_SlibStatusInfo.Text = "NA";
             label_SlibStatusInfo.ForeColor = System.Drawing.Color.Black;
-            m_SlibStaus = 2;
+            m_SlibStaus = (int)MCUStruct.Slib_Status.SLIB_UNKNOWN;
             label_SlibCount2.Text = "NA";
             m_SlibRemainTimes = 0;
             m_SlibStartPage = -1;
@@ -2619,19 +2619,19 @@ namespace ElroNex
             {
                 label_SlibStatusInfo.Text = CInfoStringName.GetInfoString("Info_Disable");
                 label_SlibStatusInfo.ForeColor = System.Drawing.Color.Black;
-                m_SlibStaus = 0;
+                m_SlibStaus = (int)MCUStruct.Slib_Status.SLIB_DISABLE;
             }
             else if (bitmask == 0x01)
             {
                 label_SlibStatusInfo.Text = CInfoStringName.GetInfoString("Info_Enable");
                 label_SlibStatusInfo.ForeColor = System.Drawing.Color.Green;
-                m_SlibStaus = 1;
+                m_SlibStaus = (int)MCUStruct.Slib_Status.SLIB_ENABLE;
             }
             else
             {
                 label_SlibStatusInfo.Text = "NA";
                 label_SlibStatusInfo.ForeColor = System.Drawing.Color.Black;
-                m_SlibStaus = 2;
+                m_SlibStaus = (int)MCUStruct.Slib_Status.SLIB_UNKNOWN;
             }
 
             // The remaining-times counter sits in bits 16 to 24. It is nine bits wide, so it reads
@@ -2726,12 +2726,12 @@ namespace ElroNex
 
             // Status 2 (unknown) and status 0 (already off) are refused before the password is
             // read.
-            if (m_SlibStaus == 2)
+            if (m_SlibStaus == (int)MCUStruct.Slib_Status.SLIB_UNKNOWN)
             {
                 MessageBox.Show(CInfoStringName.GetInfoString("Info_Slib_Status_Null"), CInfoStringName.GetInfoString("Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
-            else if (m_SlibStaus == 0)
+            else if (m_SlibStaus == (int)MCUStruct.Slib_Status.SLIB_DISABLE)
             {
                 MessageBox.Show(CInfoStringName.GetInfoString("Info_Slib_Hasbeen_Disable"), CInfoStringName.GetInfoString("Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
@@ -2774,12 +2774,12 @@ namespace ElroNex
             // start must come before the data page, and the end must not come before it. Indexes
             // compare directly because all three lists share one order. Example: start 0, data 2,
             // end 5 passes; start 2, data 2 fails.
-            if (m_SlibStaus == 2)
+            if (m_SlibStaus == (int)MCUStruct.Slib_Status.SLIB_UNKNOWN)
             {
                 MessageBox.Show(CInfoStringName.GetInfoString("Info_Slib_Status_Null"), CInfoStringName.GetInfoString("Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
-            else if (m_SlibStaus == 1)
+            else if (m_SlibStaus == (int)MCUStruct.Slib_Status.SLIB_ENABLE)
             {
                 MessageBox.Show(CInfoStringName.GetInfoString("Info_SLIB_HASBEEN_ENABLE_ERROR"), CInfoStringName.GetInfoString("Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
