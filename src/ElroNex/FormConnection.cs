@@ -339,11 +339,11 @@ namespace ElroNex
                 DeviceNameInfo deviceNames = new DeviceNameInfo();
                 deviceNames.deviceInfo = new char[255 * 255];
                 string[] serialString = new string[255];
-                uint r = ATBLLIB.ATBL_GetATDeviceList(out ATDeviceNumber, VIDList, PIDList, out deviceNames);
+                uint result = ATBLLIB.ATBL_GetATDeviceList(out ATDeviceNumber, VIDList, PIDList, out deviceNames);
 
                 // On a failed query, m_lsCCom stays cleared, the device list keeps its rows, and
                 // automatic upgrade is not checked.
-                if (r != 0)
+                if (result != 0)
                 {
                     return;
                 }
@@ -2160,10 +2160,10 @@ namespace ElroNex
             }
             if (m_obBootLoader.m_ObDevice != null && m_obBootLoader.m_ObDevice.m_CMapping != null)
             {
-                string strTemp = m_obBootLoader.m_ObDevice.m_CMapping.m_StrTarget;
-                if (strTemp.IndexOf('_') >= 0)
+                string strTarget = m_obBootLoader.m_ObDevice.m_CMapping.m_StrTarget;
+                if (strTarget.IndexOf('_') >= 0)
                 {
-                    labelTarget.Text = strTemp.Split('_')[1].Trim();
+                    labelTarget.Text = strTarget.Split('_')[1].Trim();
                 }
             }
 
