@@ -254,11 +254,11 @@ namespace RenvaTix
         public static extern byte ATBL_EnableBank3(IntPtr hCOM, byte FlashType, uint FlashSize, uint FlashDA);
 
         /// <summary>
-        /// vidlist and oidlist must each hold at least MAX_INTERFACE_NUMS entries; num gives how
+        /// vidlist and pidlist must each hold at least MAX_INTERFACE_NUMS entries; num gives how
         /// many entries are valid.
         /// </summary>
         [DllImport("ATBLLIB.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern byte ATBL_GetATDeviceList(out Byte num, UInt16[] vidlist, UInt16[] oidlist, out DeviceNameInfo seriallist);
+        public static extern byte ATBL_GetATDeviceList(out Byte num, UInt16[] vidlist, UInt16[] pidlist, out DeviceNameInfo seriallist);
 
         /// <summary>
         /// Releases the list allocated by ATBL_GetATDeviceList; call once after each successful

@@ -195,7 +195,7 @@ namespace RenvaTix
             }
             this.m_iAddSectorNum++;
             // Truncates toward zero: 1 of 3 sectors gives 33, and the last sector gives 100.
-            this.m_ActionInfo.m_iPercent = (int)(((double)100) * ((m_iAddSectorNum * 1.0) / (this.m_iAllSectorNum * 1.0)));
+            this.m_ActionInfo.m_iPercent = (int)(100 * ((m_iAddSectorNum * 1.0) / (this.m_iAllSectorNum * 1.0)));
         }
 
         /// <summary>

@@ -692,7 +692,7 @@ namespace RenvaTix
                 return;
             }
             // Element-based percent, e.g. 3 of 4 elements gives 75.
-            m_ActionInfo.m_iPercent = (int)((double)100 * ((double)m_iCurrentElementNum * 1 / m_iAllElementNum));
+            m_ActionInfo.m_iPercent = (int)(100 * ((double)m_iCurrentElementNum * 1 / m_iAllElementNum));
             m_ActionInfo.m_uiFileStatus = m_iCurrentSzie;
         }
 

@@ -350,7 +350,7 @@ namespace RenvaTix
             {
                 /* file error */
                 case Files.FILES_NOERROR:
-                    e = Convert((int)0);
+                    e = Convert(0);
                     break;
                 case Files.FILES_BADSUFFIX:
                     e = FILES_BADSUFFIX;
