@@ -3170,11 +3170,11 @@ namespace ElroNex
                 Int32 FileSize = tempFileInfo.FileSize;
                 listViewItem.SubItems.Add(FileSize.ToString());
 
-                string tempFileTypeToUpper = tempFileInfo.FileName.ToUpper();
+                string tempFileNameToUpper = tempFileInfo.FileName.ToUpper();
 
-                if (tempFileTypeToUpper.Substring(tempFileTypeToUpper.Length - 3, 3) == "HEX" || 
-                    tempFileTypeToUpper.Substring(tempFileTypeToUpper.Length - 3, 3) == "S19" || 
-                    tempFileTypeToUpper.Substring(tempFileTypeToUpper.Length - 4, 4) == "SREC")
+                if (tempFileNameToUpper.Substring(tempFileNameToUpper.Length - 3, 3) == "HEX" || 
+                    tempFileNameToUpper.Substring(tempFileNameToUpper.Length - 3, 3) == "S19" || 
+                    tempFileNameToUpper.Substring(tempFileNameToUpper.Length - 4, 4) == "SREC")
                 {
                     string tempAddrs = string.Empty;
                     UInt32 tempSegmentStartAddr = 0;
@@ -3201,7 +3201,7 @@ namespace ElroNex
                     }
                     listViewItem.SubItems.Add(tempAddrs);                  
                 }
-                else if (tempFileTypeToUpper.Substring(tempFileTypeToUpper.Length - 3, 3) == "BIN")
+                else if (tempFileNameToUpper.Substring(tempFileNameToUpper.Length - 3, 3) == "BIN")
                 {
                     // A BIN file's end is start + size - 1, so 0x400 bytes at 0x08000000 end at
                     // 0x080003FF.
