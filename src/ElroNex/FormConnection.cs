@@ -614,8 +614,8 @@ namespace ElroNex
                         return;
                     }
                     int i = 0;
-                    int totalTime = lastTimeOut / 500;
-                    for (i = 0; i < totalTime; i++)
+                    int attempts = lastTimeOut / 500;
+                    for (i = 0; i < attempts; i++)
                     {
                         result = BootLoader.Connect();
 
