@@ -372,11 +372,11 @@ namespace ElroNex
                 // This also sets SysPara.connectFlag to false. Only a successful SendHeartbeat
                 // below can set it true again.
                 UpdateStatusDisplay("", Color.Black, false);
-                List<string> hidDevice = new List<string>();
-                keyBoard.FindHid(out hidDevice);
+                List<string> hidPaths = new List<string>();
+                keyBoard.FindHid(out hidPaths);
                 // The first path whose prefix matches wins. If nothing matches, SysPara.HID_Dir
                 // keeps whatever it held before, and that is what gets opened.
-                foreach (string path in hidDevice)
+                foreach (string path in hidPaths)
                 {
                     // Only the path side is lowercased, so the ids must be held in lowercase to
                     // match. Both branches cut the prefix at HID_ID's length, so the VIA ids are
