@@ -92,11 +92,11 @@ namespace ElroNex
         {
             Graphics g = CreateGraphics();
             // Width / 2 is integer division, so an odd width loses half a pixel.
-            double systemMenuPos = this.Width / 2 - g.MeasureString(this.Text.Trim(), this.Font).Width / 2;
+            double titleLeft = this.Width / 2 - g.MeasureString(this.Text.Trim(), this.Font).Width / 2;
             double spaceWidth = g.MeasureString(" ", this.Font).Width;
 
             string space = " ";
-            for (double i = 0; (i + spaceWidth) < systemMenuPos; i = i + spaceWidth)
+            for (double i = 0; (i + spaceWidth) < titleLeft; i = i + spaceWidth)
             {
                 space = space + " ";
             }
