@@ -327,8 +327,8 @@ namespace ElroNex
                 CComManager.SetInterfaceType((int)CComManager.Interface_Type.AT);
 
                 byte ATDeviceNumber = 99;
-                UInt16[] VIDList = new UInt16[255];
-                UInt16[] PIDList = new UInt16[255];
+                UInt16[] VIDList = new UInt16[ATBLLIB.MAX_INTERFACE_NUMS];
+                UInt16[] PIDList = new UInt16[ATBLLIB.MAX_INTERFACE_NUMS];
                 char[] tempSerialArr = new char[255 * 255];
 
                 for (int i = 0; i < 255 * 255; i++)
@@ -338,7 +338,7 @@ namespace ElroNex
 
                 DeviceNameInfo deviceNames = new DeviceNameInfo();
                 deviceNames.deviceInfo = new char[255 * 255];
-                string[] serialString = new string[255];
+                string[] serialString = new string[ATBLLIB.MAX_INTERFACE_NUMS];
                 uint result = ATBLLIB.ATBL_GetATDeviceList(out ATDeviceNumber, VIDList, PIDList, out deviceNames);
 
                 // On a failed query, m_lsCCom stays cleared, the device list keeps its rows, and
@@ -946,8 +946,8 @@ namespace ElroNex
             try
             {
                 byte deviceCount = 0;
-                UInt16[] vidList = new UInt16[255];
-                UInt16[] pidList = new UInt16[255];
+                UInt16[] vidList = new UInt16[ATBLLIB.MAX_INTERFACE_NUMS];
+                UInt16[] pidList = new UInt16[ATBLLIB.MAX_INTERFACE_NUMS];
                 DeviceNameInfo deviceNames;
                 deviceNames = new DeviceNameInfo();
                 uint result = ATBLLIB.ATBL_GetATDeviceList(out deviceCount, vidList, pidList, out deviceNames);
@@ -1080,8 +1080,8 @@ namespace ElroNex
                 return;
             }
             InitDeviceInfo(m_obBootLoader);
-            // Throws FormatException when the serial text is not a decimal integer.
-            int waferNum = int.Parse(m_obBootLoader.m_ObDevice.m_StrSerial);
+            // Throws FormatException when the series text is not a decimal integer.
+            int series = int.Parse(m_obBootLoader.m_ObDevice.m_StrSerial);
         }
 
         /// <summary>
@@ -1606,7 +1606,7 @@ namespace ElroNex
         /// </summary>
         private void Init_Operation()
         {
-            int waferNum = int.Parse(m_obBootLoader.m_ObDevice.m_StrSerial);
+            int series = int.Parse(m_obBootLoader.m_ObDevice.m_StrSerial);
             m_HaveSlibFlag = true;
             InitDownLoad();
             OpenMultiFileForLoad();
@@ -1623,14 +1623,14 @@ namespace ElroNex
 
         /// <summary>
         /// Counts sectors that start above 0x8000C00, beginning from 4 for 1 KB pages and 2
-        /// otherwise. When waferNum is 4, counting stops at the first sector at or above 0x800FC00
+        /// otherwise. When series is 4, counting stops at the first sector at or above 0x800FC00
         /// (1 KB sectors) or 0x800F800 (other sizes). The three passes below use the same rule.
         /// </summary>
         private void InitSlibPage()
         {
             int pageNum = 0;
             int firstPage = 0;
-            int waferNum = int.Parse(m_obBootLoader.m_ObDevice.m_StrSerial);
+            int series = int.Parse(m_obBootLoader.m_ObDevice.m_StrSerial);
 
             if (m_obBootLoader.m_ObDevice.m_IPageSize == 1024)
             {
@@ -1649,7 +1649,7 @@ namespace ElroNex
                 {
                     if (Sector.dwStartAddress > 0x8000C00)
                     {
-                        if ((Sector.dwStartAddress >= 0x800FC00) && waferNum == 4)
+                        if ((Sector.dwStartAddress >= 0x800FC00) && series == 4)
                         {
                             break;
                         }
@@ -1663,7 +1663,7 @@ namespace ElroNex
                 {
                     if (Sector.dwStartAddress > 0x8000C00)
                     {
-                        if ((Sector.dwStartAddress >= 0x800F800) && (waferNum == 4))
+                        if ((Sector.dwStartAddress >= 0x800F800) && (series == 4))
                         {
                             break;
                         }
@@ -1683,7 +1683,7 @@ namespace ElroNex
                 {
                     if (Sector.dwStartAddress > 0x8000C00)
                     {
-                        if ((Sector.dwStartAddress >= 0x800FC00) && waferNum == 4)
+                        if ((Sector.dwStartAddress >= 0x800FC00) && series == 4)
                         {
                             break;
                         }
@@ -1697,7 +1697,7 @@ namespace ElroNex
                 {
                     if (Sector.dwStartAddress > 0x8000C00)
                     {
-                        if ((Sector.dwStartAddress >= 0x800F800) && (waferNum == 4))
+                        if ((Sector.dwStartAddress >= 0x800F800) && (series == 4))
                         {
                             break;
                         }
@@ -1717,7 +1717,7 @@ namespace ElroNex
                 {
                     if (Sector.dwStartAddress > 0x8000C00)
                     {
-                        if ((Sector.dwStartAddress >= 0x800FC00) && waferNum == 4)
+                        if ((Sector.dwStartAddress >= 0x800FC00) && series == 4)
                         {
                             break;
                         }
@@ -1731,7 +1731,7 @@ namespace ElroNex
                 {
                     if (Sector.dwStartAddress > 0x8000C00)
                     {
-                        if ((Sector.dwStartAddress >= 0x800F800) && (waferNum == 4))
+                        if ((Sector.dwStartAddress >= 0x800F800) && (series == 4))
                         {
                             break;
                         }
