@@ -911,14 +911,14 @@ namespace RenvaTix
             }
             return Int32.Parse(m_Config.AppSettings.Settings["DownloadEnableRDPLevel"].Value);
         }
-        public static void SetDownloadEnableRDPLevel(int bDownloadEnableRDPLevel, bool bSavedImmediately = false)
+        public static void SetDownloadEnableRDPLevel(int iDownloadEnableRDPLevel, bool bSavedImmediately = false)
         {
             if(m_Config.AppSettings.Settings["DownloadEnableRDPLevel"] == null)
             {
                 return;
             }
 
-            m_Config.AppSettings.Settings["DownloadEnableRDPLevel"].Value = bDownloadEnableRDPLevel.ToString();
+            m_Config.AppSettings.Settings["DownloadEnableRDPLevel"].Value = iDownloadEnableRDPLevel.ToString();
 
             if(bSavedImmediately)
             {
@@ -1255,14 +1255,14 @@ namespace RenvaTix
             }
             return m_Config.AppSettings.Settings["EnBank3FlashTypeName"].Value;
         }
-        public static void SetEnBank3FlashTypeName(string strEnBank3FlashType, bool bSavedImmediately = false)
+        public static void SetEnBank3FlashTypeName(string strEnBank3FlashTypeName, bool bSavedImmediately = false)
         {
             if (m_Config.AppSettings.Settings["EnBank3FlashTypeName"] == null)
             {
                 return;
             }
 
-            m_Config.AppSettings.Settings["EnBank3FlashTypeName"].Value = strEnBank3FlashType;
+            m_Config.AppSettings.Settings["EnBank3FlashTypeName"].Value = strEnBank3FlashTypeName;
 
             if (bSavedImmediately)
             {
