@@ -295,9 +295,8 @@ namespace RenvaTix
         }
 
         // map all wrp registers to the same write protect attribute.
-        public void SetWRP(bool bEnableAll, bool bank3Flag)
+        public void SetWRP(bool bEnableAll, bool needBank3)
         {
-            bool needBank3 = bank3Flag;
             if (bEnableAll)
             {
                 WRP0 = 0x00;
@@ -352,9 +351,8 @@ namespace RenvaTix
         /// Returns true only when every WRP byte that is in use is fully cleared, meaning all its
         /// sectors are protected. Bytes that are not in use are ignored.
         /// </summary>
-        public bool GetAllSectorsISWRPStatus(bool bank3Flag)
+        public bool GetAllSectorsISWRPStatus(bool needBank3)
         {
-            bool needBank3 = bank3Flag;
             if (WRP0 != 0x00)
             {
                 return false;
