@@ -46,9 +46,9 @@ namespace RenvaTix
         private int m_iSpeedInBaud = 115200;
         private int m_iBit = 8;
         /// <summary>
-        /// 2 is Parity.EVEN, so the default link is 115200 baud, 8 data bits, even parity.
+        /// The default link is 115200 baud, 8 data bits, even parity.
         /// </summary>
-        private int m_iParity = 2;
+        private int m_iParity = (int)Parity.EVEN;
         private float m_fStopBit = 1;
         private int m_iTimeOut = 5;
         private BootSwitch m_emBootSwitch;
