@@ -588,7 +588,7 @@ namespace RenvaTix
 
         /// <summary>
         /// Requires m_ObDevice; m_StrSerial is parsed as decimal. The read length is half the
-        /// option-byte length, presumably in units the library defines: 24 for 48 bytes, or 16 for
+        /// option-byte length, one byte per value and complement pair: 24 for 48 bytes, or 16 for
         /// the 32-byte series.
         /// </summary>
         public int GetOptionByte()

@@ -74,7 +74,7 @@ namespace RenvaTix
                 }
                 CalculatePercent();
                 CallCommand(Command.DONE);
-                // The original command result is returned, so a 65 goes through Convert even after
+                // The DisableSlib result is returned, so a 65 goes through Convert even after
                 // a good reconnect.
                 return CResult.Convert(result);
                
