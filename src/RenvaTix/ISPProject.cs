@@ -707,7 +707,6 @@ namespace RenvaTix
                 for (int i = 0; i < programFile.partInfo.Count; i++)
                 {
                     UInt32 uiStartAddress = 0;
-                    string fileType = programFile.FileName.ToUpper();
 
                     uiStartAddress = programFile.partInfo[i].PartStartAddress;
 
@@ -799,7 +798,6 @@ namespace RenvaTix
                 if (tmpinfo != null)
                 {
                     UInt32 uiStartAddress = 0;
-                    string fileType = tmpProgramFile.FileName.ToUpper();
 
                     // Part addresses are absolute: a bin file's data was placed at its
                     // StartAddress when the file was opened. The part address is used as is.
@@ -1048,7 +1046,6 @@ namespace RenvaTix
                 if (tmpinfo != null)
                 {
                     UInt32 uiStartAddress = 0;
-                    string fileType = m_obProgramFile.FileName.ToUpper();
 
                     // Part addresses are absolute, a bin file's too (its data was placed at its
                     // StartAddress when opened), as CDownloadProject writes them.
