@@ -190,9 +190,8 @@ namespace Tests
 
         public static string TempPath(string strName)
         {
-            string strDir = Path.Combine(Path.GetTempPath(), "BoardTests");
-            Directory.CreateDirectory(strDir);
-            string strPath = Path.Combine(strDir, strName);
+            string strPath = Path.Combine(Path.GetTempPath(), "BoardTests", strName);
+            Directory.CreateDirectory(Path.GetDirectoryName(strPath));
             File.Delete(strPath);
             return strPath;
         }

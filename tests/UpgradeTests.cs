@@ -403,15 +403,18 @@ namespace Tests
 
         // ---- 9. Upgrade ----
 
-        [Fact]
-        public void Upgrade_ErasesDownloadsVerifiesJumps_FlashHoldsTheFile()
+        [Theory]
+        [InlineData("")]
+        // A path longer than the file box's 53 characters is shown shortened.
+        [InlineData("firmware_releases/keyboard_models/kb66_series/v1_0_0")]
+        public void Upgrade_ErasesDownloadsVerifiesJumps_FlashHoldsTheFile(string strFolder)
         {
             FormMain form = Start();
             Form page = Page(form);
             try
             {
                 byte[] image = Image(SW, HW);
-                string strHex = Hex("upgrade.hex", image);
+                string strHex = Hex(Path.Combine(strFolder, "upgrade.hex"), image);
                 Assert.Empty(Select(page, strHex));
 
                 Raise(page, "btnUpdate_Click");
@@ -420,7 +423,9 @@ namespace Tests
                 Assert.Equal(new[] { "Erase", "Running...", "Download------(upgrade.hex)", "Running...", "Verify------(upgrade.hex)", "Running...", "Operation finished successfully." },
                     Get<TextBox>(page, "textBoxInfo").Lines);
                 Assert.Equal("Verify", Get<Label>(page, "labelOperation").Text);
-                Assert.Equal(strHex, Get<TextBox>(page, "textBoxFileName").Text);
+                string strShown = Get<TextBox>(page, "textBoxFileName").Text;
+                Assert.Equal(strHex.Length <= 53, strShown == strHex);
+                Assert.EndsWith(Path.DirectorySeparatorChar + "upgrade.hex", strShown);
                 Assert.Equal("20480B", Get<Label>(page, "labelFileSize").Text);
                 Assert.Equal("100%", Get<Label>(page, "labelProgress").Text);
                 Assert.Matches(new Regex(@"^\d\d:\d\d:\d\d$"), Get<Label>(page, "labelTime").Text);

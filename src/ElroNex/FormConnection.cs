@@ -2443,7 +2443,7 @@ namespace ElroNex
                 const int maxLen = 53;
 
                 string tempPath = filePath;
-                string[] tempArray = tempPath.Split('\\');
+                string[] tempArray = tempPath.Split(System.IO.Path.DirectorySeparatorChar);
 
                 int iIndex = 2;
 
@@ -2475,7 +2475,7 @@ namespace ElroNex
                         }
                         else
                         {
-                            tempPath = tempPath + tempArray[i] + "\\";
+                            tempPath = tempPath + tempArray[i] + System.IO.Path.DirectorySeparatorChar;
                         }
                     }
 
